@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+public static class DoubleTool {
+	
+	public static string ToStringN_ (this double _double) {
+		return _double.ToString("N1").Replace(".0", string.Empty);
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// No members; the component does nothing at run time.
+/// </summary>
+public class MapObjectGenerator : MonoBehaviour
+{
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// No members; the component does nothing at run time.
+/// </summary>
+public class MotorbikePerformanceCheck : MonoBehaviour {
+}

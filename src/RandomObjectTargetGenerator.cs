@@ -1,0 +1,11 @@
+using UnityEngine;
+using TweenEvent;
+using TweenFunction;
+
+/// <summary>
+/// Has no members.
+/// </summary>
+public class RandomObjectTargetGenerator : MonoBehaviour {
+
+
+}
