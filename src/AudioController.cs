@@ -223,6 +223,9 @@ public class AudioController : SingletonMonoBehaviour<AudioController> {
   [System.Serializable]
   public class Category
   {
+    // Indices of the two categories in categorys (the asset lists BGM first, then 효과 = effects).
+    public const int BGM = 0, 효과 = 1;
+
     public string ID;
     /// <summary>
     /// 카테고리 볼륨 (수동 곱 가능)

@@ -8,7 +8,7 @@ public class BipDatas : EasyScriptableObject< BipDatas >{
 
 	public static readonly string ASSET_PATH = "Prefab/Tool/BipDatas";
 	
-	private static BipDatas _instance;
+	public static BipDatas instance = LoadAsset(ASSET_PATH);
 	
 	public BipManager.BipMotion[] bipMotions;
 

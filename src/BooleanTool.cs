@@ -6,7 +6,7 @@ public static class BooleanTool {
 	/// <summary>
 	/// Any nonzero value, negatives included, gives true.
 	/// </summary>
-	public static bool Parse (int i) {
+	public static bool Parse (this int i) {
 		return i == 0 ? false : true;
 	}
 }

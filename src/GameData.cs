@@ -686,7 +686,7 @@ public class GameData : EasyScriptableObject<GameData> {
 
 	#region Constant
 	public static readonly string ASSET_PATH = "Prefab/Manager/GameData";
-	private static GameData _instance;
+	public static GameData instance = LoadAsset(ASSET_PATH);
 	public static readonly string PLAYER_PREFS_CATEGORY = "GameData";
 
 	public bool viewDefaultInspector;
@@ -1384,7 +1384,7 @@ public class GameData : EasyScriptableObject<GameData> {
 	#endregion
 	
 	#region Restart
-	public void Restart (bool initializeSkip, bool logout, bool saveAll) {
+	public void Restart (bool initializeSkip, bool logout, bool saveAll = true) {
 		UI_Initialize.skip = initializeSkip;
 		UI_Lobby.firstRun = true;
 		UI_Lobby.ui_RaceLoad = false;
@@ -2191,7 +2191,7 @@ public class GameData : EasyScriptableObject<GameData> {
 	public MotorbikeController CreateMotorbike (int ID) {
 		foreach (MotorbikeData MotorbikeData in this.motorbikeDatas) {
 			if (MotorbikeData.ID == ID) {
-				return GameObjectTool.Instantiate(MotorbikeData.prefab, false);
+				return GameObjectTool.Instantiate<MotorbikeController>(MotorbikeData.prefab, false);
 			}
 		}
 		return null;
@@ -2204,7 +2204,7 @@ public class GameData : EasyScriptableObject<GameData> {
 	public MotorbikeController CreateMotorbike (int ID, int tireID) {
 		foreach (MotorbikeData MotorbikeData in this.motorbikeDatas) {
 			if (MotorbikeData.ID == ID) {
-				MotorbikeController newMotorbikeController = GameObjectTool.Instantiate(MotorbikeData.prefab, false);
+				MotorbikeController newMotorbikeController = GameObjectTool.Instantiate<MotorbikeController>(MotorbikeData.prefab, false);
 				SetTireToMotorbike(newMotorbikeController, CreateTire(tireID));
 				return newMotorbikeController;
 			}
@@ -2220,14 +2220,14 @@ public class GameData : EasyScriptableObject<GameData> {
 	public MotorbikeController CreateRandomMotorbike (string class_ = null) {
 		int dataTargetIndex = Random.Range(0, this.motorbikeDatas.Length);
 		if (class_ == null) {
-			MotorbikeController motorbikeController = GameObjectTool.Instantiate(this.motorbikeDatas[dataTargetIndex].prefab, false);
+			MotorbikeController motorbikeController = GameObjectTool.Instantiate<MotorbikeController>(this.motorbikeDatas[dataTargetIndex].prefab, false);
 			SetTireToMotorbike(motorbikeController, CreateRandomTire(motorbikeController.data));
 			return motorbikeController;
 		} else {
 			for (int index1 = 0, count1 = this.motorbikeDatas.Length; ; index1++) {
 				if (this.motorbikeDatas[index1].class_ == class_) {
 					if (--dataTargetIndex <= 0) {
-						MotorbikeController motorbikeController = GameObjectTool.Instantiate(this.motorbikeDatas[index1].prefab, false);
+						MotorbikeController motorbikeController = GameObjectTool.Instantiate<MotorbikeController>(this.motorbikeDatas[index1].prefab, false);
 						SetTireToMotorbike(motorbikeController, CreateRandomTire(motorbikeController.data));
 						return motorbikeController;
 					}
@@ -2581,7 +2581,7 @@ public class GameData : EasyScriptableObject<GameData> {
 	public RiderController CreateRider (int ID) {
 		foreach (RiderData RiderData in this.riderDatas) {
 			if (RiderData.ID == ID) {
-				return GameObjectTool.Instantiate(RiderData.prefab, false);
+				return GameObjectTool.Instantiate<RiderController>(RiderData.prefab, false);
 			}
 		}
 		return null;
@@ -2605,7 +2605,7 @@ public class GameData : EasyScriptableObject<GameData> {
 	/// <returns>The random rider.</returns>
 	public RiderController CreateRandomRider () {
 		RiderData RiderData = this.riderDatas[Random.Range(0, this.riderDatas.Length)];
-		return GameObjectTool.Instantiate(RiderData.prefab, false);
+		return GameObjectTool.Instantiate<RiderController>(RiderData.prefab, false);
 	}
 	/// <summary>
 	/// data 에서 Rider.ID 가 ID 인 data 의 index 을 리턴한다 (없으면 -1).

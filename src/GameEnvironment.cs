@@ -15,6 +15,21 @@ public class GameEnvironment : EasyScriptableObject<GameEnvironment>
 	public static readonly int TARGET_RESOLUTION_WIDTH  = 1280;
 	public static readonly int TARGET_RESOLUTION_HEIGHT = 720;
 
+	/// <summary>
+	/// Collider layers (user layers start at 8). Layer 9 is the bikes', which MotorbikeModel reads
+	/// as a raw 9; the walls are RoadLimit, the raw 10 there.
+	/// </summary>
+	public enum Layer
+	{
+		RoadNormal		= 8,
+		RoadLimit		= 10,
+		RoadNormalDirt	= 11,
+		RoadCurb		= 12,
+		RoadDirt		= 13,
+		RoadGrass		= 14,
+		ResultTrigger	= 15
+	}
+
 
 	[Tooltip("중력 가속도 (m/sec), 기본: 9.81")]
 	public float gravityAcceleration = 9.81f; // 중력 가속도

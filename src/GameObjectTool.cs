@@ -23,12 +23,12 @@ public static class GameObjectTool
 	/// <summary>
 	/// Returns null when nothing at path loads as a GameObject.
 	/// </summary>
-	public static GameObject InstantiateResources(string path, bool cloneNaming = true)
+	public static GameObject InstantiateResources(this string path, bool cloneNaming = true)
 	{
 		GameObject go = Resources.Load(path) as GameObject;
 		return go == null ? null : Instantiate(go, cloneNaming);
 	}
-	public static T InstantiateResources<T>(string path, bool cloneNaming = true) where T : Component
+	public static T InstantiateResources<T>(this string path, bool cloneNaming = true) where T : Component
 	{
 		GameObject go = Resources.Load(path) as GameObject;
 		return go == null ? null : Instantiate<T>(go, cloneNaming);
@@ -44,5 +44,5 @@ public static class GameObjectTool
 	/// GameObject.Find sees only active objects; returns null if the object or its component is
 	/// missing.
 	/// </summary>
-	public static T Find<T>(string name) where T : Component { GameObject go = GameObject.Find(name); return go == null ? null : go.GetComponent<T>(); }
+	public static T Find<T>(this string name) where T : Component { GameObject go = GameObject.Find(name); return go == null ? null : go.GetComponent<T>(); }
 }

@@ -10,7 +10,7 @@ public class GamePlaying : EasyScriptableObject<GamePlaying>
 {
 	public static readonly string ASSET_PATH = "Prefab/Manager/GamePlaying";
 
-	private static GamePlaying _instance; // 인스턴스
+	public static GamePlaying instance = LoadAsset(ASSET_PATH); // 인스턴스
 
 
 	[Tooltip("레이스 형식")]

@@ -471,6 +471,13 @@ public class GameSetting : EasyScriptableObject<GameSetting>
         High
     }
 
+    public enum QualitySetting
+    {
+        VeryLow,
+        Low,
+        Normal
+    }
+
     public enum Camera
     {
         CloseUp,

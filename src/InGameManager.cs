@@ -299,8 +299,8 @@ public partial class InGameManager : MonoBehaviour {
 			motorbike.curveResistanceOffset1 += mapAIBalanceData.curveResistanceOffset;
 			motorbike.brakeTorqueOffset1 += mapAIBalanceData.brakeTorqueOffset;
 			
-			// Outside Normal races, an AILevel of -1 makes the AI copy the user's upgrade levels.
-			if(GamePlaying.instance.raceType != GamePlaying.RaceType.Normal && GamePlaying.instance.raceData.AILevel == -1f) {
+			// Outside campaign races, an AILevel of -1 makes the AI copy the user's upgrade levels.
+			if(GamePlaying.instance.raceType != GameData.RaceType.Campaign && GamePlaying.instance.raceData.AILevel == -1f) {
 				speedLevel = GameData.instance.selectPurchaseMotorbike.upgradeSpeedLevel;
 				torqueLevel = GameData.instance.selectPurchaseMotorbike.upgradeTorqueLevel;
 				curveLevel = GameData.instance.selectPurchaseMotorbike.upgradeCurveLevel;
@@ -384,5 +384,17 @@ public partial class InGameManager : MonoBehaviour {
 		}
 		
 		return null;
+	}
+	
+	/// <summary>
+	/// Takes back the penalty charged at race start and credits the distance driven instead, once:
+	/// the result screen and OnDestroy both call this. The distance is added last, so the mileage
+	/// difference the result screen reads is the race's distance.
+	/// </summary>
+	public void SetMileage() {
+		if(mileageSave) return;
+		mileageSave = true;
+		GameData.instance.AddMileage(-PENALTY_MILEAGE, true);
+		GameData.instance.AddMileage((int)mileage);
 	}
 }

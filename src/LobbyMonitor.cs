@@ -207,7 +207,7 @@ public class LobbyMonitor : SingletonMonoBehaviour<LobbyMonitor>
 		}
 	}
 	
-	public UI_Message ShowRepairMessage(Component parent, UI_Message.PointPosition pointPosition, float pointPositionRatio)
+	public UI_Message ShowRepairMessage(Component parent, UI_Message.PointPosition pointPosition, float pointPositionRatio = 0.5f)
 	{
 		UI_Message ui_Message = UI_Message.Show(parent, "Image - Tools (128)", UI_Message.ICON_HEIGHT, "The performance of the motorbike has been dropped.\nPlease click the Repair button to repair!", pointPosition, pointPositionRatio, OnRepairMessageButtonClick);
 		

@@ -56,7 +56,7 @@ public class SecurityManager {
             get {
                 long result     = 0;
                 foreach(MotorbikeData item in GameData.instance.motorbikeDatas) {
-                    result      += item.cash;
+                    result      += (long)item.cash;
                     result      += item.coin;
                     result      += item.oil;
                 }
@@ -72,7 +72,7 @@ public class SecurityManager {
             get {
                 long result     = 0;
                 foreach(GameObjectData item in GameData.instance.riderDatas) {
-                    result      += item.cash;
+                    result      += (long)item.cash;
                     result      += item.coin;
                     result      += item.oil;
                 }
@@ -87,7 +87,7 @@ public class SecurityManager {
             get {
                 long result     = 0;
                 foreach(GameObjectData item in GameData.instance.suitDatas) {
-                    result      += item.cash;
+                    result      += (long)item.cash;
                     result      += item.coin;
                     result      += item.oil;
                 }
@@ -102,7 +102,7 @@ public class SecurityManager {
             get {
                 long result     = 0;
                 foreach(GameObjectData item in GameData.instance.helmetDatas) {
-                    result      += item.cash;
+                    result      += (long)item.cash;
                     result      += item.coin;
                     result      += item.oil;
                 }
@@ -158,7 +158,7 @@ public class SecurityManager {
             get {
                 long result     = 0;
                 foreach(PerformanceData item in GameData.instance.engineOilDatas) {
-                    result      += item.cash;
+                    result      += (long)item.cash;
                     result      += item.coin;
                     result      += item.oil;
                 }
@@ -173,7 +173,7 @@ public class SecurityManager {
             get {
                 long result     = 0;
                 foreach(PerformanceData item in GameData.instance.tireDatas) {
-                    result      += item.cash;
+                    result      += (long)item.cash;
                     result      += item.coin;
                     result      += item.oil;
                 }

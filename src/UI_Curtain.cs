@@ -82,7 +82,7 @@ public class UI_Curtain : UI
     /// once after completeTime has elapsed at full value. A time of zero makes the step infinite,
     /// so it finishes on the first frame.
     /// </summary>
-    public IEnumerator Fade_01_Process(float time, float completeTime, S.Action<UI_Curtain, float, bool> onProcess)
+    public IEnumerator Fade_01_Process(float time, float completeTime = 0.0f, S.Action<UI_Curtain, float, bool> onProcess = null)
     {
         value = 0.0f;
         if (onProcess != null)
@@ -120,7 +120,7 @@ public class UI_Curtain : UI
     /// Fades alpha 1 to 0, but the callback receives rising progress 0..1 rather than the alpha,
     /// matching the signature of the fade-in.
     /// </summary>
-    public IEnumerator Fade_10_Process(float time, float completeTime, S.Action<UI_Curtain, float, bool> onProcess)
+    public IEnumerator Fade_10_Process(float time, float completeTime = 0.0f, S.Action<UI_Curtain, float, bool> onProcess = null)
     {
         float ReversValue = 0.0f;
         value = 1.0f;

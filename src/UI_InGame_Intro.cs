@@ -19,12 +19,12 @@ public class UI_InGame_Intro : UI {
     }
 
     /// <summary>
-    /// The automatic-driving toggle survives only in practice races, or time races whose real race
+    /// The automatic-driving toggle survives only in practice races, or campaign races whose real race
     /// data has at least one star; otherwise it is destroyed so the player cannot change the
     /// setting.
     /// </summary>
     IEnumerator Process() {
-        if (GamePlaying.instance.raceType == GameData.RaceType.Practice || GamePlaying.instance.raceType == GameData.RaceType.Time && GamePlaying.instance.realRaceData != null && GamePlaying.instance.realRaceData.star >= 1) {
+        if (GamePlaying.instance.raceType == GameData.RaceType.Practice || GamePlaying.instance.raceType == GameData.RaceType.Campaign && GamePlaying.instance.realRaceData != null && GamePlaying.instance.realRaceData.star >= 1) {
             UI_automaticDriving.value = GameSetting.instance.automaticDriving;
         } else {
             GameObjectTool.Destroy(UI_automaticDriving.gameObject);

@@ -268,10 +268,10 @@ public class UI_InGame_Main : UI_BasicMonitor {
         
         _topSpeed = _motorbike.speed.totalTop;
 
-        // Self-driving is offered only in practice, or in a season race whose real race data has
+        // Self-driving is offered only in practice, or in a campaign race whose real race data has
         // at least one star. Otherwise the toggle is destroyed and the field is set to null, which
         // HideAutomaticDriving checks.
-        if(GamePlaying.instance.raceType == GameData.RaceType.Practice || (GamePlaying.instance.raceType == GameData.RaceType.Season && GamePlaying.instance.realRaceData != null && GamePlaying.instance.realRaceData.star >= 1)) {
+        if(GamePlaying.instance.raceType == GameData.RaceType.Practice || (GamePlaying.instance.raceType == GameData.RaceType.Campaign && GamePlaying.instance.realRaceData != null && GamePlaying.instance.realRaceData.star >= 1)) {
             UI_Default_automaticDriving.value = GameSetting.instance.automaticDriving;
             _userInput = _userLink.input;
             _userAI = GameObjectTool.Instantiate<InputController>(GameEnvironment.instance.motorbike.AIController, false);

@@ -1,8 +1,7 @@
 using System;
 using System.Text;
 using UnityEngine;
-using UI;
-using Mibelio;
+using PlayerPrefs = Mibelio.PlayerPrefs;
 
 using Random = UnityEngine.Random;
 

@@ -371,7 +371,7 @@ public class UI_Lobby_TotalInformation : TuneUp_MonoBehaviour
         }
         // Mileage is compared in the displayed unit, so a change too small to move the rounded
         // mile value does not rewrite the label.
-        if (_speedUnit == GameSetting.SpeedUnit.KMH)
+        if (_speedUnit == GameSetting.SpeedUnit.KPH)
         {
             _localizeMileage = _gameData.mileage.value;
             _motorbikeLocalizeMileage = _gameData.selectPurchaseMotorbike.mileage;
@@ -597,7 +597,7 @@ public class UI_Lobby_TotalInformation : TuneUp_MonoBehaviour
             ui_Upgrade.upgradeButton.gameObject.SetActive(true);
             // The button stays clickable when the player cannot afford the upgrade; only its alpha
             // dims. UpgradeProcess then shows the shortage popup.
-            ui_Upgrade.upgradeButton.SetButtonColor(upgradeRequired.coin <= _gameData.coin.value && upgradeRequired.piece <= upgradePieceValue ? UPGRADE_BUTTON_ENABLE_ALPHA : UPGRADE_BUTTON_DISABLE_ALPHA);
+            UI.SetButtonColor(ui_Upgrade.upgradeButton, upgradeRequired.coin <= _gameData.coin.value && upgradeRequired.piece <= upgradePieceValue ? UPGRADE_BUTTON_ENABLE_ALPHA : UPGRADE_BUTTON_DISABLE_ALPHA);
             ui_Upgrade.maximumLevel.SetActive(false);
             ui_Upgrade.piece.text = upgradeRequired.piece.ToString("N0");
             ui_Upgrade.coin.text = upgradeRequired.coin.ToString("N0");

@@ -62,6 +62,17 @@ public class UI_Popup : UI_BasicMonitor
         shadow, autoCloseTime);
     }
 
+    // The forms without shadow show it, as every caller that names it does.
+    public static UI_Popup ShowOK(string title, string contents, float autoCloseTime)
+    {
+        return ShowOK(title, contents, true, autoCloseTime);
+    }
+
+    public static UI_Popup ShowOK(string title, string contents, Action onClose, float autoCloseTime = 0)
+    {
+        return ShowOK(title, contents, onClose, true, autoCloseTime);
+    }
+
     public static UI_Popup ShowOK(string title, string contents, Action<UI_Popup, string> onButtonClick, bool shadow, float autoCloseTime = 0)
     {
         return Show(title, contents, new string[1] { "OK" }, new Color[1] { DEFAULT_BUTTON_HIGHLIGHT1_COLOR }, new Color[] { DEFAULT_BUTTON_LABLE_WHITE_COLOR }, onButtonClick, shadow, autoCloseTime);
@@ -72,7 +83,7 @@ public class UI_Popup : UI_BasicMonitor
         return Show(title, contents, new string[2] { "No", "Yes" }, new Color[2] { DEFAULT_BUTTON_COLOR, DEFAULT_BUTTON_COLOR }, new Color[2] { DEFAULT_BUTTON_LABLE_BLACK_COLOR, DEFAULT_BUTTON_LABLE_BLACK_COLOR }, onButtonClick, shadow, 0);
     }
 
-    public static UI_Popup ShowNoYES(string title, string contents, Action<UI_Popup, string> onButtonClick, bool shadow)
+    public static UI_Popup ShowNoYES(string title, string contents, Action<UI_Popup, string> onButtonClick, bool shadow = true)
     {
         return Show(title, contents, new string[2] { "No", "Yes" }, new Color[2] { DEFAULT_BUTTON_COLOR, DEFAULT_BUTTON_HIGHLIGHT1_COLOR }, new Color[2] { DEFAULT_BUTTON_LABLE_BLACK_COLOR, DEFAULT_BUTTON_LABLE_WHITE_COLOR }, onButtonClick, shadow, 0);
     }

@@ -404,8 +404,8 @@ Published by Sample Publishing.";
 		GameSetting.instance.language = gameObject.name;
 
 		// Changing the language may change GameSetting.speedUnit, so the toggle is resynced.
-		// Kilometer maps to 0 and any other unit to 1.
-		UI_speedUnit.value = GameSetting.instance.speedUnit == GameSetting.SpeedUnit.Kilometer ? 0 : 1;
+		// KPH maps to 0 and any other unit to 1.
+		UI_speedUnit.value = GameSetting.instance.speedUnit == GameSetting.SpeedUnit.KPH ? 0 : 1;
 	}
 
 	public void UI_OnFlagClick()
@@ -447,7 +447,7 @@ Published by Sample Publishing.";
 			// single accelerometer slider is shown.
 			UI_controllerReverseRoot.LocalPositionY(-387.8f);
 		}
-		else if (UI_controller.toggles[(int)GameSetting.Controller.Touch_Accelerator].value || UI_controller.toggles[(int)GameSetting.Controller.Touch_Handle].value)
+		else if (UI_controller.toggles[(int)GameSetting.Controller.Touch2].value || UI_controller.toggles[(int)GameSetting.Controller.Touch1].value)
 		{
 			UI_buttonHandleSensitivityRoot.SetActive(false);
 			UI_buttonAcceleratorSensitivityRoot.SetActive(false);
@@ -477,7 +477,7 @@ Published by Sample Publishing.";
 	{
 		// Mirroring turns the preview images 180 degrees around Y. The accelerometer image's tilt
 		// also flips sign, between -15 and 15, so its lean matches the mirrored side.
-		if (UI_controllerReverse.toggles[(int)GameSetting.ControllerReverse.Off].value)
+		if (UI_controllerReverse.toggles[false.ToInteger()].value)
 		{
 			UI_controllerButton_Image.LocalEulerAnglesY(0);
 			UI_controllerButton_HandleGripIcon.LocalEulerAnglesY(0);

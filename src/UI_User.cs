@@ -78,7 +78,7 @@ public class UI_User : UI_BasicMonitor
         }
 
         // Converted value is only a change check; the label is formatted from the raw km mileage.
-        if(_speedUnit == GameSetting.SpeedUnit.km)
+        if(_speedUnit == GameSetting.SpeedUnit.KPH)
             _localizeMileage = GameData.instance.mileage.value;
         else
             _localizeMileage = (int)GameEnvironment.instance.km_to_mile(GameData.instance.mileage.value);

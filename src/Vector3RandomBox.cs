@@ -14,7 +14,7 @@ public class Vector3RandomBox {
 		UpdatePreset();
 	}
 
-	public Vector3RandomBox (Vector3 presetMinRange, Vector3 presetMaxRange, int presetSize) {
+	public Vector3RandomBox (Vector3 presetMinRange, Vector3 presetMaxRange, int presetSize = 100) {
 		this.presetMinRange = presetMinRange;
 		this.presetMaxRange = presetMaxRange;
 		this.presetSize = presetSize;

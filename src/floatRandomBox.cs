@@ -12,7 +12,7 @@ public class floatRandomBox
 	public float presetMaxRange = 1f;
 	public int presetSize = 100;
 	public floatRandomBox() { UpdatePreset(); }
-	public floatRandomBox(float presetMinRange, float presetMaxRange, int presetSize) { this.presetMinRange = presetMinRange; this.presetMaxRange = presetMaxRange; this.presetSize = presetSize; UpdatePreset(); }
+	public floatRandomBox(float presetMinRange, float presetMaxRange, int presetSize = 100) { this.presetMinRange = presetMinRange; this.presetMaxRange = presetMaxRange; this.presetSize = presetSize; UpdatePreset(); }
 	public floatRandomBox UpdatePreset()
 	{
 		if (_presets == null || _presets.Length != presetSize) { _presets = new float[presetSize]; }

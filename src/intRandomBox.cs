@@ -13,7 +13,7 @@ public class intRandomBox
 	public int presetMaxRange = 100;
 	public int presetSize = 100;
 	public intRandomBox() { UpdatePreset(); }
-	public intRandomBox(int presetMinRange, int presetMaxRange, int presetSize) { this.presetMinRange = presetMinRange; this.presetMaxRange = presetMaxRange; this.presetSize = presetSize; UpdatePreset(); }
+	public intRandomBox(int presetMinRange, int presetMaxRange, int presetSize = 100) { this.presetMinRange = presetMinRange; this.presetMaxRange = presetMaxRange; this.presetSize = presetSize; UpdatePreset(); }
 	public intRandomBox UpdatePreset()
 	{
 		if (_presets == null || _presets.Length != presetSize) { _presets = new int[presetSize]; }

@@ -1,0 +1,103 @@
+// Stand-in for the game-services back end behind UnityEngine.Social and Google Play Games (no server here): one local player, scores, achievements and saved games kept on this machine.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine.SocialPlatforms
+{
+	/// <summary>The one local player; signs in unless a test has set refuseSignIn.</summary>
+	internal sealed class LocalSocialUser : ILocalUser
+	{
+		public const string ID = "local_player_1";
+		public const string NAME = "Player";
+
+		public bool authenticated { get; internal set; }
+		public string id { get { return ID; } }
+		public string userName { get { return NAME; } }
+		public bool isFriend { get { return false; } }
+		public Texture2D image { get { return null; } }
+
+		public void Authenticate(Action<bool> callback)
+		{
+			authenticated = !LocalSocialService.refuseSignIn;
+			Debug.Log("Social: sign-in " + (authenticated ? "succeeded (" + ID + ")" : "refused"));
+			if (callback != null) callback(authenticated);
+		}
+	}
+
+	/// <summary>One score row: the player's best (lowest: the boards here are lap times) and the metadata sent with it.</summary>
+	internal sealed class LocalScore
+	{
+		public string userID;
+		public long value;
+		public string metadata;
+		public long order;
+	}
+
+	internal static class LocalSocialService
+	{
+		internal static bool refuseSignIn;
+		internal static readonly LocalSocialUser localUser = new LocalSocialUser();
+		static readonly Dictionary<string, List<LocalScore>> _boards = new Dictionary<string, List<LocalScore>>();
+		static readonly Dictionary<string, double> _achievements = new Dictionary<string, double>();
+		static long _order;
+
+		internal static void Reset()
+		{
+			refuseSignIn = false;
+			localUser.authenticated = false;
+			_boards.Clear();
+			_achievements.Clear();
+			_order = 0;
+		}
+
+		/// <summary>Keeps the player's best (lowest) value; a worse report is accepted but changes nothing.</summary>
+		internal static bool ReportScore(long value, string board, string metadata)
+		{
+			if (!localUser.authenticated || string.IsNullOrEmpty(board)) return false;
+			List<LocalScore> rows;
+			if (!_boards.TryGetValue(board, out rows)) _boards[board] = rows = new List<LocalScore>();
+			LocalScore row = rows.Find(r => r.userID == localUser.id);
+			if (row == null) rows.Add(row = new LocalScore { userID = localUser.id, value = long.MaxValue });
+			if (value < row.value)
+			{
+				row.value = value;
+				row.metadata = metadata;
+				row.order = ++_order;
+			}
+			return true;
+		}
+
+		/// <summary>The board's rows, best (lowest) first; ties go to the earlier report.</summary>
+		internal static List<LocalScore> Ranked(string board)
+		{
+			List<LocalScore> rows;
+			var result = _boards.TryGetValue(board ?? "", out rows) ? new List<LocalScore>(rows) : new List<LocalScore>();
+			result.Sort((a, b) => a.value != b.value ? a.value.CompareTo(b.value) : a.order.CompareTo(b.order));
+			return result;
+		}
+
+		/// <summary>Progress only goes up (0 to 100).</summary>
+		internal static bool ReportProgress(string achievementID, double progress)
+		{
+			if (!localUser.authenticated || string.IsNullOrEmpty(achievementID)) return false;
+			double old;
+			_achievements.TryGetValue(achievementID, out old);
+			_achievements[achievementID] = Math.Max(old, Math.Min(100d, progress));
+			return true;
+		}
+
+		internal static double AchievementProgress(string achievementID)
+		{
+			double value;
+			return _achievements.TryGetValue(achievementID ?? "", out value) ? value : 0d;
+		}
+
+		/// <summary>Saved games are files in a folder under Application.persistentDataPath.</summary>
+		internal static string SavedGamePath(string filename)
+		{
+			foreach (char c in Path.GetInvalidFileNameChars()) filename = filename.Replace(c, '_');
+			return Path.Combine(Application.persistentDataPath, "SavedGames", filename);
+		}
+	}
+}
