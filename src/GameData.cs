@@ -686,7 +686,9 @@ public class GameData : EasyScriptableObject<GameData> {
 
 	#region Constant
 	public static readonly string ASSET_PATH = "Prefab/Manager/GameData";
-	public static GameData instance = LoadAsset(ASSET_PATH);
+	private static GameData _instance;
+	// Loaded on first use, once the static fields below (PLAYER_MAX_COUNT, which RaceData reads) are set.
+	public static GameData instance { get { if (_instance == null) { _instance = LoadAsset(ASSET_PATH); } return _instance; } }
 	public static readonly string PLAYER_PREFS_CATEGORY = "GameData";
 
 	public bool viewDefaultInspector;
