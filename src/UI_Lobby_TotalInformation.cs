@@ -107,7 +107,7 @@ public class UI_Lobby_TotalInformation : TuneUp_MonoBehaviour
     private bool _show;
     private bool _visible;
     private Vector3 _shiftTargetPosition = Vector3.zero;
-    private Color _motorbikeExplainTrgetColor = Color.zero;
+    private Color _motorbikeExplainTrgetColor = ColorTool.zero;
     PerformanceData _motorbikeEngineOilData = null;
     PerformanceData _motorbikeTireData = null;
     private bool _upgradeUpdate = false;
@@ -166,7 +166,7 @@ public class UI_Lobby_TotalInformation : TuneUp_MonoBehaviour
             UI_userInformationOpenButton.SetActive(false);
             SetActive(true);
             _shiftTargetPosition = SHIFT_SHIFT_POSITION;
-            _motorbikeExplainTrgetColor = Color.zero;
+            _motorbikeExplainTrgetColor = ColorTool.zero;
             _targetPosition = SHIFT_POSITION;
         }
 
