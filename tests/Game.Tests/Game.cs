@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Player;
 
 namespace Game.Tests
@@ -19,9 +20,19 @@ namespace Game.Tests
 		public static CommandRunner Start(StringWriter output = null)
 		{
 			Mibelio.PlayerPrefs.DeleteAll();
+			ReviveSingletons();
 			var runner = new CommandRunner(output ?? new StringWriter());
 			runner.Boot();
 			return runner;
+		}
+
+		/// <summary>Application.Quit told every singleton it is gone for good (true in a real process, which then ends); a new game in this process needs them back.</summary>
+		public static void ReviveSingletons()
+		{
+			foreach (Type t in typeof(CTime).Assembly.GetTypes())
+				for (Type b = t.BaseType; b != null; b = b.BaseType)
+					if (b.IsGenericType && b.GetGenericTypeDefinition() == typeof(SingletonMonoBehaviour<>))
+						b.GetField("_instanceOff", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		}
 	}
 }

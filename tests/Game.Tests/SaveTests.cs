@@ -8,6 +8,7 @@ namespace Game.Tests
 		public void ValueSurvivesSaveAndReloadButNotATamperedHash()
 		{
 			Assert.NotNull(Game.dataPath);
+			PlayerPrefsTool.category = null;
 			PlayerPrefsTool.SetInt("Test.Coin", 1234);
 			PlayerPrefsTool.Save();
 			Mibelio.PlayerPrefs.table.Clear();

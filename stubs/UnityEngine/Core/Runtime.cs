@@ -282,7 +282,6 @@ namespace UnityEngine
 			{
 				if (inv.due > Time.time || !invocations.Contains(inv)) continue;
 				if (inv.owner.destroyed) { invocations.Remove(inv); continue; }
-				if (!inv.owner.gameObject.activeInHierarchy) continue;
 				if (inv.repeat < 0f) invocations.Remove(inv); else inv.due += Math.Max(inv.repeat, 0.0001f);
 				CallMethod(inv.owner, inv.methodName, null);
 			}

@@ -77,4 +77,9 @@ namespace UnityEngine
 			return new Ray(t.position + rot * (dir * nearClipPlane), rot * dir);
 		}
 	}
+
+	/// <summary>Stand-in for the camera's lens-flare layer: only its enabled switch.</summary>
+	public class FlareLayer : Behaviour
+	{
+	}
 }

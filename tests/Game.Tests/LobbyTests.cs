@@ -1,0 +1,128 @@
+using System;
+using System.IO;
+using System.Linq;
+using GooglePlayGames;
+using Player;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>[lobby]: from the start through sign-in and "touch to start" to the lobby; save and restore; quitting.</summary>
+	public class LobbyTests
+	{
+		const string Touch = "click UI Root (2D)/UI_Initialize/Title/Touch To Start";
+		const string No = "click UI Root (2D)/UI_Popup/Buttons/1", Yes = "click UI Root (2D)/UI_Popup/Buttons/2";
+		const string QuitQuestion = "UI_Popup/Contents label=\"Are you sure you want to quit the game?\"";
+		static readonly string Dat = Path.Combine(Game.dataPath, "MibelioPlayerPrefs.dat");
+
+		static string Run(CommandRunner runner, params string[] commands)
+		{
+			foreach (string c in commands) runner.Execute(c);
+			return runner.Screen();
+		}
+
+		static string ToLobby(CommandRunner runner) { return Run(runner, "wait 6", Touch, "wait 4"); }
+
+		/// <summary>A new process: the save file is backed up and read again, nothing else is kept.</summary>
+		static CommandRunner Relaunch()
+		{
+			Game.ReviveSingletons();
+			Mibelio.PlayerPrefs.Backup();
+			Mibelio.PlayerPrefs.table.Clear();
+			Mibelio.PlayerPrefs.Load();
+			var runner = new CommandRunner(new StringWriter());
+			runner.Boot();
+			return runner;
+		}
+
+		[Fact]
+		public void StartShowsTheCountsAndTheSelectedBike()
+		{
+			string screen = ToLobby(Game.Start());
+			GameData data = GameData.instance;
+			Assert.StartsWith("scene: Lobby", screen);
+			Assert.Contains("UI_Top/Information/Level Label label=\"" + data.level.value.ToString("N0") + "\"", screen);
+			Assert.Contains("UI_Top/Information/Coin Label label=\"" + data.coin.value.ToString("N0") + "\"", screen);
+			Assert.Contains("UI_Top/Information/Oil Label label=\"" + data.oil.value.ToString("N0") + "\"", screen);
+			Assert.Contains("UI_Top/Information/Helmet Label label=\"" + data.helmet.value.ToString("N0") + "\"", screen);
+			MotorbikeData bike = data.selectPurchaseMotorbike.data;
+			Assert.Contains("Motorbike Explain/Company label=\"" + bike.companyName.ToUpper() + "\"", screen);
+			Assert.Contains("Motorbike Explain/Model label=\"" + bike.year + " " + bike.modelName + " " + bike.colorName + "\"", screen);
+			Assert.Equal(0, UnityEngine.Runtime.exceptionCount);
+		}
+
+		[Fact]
+		public void ProgressIsRestoredAtTheNextStartButATamperedValueReadsAsItsDefault()
+		{
+			var runner = Game.Start();
+			ToLobby(runner);
+			int start = GameData.instance.oil.value;
+			Run(runner, "press Escape", "wait 1", "quit");   // the first-run bonus popup's OK gives 300 oil; quitting saves
+			Assert.True(File.Exists(Dat));
+
+			string screen = ToLobby(runner = Relaunch());
+			Assert.True(File.Exists(Dat + ".bak"));
+			Assert.Contains("Oil Label label=\"" + (start + 300).ToString("N0") + "\"", screen);
+			Assert.DoesNotContain("UI_Tutorial", screen);   // the lobby tutorial was seen
+
+			runner.Execute("quit");
+			runner = Relaunch();
+			string oilHash = Mibelio.PlayerPrefs.table.Keys.Single(k => k.EndsWith("oil.value_A"));
+			Mibelio.PlayerPrefs.SetString(oilHash, new string('0', 32));
+			Assert.Contains("Oil Label label=\"" + start.ToString("N0") + "\"", ToLobby(runner));
+			runner.Execute("quit");
+			Relaunch();
+		}
+
+		[Fact]
+		public void EscapeInTheLobbyAsksToQuitNoKeepsPlayingYesSavesAndQuits()
+		{
+			var runner = Game.Start();
+			ToLobby(runner);
+			// the first run's bonus and reward popups, then the lobby tutorial (its step 2 waits for the Upgrade tab)
+			Run(runner, "press Escape", "wait 1", "press Escape", "wait 1", "press Escape", "wait 1",
+				"click UI Root (2D)/UI_Lobby/Total Information/Tap/Upgrade Button", "wait 1",
+				"press Escape", "wait 1", "press Escape", "wait 1", "press Escape", "wait 1");
+
+			Assert.Contains(QuitQuestion, Run(runner, "press Escape", "wait 1"));
+			string screen = Run(runner, No, "wait 1");
+			Assert.DoesNotContain("UI_Popup", screen);
+			Assert.Contains("UI_Lobby/Race Button", screen);
+
+			File.Delete(Dat);
+			Assert.Contains(QuitQuestion, Run(runner, "press Escape", "wait 1"));
+			Run(runner, Yes, "wait 2");
+			Assert.True(runner.quit);
+			Assert.True(File.Exists(Dat));
+			Relaunch();
+		}
+
+		[Fact]
+		public void EscapeAtTouchToStartAsksToQuitAndNoWaitsForTheTouch()
+		{
+			var runner = Game.Start();
+			string screen = Run(runner, "wait 6", "press Escape", "wait 1");
+			Assert.StartsWith("scene: Initialize", screen);
+			Assert.Contains(QuitQuestion, screen);
+			screen = Run(runner, No, "wait 1");
+			Assert.DoesNotContain("UI_Popup", screen);
+			Assert.Contains("UI_Initialize/Title/Touch To Start", screen);
+			Assert.StartsWith("scene: Lobby", Run(runner, Touch, "wait 4"));
+		}
+
+		[Fact]
+		public void RefusedSignInLetsThePlayerGoOnAsAGuest()
+		{
+			PlayGamesPlatform.DebugReset();
+			PlayGamesPlatform.DebugRefuseSignIn = true;
+			try
+			{
+				var runner = Game.Start();
+				Assert.Contains("Do you want to continue?", Run(runner, "wait 6"));
+				Assert.StartsWith("scene: Lobby", Run(runner, Yes, "wait 2", Touch, "wait 4"));
+				Assert.False(GameServiceHelper.isAuthenticated);
+			}
+			finally { PlayGamesPlatform.DebugRefuseSignIn = false; }
+		}
+	}
+}
