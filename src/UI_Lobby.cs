@@ -106,10 +106,12 @@ public class UI_Lobby : UI_BasicMonitor
 
 		// Motorbike, Rider
 		MotorbikeController motorbike = GameData.instance.selectMotorbike;
+		motorbike.gameObject.SetActive(true);   // the shop hides the selected bike and rider
 		motorbike.InitializeShow(Vector3Tool.zero, Vector3Tool.zero, true);
 		SetMotorbikeStand(motorbike, motorbikeStand);
 
 		RiderController rider = GameData.instance.selectRider;
+		rider.gameObject.SetActive(true);
 		rider.InitializeShow(motorbike, RiderController.ShowType.All);
 
 		bool tutorial = GameSetting.instance.IsTutorial(GameSetting.Tutorial.Lobby);

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Java bridge (AndroidJavaObject, AndroidJavaClass, AndroidJavaRunnable; there is no device here): every call answers the default (null, 0, false, empty array) unless a test sets DebugAnswer.
+// Stand-in for UnityEngine's Java bridge (AndroidJavaObject, AndroidJavaClass, AndroidJavaRunnable; there is no device here): every call answers the default (null, 0, false, empty array) unless a test sets DebugAnswer, except the few device answers in Device (the current activity, runOnUiThread, the clipboard service).
 using System;
 
 namespace UnityEngine
@@ -34,8 +34,28 @@ namespace UnityEngine
 		{
 			Debug.Log("Java " + _className + "." + name + "(" + string.Join(", ", args ?? new object[0]) + ")");
 			Func<string, string, object[], object> answer = DebugAnswer;
-			return answer == null ? null : answer(_className, name, args ?? new object[0]);
+			object value = answer == null ? null : answer(_className, name, args ?? new object[0]);
+			return value ?? Device(name, args ?? new object[0]);
 		}
+
+		const string Activity = "com.unity3d.player.UnityPlayerActivity";
+
+		/// <summary>
+		/// The device's own answers: UnityPlayer's current activity exists, runs a runnable handed to runOnUiThread at once and
+		/// hands out its clipboard service; everything else answers the default.
+		/// </summary>
+		object Device(string name, object[] args)
+		{
+			if (_className == "com.unity3d.player.UnityPlayer" && name == "currentActivity") return new AndroidJavaObject(Activity, false);
+			if (_className != Activity) return null;
+			if (name == "runOnUiThread" && args.Length == 1 && args[0] is AndroidJavaRunnable runnable) runnable();
+			if (name == "CLIPBOARD_SERVICE") return "clipboard";
+			if (name == "getSystemService" && args.Length == 1 && "clipboard".Equals(args[0])) return new AndroidJavaObject("android.content.ClipboardManager", false);
+			return null;
+		}
+
+		/// <summary>An object the device hands out (not constructed by the game, so no "&lt;init&gt;" call).</summary>
+		AndroidJavaObject(string className, bool constructed) { _className = className; }
 
 		static T Answer<T>(object value)
 		{

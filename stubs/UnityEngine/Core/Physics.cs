@@ -33,8 +33,9 @@ namespace UnityEngine
 				if (t1 > near) { near = t1; axis = i; sign = s; }
 				far = Math.Min(far, t2);
 			}
-			if (near > far || far < 0f) return false;
-			float distance = Math.Max(near, 0f);
+			// As in Unity, a ray that starts inside the box does not hit it.
+			if (near > far || near < 0f) return false;
+			float distance = near;
 			if (distance > maxDistance) return false;
 			Vector3 normal = new Vector3(axis == 0 ? sign : 0f, axis == 1 ? sign : 0f, axis == 2 ? sign : 0f);
 			hit = new RaycastHit { point = ray.origin + ray.direction * distance, normal = transform.TransformDirection(normal).normalized, distance = distance, collider = this };

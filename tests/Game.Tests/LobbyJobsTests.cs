@@ -1,0 +1,256 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using GooglePlayGames;
+using IgaworksUnityAOS;
+using Player;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>[lobby-jobs]: events, settings, country, user, cloud, game-service menu, tutorial, screenshot, deep-link reward.</summary>
+	public class LobbyJobsTests
+	{
+		const string Root = "UI Root (2D)/", Lobby = Root + "UI_Lobby/", Top = Lobby + "UI_Top/Information/", Set = Root + "UI_Setting/";
+		const string Games = Lobby + "Google Play Games/", Yes = "click " + Root + "UI_Popup/Buttons/2";
+		const string Touch = "click " + Root + "UI_Initialize/Title/Touch To Start";
+
+		static string Run(CommandRunner runner, params string[] commands)
+		{
+			foreach (string c in commands) runner.Execute(c.StartsWith("wait") || c.StartsWith("press") || c.StartsWith("click") ? c : "click " + c);
+			return runner.Screen();
+		}
+
+		/// <summary>A first run up to a clear lobby: the bonus popups closed, the lobby tutorial stepped through.</summary>
+		static CommandRunner FirstRun()
+		{
+			var runner = Game.Start();
+			Run(runner, "wait 6", Touch, "wait 4", "press Escape", "wait 1", "press Escape", "wait 1", "press Escape", "wait 1",
+				Lobby + "Total Information/Tap/Upgrade Button", "wait 1", "press Escape", "wait 1", "press Escape", "wait 1", "press Escape", "wait 1");
+			return runner;
+		}
+
+		/// <summary>A new process on the same save file, played to the lobby.</summary>
+		static CommandRunner Relaunch(CommandRunner runner)
+		{
+			runner.Execute("quit");
+			Game.ReviveSingletons();
+			Mibelio.PlayerPrefs.table.Clear();
+			Mibelio.PlayerPrefs.Load();
+			runner = new CommandRunner(new StringWriter());
+			runner.Boot();
+			Run(runner, "wait 6", Touch, "wait 4");
+			return runner;
+		}
+
+		/// <summary>Records what reaches the device stand-in, as "Class.method(args)".</summary>
+		static List<string> RecordDevice(Func<string, string, object> answer = null)
+		{
+			var calls = new List<string>();
+			AndroidJavaObject.DebugAnswer = (c, m, a) => { calls.Add(c + "." + m + "(" + string.Join(", ", a) + ")"); return answer == null ? null : answer(c, m); };
+			return calls;
+		}
+
+		[Fact]
+		public void AReachedEventIsClaimedOnceFromItsPopupAndStaysClaimed()
+		{
+			var runner = FirstRun();
+			string screen = Run(runner, Lobby + "Total Information/Upgrade/Speed/Upgrade Button", "wait 2");   // C class first upgrade: -100 coin
+			Assert.Contains("UI_EventPopup/Contents label=\"C Class Motorbike First Upgrade\"", screen);
+			Assert.Contains("Event Button/Highlight", screen);
+
+			screen = Run(runner, Root + "UI_EventPopup/Get Reward Button", "wait 1");
+			Assert.Contains("UI_Event/Scroll View/0/Title label=\"C Class Motorbike First Upgrade\"", screen);
+			screen = Run(runner, Root + "UI_Event/Scroll View/0/Get Reward Button", "wait 1");
+			Assert.DoesNotContain("UI_Event/", screen);   // opened from the popup, the list closes when nothing is left to claim
+			Assert.Contains("Coin Label label=\"1,100\"", screen);
+			Assert.DoesNotContain("Event Button/Highlight", screen);
+
+			screen = Run(Relaunch(runner), Lobby + "Event Button", "wait 1");
+			Assert.Contains("Coin Label label=\"1,100\"", screen);
+			Assert.Contains("UI_Event/Scroll View/7/Title label=\"C Class Motorbike First Upgrade\"", screen);
+			Assert.Contains("UI_Event/Scroll View/7/Achieve", screen);
+			Assert.DoesNotContain("Get Reward Button", screen);
+			Assert.Equal(0, Runtime.exceptionCount);
+		}
+
+		[Fact]
+		public void LeavingTheSettingsSavesAndAppliesThemAndTheNextStartKeepsThem()
+		{
+			var runner = FirstRun();
+			Run(runner, Lobby + "Settings Button", "wait 1", Set + "Display/Graphics/Low", Set + "Display/Camera/Wide", Set + "Display/Driving Guide/Off",
+				Set + "Tabs/Controller Button", Set + "Controller/Type/Button", Set + "Tabs/User Button", Set + "User/Language/Korean", Set + "Tabs/Audio Button");
+			GameObject.Find(Set + "Audio/BGM").GetComponent<UIScrollBar>().value = 0.4f;   // the player's drag of the BGM bar
+			GameObject.Find(Set + "Audio/Effect").GetComponent<UIScrollBar>().value = 0.2f;
+			string screen = Run(runner, Set + "UI_Top/Title/Back Button", "wait 1");
+			Assert.DoesNotContain("UI_Setting", screen);
+			Assert.Contains("UI_Lobby/Race Button", screen);
+			Assert.Equal(1, DistanceLOD.beginLevel);   // Low graphics: LOD from level 1 (High starts at 0)
+			Assert.Equal(0.4f, AudioController.instance.categorys[0].volume, 3);
+			Assert.Equal("Korean", Localization.language);
+
+			Relaunch(runner);
+			Assert.Equal(0.4f, AudioController.instance.categorys[0].volume, 3);
+			GameSetting s = GameSetting.instance;
+			Assert.Equal((GameSetting.Graphics.Low, GameSetting.Camera.Wide, false, GameSetting.Controller.Button, "Korean", 0.2f),
+				(s.graphics, s.camera, s.drivingGuide, s.controller, s.language, (float)Math.Round(s.effect, 3)));
+		}
+
+		[Fact]
+		public void ACountryPickedFromTheWorldRecordTabOrTheSettingsFlagShowsInBothScreens()
+		{
+			var runner = FirstRun();
+			string T = Root + "UI_Tutorial/Next Button";
+			Run(runner, Lobby + "Race Button", "wait 2", T, "wait 1", T, "wait 1", T, "wait 1", T, "wait 1", Root + "UI_RaceRewardExplain/Close Button", "wait 1");
+			string screen = Run(runner, Root + "UI_Race/Bottom/World Record Button", "wait 2");   // no country yet: the picker opens
+			Assert.Contains("UI_SelectCountry/Scroll View/1/Flag 0/Label label=\"Germany\"", screen);
+			Assert.Contains("UI_SelectCountry/Title Flag sprite=Germany", Run(runner, Root + "UI_SelectCountry/Scroll View/1/Flag 0", "wait 1"));
+
+			screen = Run(runner, Root + "UI_SelectCountry/Quit Button", "wait 1", "press Escape", "wait 1", "press Escape", "wait 1",
+				Lobby + "Settings Button", "wait 1", Set + "Tabs/User Button");
+			Assert.Contains("UI_Setting/User/Country/Flag sprite=Germany", screen);
+			screen = Run(runner, Set + "User/Country/Flag Button", "wait 1", Root + "UI_SelectCountry/Scroll View/0/Flag 2", "wait 1");
+			Assert.Contains("UI_SelectCountry/Title Flag sprite=South-Korea", screen);
+			Assert.Contains("UI_Setting/User/Country/Flag sprite=South-Korea", screen);
+			Assert.Equal("South-Korea", GameSetting.instance.country);
+		}
+
+		[Fact]
+		public void TheUserScreenCopiesTheIDAndSigningOutAndInRestartsIntoTheLobby()
+		{
+			var runner = FirstRun();
+			List<string> device = RecordDevice();
+			string screen;
+			try { screen = Run(runner, Top + "User Button", "wait 1", Root + "UI_User/ID Copy Button", "wait 1"); }
+			finally { AndroidJavaObject.DebugAnswer = null; }
+			Assert.Contains("UI_Popup/Contents label=\"ID has been copied.\"", screen);
+			Assert.Contains("android.content.ClipData.newPlainText(text, Real Moto ID: " + GameData.deviceUniqueID + ")", device);
+			Assert.Contains("android.content.ClipboardManager.setPrimaryClip()", device);
+
+			PlayGamesPlatform.DebugRefuseSignIn = true;
+			try { screen = Run(runner, Root + "UI_Popup/Buttons/1", "wait 1", Root + "UI_User/Logout Button", "wait 6", Yes, "wait 2", Touch, "wait 4", Top + "User Button", "wait 1"); }
+			finally { PlayGamesPlatform.DebugRefuseSignIn = false; }
+			Assert.StartsWith("scene: Lobby", screen);
+			Assert.Contains("UI_User/User Name label=\"Guest\"", screen);
+			screen = Run(runner, Root + "UI_User/Login Button", "wait 6", Touch, "wait 4", Top + "User Button", "wait 1");
+			Assert.StartsWith("scene: Lobby", screen);
+			Assert.True(GameServiceHelper.isAuthenticated);
+			Assert.Contains("UI_User/User Name label=\"" + GameServiceHelper.userName + "\"", screen);
+			Assert.Contains("UI_User/Logout Button", screen);
+		}
+
+		[Fact]
+		public void TheCloudSaveIsLoadedBackAndLoadingWithNothingSavedSaysSo()
+		{
+			string cloud = Path.Combine(Game.dataPath, "SavedGames", UI_Lobby.CLOUD_FILENAME);
+			if (File.Exists(cloud)) File.Delete(cloud);
+			var runner = FirstRun();
+			Run(runner, Lobby + "Game Service Button", "wait 1");
+			string screen = Run(runner, Games + "Load Cloud Button", "wait 1", Yes, "wait 1");
+			Assert.Contains("UI_Popup/Contents label=\"There is no data to be loaded from the Google Cloud.\"", screen);
+			screen = Run(runner, Root + "UI_Popup/Buttons/1", "wait 1", Games + "Save Cloud Button", "wait 1", Yes, "wait 1");
+			Assert.Contains("UI_Popup/Contents label=\"It was stored in the Google Cloud.\"", screen);
+
+			screen = Run(runner, Root + "UI_Popup/Buttons/1", "wait 1", Lobby + "Total Information/Upgrade/Speed/Upgrade Button", "wait 2", "press Escape", "wait 1");
+			Assert.Contains("Coin Label label=\"900\"", screen);
+			screen = Run(runner, Games + "Load Cloud Button", "wait 1", Yes, "wait 6", Touch, "wait 4");
+			Assert.StartsWith("scene: Lobby", screen);
+			Assert.Contains("Coin Label label=\"1,000\"", screen);
+		}
+
+		[Fact]
+		public void TheGameServiceMenuReachesPlayGamesAndWithoutSignInAsksToSignIn()
+		{
+			var runner = FirstRun();
+			int lines = UnityEngine.Debug.lines.Count;
+			Run(runner, Lobby + "Game Service Button", "wait 1", Games + "Achievement Button", Games + "Leaderboard Button");
+			Assert.Equal(new[] { "Social.ShowAchievementsUI", "Social.ShowLeaderboardUI" }, UnityEngine.Debug.lines.Skip(lines).Where(l => l.StartsWith("Social.Show")));
+
+			PlayGamesPlatform.DebugReset();
+			PlayGamesPlatform.DebugRefuseSignIn = true;
+			try
+			{
+				runner = Game.Start();
+				Run(runner, "wait 6", Yes, "wait 2", Touch, "wait 4", "press Escape", "wait 1", "press Escape", "wait 1");
+				string screen = Run(runner, Lobby + "Game Service Button", "wait 1");
+				Assert.Contains("UI_Popup/Contents label=\"You can use the Google Play Games must login.\"", screen);
+				Assert.DoesNotContain("Google Play Games/Achievement Button", screen);
+			}
+			finally { PlayGamesPlatform.DebugRefuseSignIn = false; }
+		}
+
+		[Fact]
+		public void TheFirstRunLobbyAndRaceTutorialsStepThroughTheirMessagesAndEnd()
+		{
+			IgaworksUnityPluginAOS.DebugCalls.Clear();
+			var runner = Game.Start();
+			string T = Root + "UI_Tutorial/", Message = "UI_Tutorial/UI_Message/Action/Contents label=";
+			Assert.Contains(Message + "\"Tutorial1\"", Run(runner, "wait 6", Touch, "wait 4", "press Escape", "wait 1", "press Escape", "wait 1"));
+			string screen = Run(runner, T + "Next Button", "wait 1");
+			Assert.Contains(Message + "\"Tutorial2\"", screen);
+			Assert.DoesNotContain("UI_Tutorial/Next Button", screen);   // step 2 waits for the Upgrade tab
+			Assert.Contains(Message + "\"Tutorial3\"", Run(runner, Lobby + "Total Information/Tap/Upgrade Button", "wait 1"));
+			Assert.Contains(Message + "\"Tutorial4\"", Run(runner, T + "Next Button", "wait 1"));
+			Assert.Contains(Message + "\"Tutorial5\"", Run(runner, T + "Next Button", "wait 1"));
+			Assert.DoesNotContain("UI_Tutorial", Run(runner, T + "Next Button", "wait 1"));
+			Assert.Contains("Adbrix.firstTimeExperience(end_tutorial)", IgaworksUnityPluginAOS.DebugCalls);
+
+			Assert.Contains(Message + "\"Tutorial6\"", Run(runner, Lobby + "Race Button", "wait 2"));   // the race tutorial, on the first race screen
+			Assert.Contains(Message + "\"Tutorial7\"", Run(runner, T + "Next Button", "wait 1"));
+			Assert.Contains(Message + "\"Tutorial8\"", Run(runner, T + "Next Button", "wait 1"));
+			Assert.Contains(Message + "\"Tutorial9\"", Run(runner, T + "Next Button", "wait 1"));
+			Assert.DoesNotContain("UI_Tutorial", Run(runner, T + "Next Button", "wait 1"));
+		}
+
+		[Fact]
+		public void TheTopBarCameraCapturesSavesAJpegAndSharesIt()
+		{
+			var runner = FirstRun();
+			string screen = Run(runner, Top + "Camera Button", "wait 1");
+			Assert.Contains("UI_Capture/Action/Android/Save Button", screen);
+			List<string> device = RecordDevice();
+			try { screen = Run(runner, Root + "UI_Capture/Action/Android/Share Button", "wait 1", Root + "UI_Capture/Action/Android/Save Button", "wait 1"); }
+			finally { AndroidJavaObject.DebugAnswer = null; }
+			Assert.Contains("UI_Popup/Contents label=\"It has been saved.\"", screen);
+			Assert.DoesNotContain("UI_Capture", screen);
+
+			string[] files = device.Where(c => c.StartsWith("android.net.Uri.parse(file://")).Select(c => c.Substring(29, c.Length - 30)).Distinct().ToArray();
+			try
+			{
+				byte[] jpeg = File.ReadAllBytes(files.Last());
+				Assert.Equal(new byte[] { 0xFF, 0xD8 }, jpeg.Take(2));
+				Assert.Contains("android.content.Intent.setType(image/jpeg)", device);
+				Assert.Contains("com.unity3d.player.UnityPlayerActivity.startActivity(UnityEngine.AndroidJavaObject)", device);
+			}
+			finally { foreach (string f in files) File.Delete(f); }
+		}
+
+		[Fact]
+		public void ALiveOpsDeepLinkRewardIsPaidOnceInTheLobbyWithItsPopup()
+		{
+			var runner = FirstRun();
+			int coin = GameData.instance.coin.value;
+			runner.Execute("quit");
+			Game.ReviveSingletons();
+			RecordDevice((c, m) => m == "getIntent" ? new AndroidJavaObject("android.content.Intent") :
+				m == "getStringExtra" ? new AndroidJavaObject("java.lang.String") : m == "toString" ? "{\"coin\": 500}" : null);
+			string screen;
+			try
+			{
+				runner = new CommandRunner(new StringWriter());
+				runner.Boot();
+				screen = Run(runner, "wait 6", Touch, "wait 4");
+			}
+			finally { AndroidJavaObject.DebugAnswer = null; }
+			Assert.Contains("UI_ProductPopup/Image sprite=(Coin) 5000", screen);
+			Assert.Contains("UI_ProductPopup/Contents label=\"+500\"", screen);
+			Assert.Contains("Coin Label label=\"" + (coin + 500).ToString("N0") + "\"", Run(runner, Root + "UI_ProductPopup/OK Button", "wait 1"));
+
+			screen = Run(Relaunch(runner), "wait 1");
+			Assert.DoesNotContain("UI_ProductPopup", screen);
+			Assert.Contains("Coin Label label=\"" + (coin + 500).ToString("N0") + "\"", screen);
+		}
+	}
+}
