@@ -395,6 +395,7 @@ public partial class InGameManager : MonoBehaviour {
 		if(mileageSave) return;
 		mileageSave = true;
 		GameData.instance.AddMileage(-PENALTY_MILEAGE, true);
-		GameData.instance.AddMileage((int)mileage);
+		// mileage is set when the user finishes (lapPosition too); a race left before that credits what the bike has ridden.
+		GameData.instance.AddMileage((int)(lapPosition == -1 && userLink != null ? userLink.motorbike.mileage : mileage));
 	}
 }

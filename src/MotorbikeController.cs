@@ -1173,7 +1173,7 @@ public class MotorbikeController : MonoBehaviour {
             // Straight motion is used when there is no steering, when the radius is negative, or
             // when it is at least 5000, where the turn is too slight to matter.
             if (curve.uNowAngle == 0.0f || v.m_curvePivotPointWidth < 0.0f || v.m_curvePivotPointWidth >= CURVE_PIVOT_POINT_MAX_WIDTH) {
-				model.root.Translate(translateForward * speed.now_mms);
+				model.root.Translate(translateForward * speed.now_mms, Space.World);
 			}
 			else {
 				// Sets the pivot on the inside of the turn.
@@ -1670,7 +1670,7 @@ public class MotorbikeController : MonoBehaviour {
         v.rl_reduceSpeed = speed.now * v.rl_frontHitAngleRatio;
         // The reduction is queued and applied at the next speed.SetNow.
         speed.AddReduce(v.rl_reduceSpeed);
-        model.root.Translate(hitNormal * pushDistance);
+        model.root.Translate(hitNormal * pushDistance, Space.World);
         if (raycast) {
             // After a forward-ray hit, the sweep is re-seeded from the pushed position so the same
             // wall is not hit again next frame.

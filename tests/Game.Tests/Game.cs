@@ -23,6 +23,9 @@ namespace Game.Tests
 			ReviveSingletons();
 			var runner = new CommandRunner(output ?? new StringWriter());
 			runner.Boot();
+			// The singletons that static fields create once per process went with the last game's objects; a new process makes them anew.
+			CTime.instance = CTime.NewInstance(true);
+			RunOnGameThread.instance = RunOnGameThread.NewInstance(true);
 			return runner;
 		}
 

@@ -1,0 +1,254 @@
+using System;
+using Player;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>[race]: choose a race and ride it to the finish line; the checks before a race; pause.</summary>
+	public class RaceTests : IDisposable
+	{
+		const string Root2D = "UI Root (2D)/", Race = Root2D + "UI_Race/", Root3D = "UI Root (3D)/", Main = Root3D + "UI_InGame_Main/";
+		const string Amateur = Race + "Campaign/Root/Scroll View/0/AMATEUR", Pro = Race + "Campaign/Root/Scroll View/0/PRO";
+		const string FirstRace = Race + "Campaign/Sub Root/Scroll View/0/Left", SecondRace = Race + "Campaign/Sub Root/Scroll View/0/Right";
+		const string Popup = Root2D + "UI_Popup/Contents label=", PopupOK = Root2D + "UI_Popup/Buttons/1";
+		const string Skip = Root3D + "UI_InGame_Intro/Shadow", Pause = Root3D + "UI_InGame_Pause/Buttons/";
+		const string Accelerator = "touch 1200 100", Left = "touch 60 100", Right = "touch 290 100";
+
+		static string Run(CommandRunner runner, params string[] commands)
+		{
+			foreach (string c in commands) runner.Execute(c.StartsWith("wait") || c.StartsWith("press") || c.StartsWith("touch") ? c : "click " + c);
+			return runner.Screen();
+		}
+
+		/// <summary>A first run to the lobby, then RACE with its first-time reward explanation and tutorial dismissed.</summary>
+		static CommandRunner ToRaceScreen(Action beforeRace = null)
+		{
+			UI_Race.showInsideIndex = -1;   // a new process opens the race screen on the campaign groups
+			var runner = Game.Start();
+			Run(runner, "wait 6", Root2D + "UI_Initialize/Title/Touch To Start", "wait 4", "press Escape", "wait 1", "press Escape", "wait 1",
+				"press Escape", "wait 1", Root2D + "UI_Lobby/Total Information/Tap/Upgrade Button", "wait 1",
+				"press Escape", "wait 1", "press Escape", "wait 1", "press Escape", "wait 1");
+			beforeRace?.Invoke();
+			Run(runner, Root2D + "UI_Lobby/Race Button", "wait 2");
+			for (int i = 0; i < 5; i++) runner.Execute("press Escape");   // four tutorial steps, then the reward explanation
+			runner.Execute("wait 1");
+			return runner;
+		}
+
+		static MotorbikeController UserBike { get { return InGameManager.instance.userLink.motorbike; } }
+		static bool Finished { get { return InGameManager.instance.lapPosition != -1; } }
+
+		/// <summary>
+		/// A player on the Button controller: holds the accelerator, and holds the left or right arrow instead while the road
+		/// 30 m ahead bends away by more than 6 degrees (at speed; slower, the accelerator), until done or the time is up.
+		/// </summary>
+		static void Ride(CommandRunner runner, Func<bool> done, float seconds)
+		{
+			for (float t = 0; t < seconds && !done(); t += 0.1f)
+			{
+				MotorbikeController bike = UserBike;
+				Vector3 position = bike.model.root.position, forward = bike.model.root.forward;
+				Vector3 ahead = InGameManager.instance.roadData.GetDrivingPoint(bike.roadDistanceFromLine + 30f, 0f, bike.roadLineIndex) - position;
+				forward.y = ahead.y = 0f;
+				bool left = forward.x * ahead.z - forward.z * ahead.x > 0f;
+				runner.Execute(Vector3.Angle(forward, ahead) <= 6f || bike.speed.now < 60f ? Accelerator : left ? Left : Right);
+				runner.Execute("wait 0.1");
+			}
+		}
+
+		static void WaitFor(CommandRunner runner, Func<bool> done, float seconds)
+		{
+			for (float t = 0; t < seconds && !done(); t += 1f) runner.Execute("wait 1");
+		}
+
+		/// <summary>A test may stop in the middle of a race: the race and its leftovers go before the next game starts.</summary>
+		public void Dispose()
+		{
+			Runtime.Reset();
+			UI_Lobby.ui_RaceLoad = false;
+			UI_Race.showInsideIndex = -1;
+		}
+
+		[Fact]
+		public void TheFirstAmateurRaceIsRiddenWithTheButtonsForTwoLapsAgainstThreeAIRidersAndHandedToTheResult()
+		{
+			var runner = ToRaceScreen();
+			GameSetting.instance.controller = GameSetting.Controller.Button;   // the player's setting
+			int helmets = GameData.instance.helmet.value;
+			string screen = Run(runner, Amateur, "wait 1", FirstRace, "wait 4");
+			Assert.StartsWith("scene: InGame - Misano", screen);
+			Assert.Contains("UI_InGame_Intro/Skip", screen);
+			Assert.DoesNotContain("Automatic Driving", screen);   // no self-driving on a race without a star
+			Assert.Equal(helmets - 1, GameData.instance.helmet.value);
+			Assert.Equal(3000, GameData.instance.mileage.value);   // the penalty, until the race's distance is known
+
+			screen = Run(runner, Skip, "wait 2");
+			Assert.Contains(Main + "Default/Signal/Red", screen);
+			Assert.Contains(Main + "Controller/Button/Handle Grip", screen);
+			Assert.Contains("Default/Lap/Value label=\"1/2\"", screen);
+			Assert.Contains("Default/Position/Value label=\"4\"", screen);
+			Assert.Contains("Default/Position/Count label=\"/4\"", screen);
+			Assert.DoesNotContain("Default/Quit Button", screen);
+
+			screen = Run(runner, "wait 4");
+			Assert.Contains("Default/Quit Button", screen);   // the lights are out
+			Ride(runner, () => UserBike.resultBoard.lap == 2, 60);
+			screen = runner.Screen();
+			Assert.Contains("Default/Lap/Value label=\"2/2\"", screen);
+			Assert.Contains("Default/Lap Time/Total label=\"" + UserBike.resultBoard.totalLapTime.sTime + "\"", screen);
+			Assert.True(UserBike.resultBoard.lapTimes[0].time > 20f);
+
+			Ride(runner, () => Finished, 60);
+			runner.Execute("wait 0.5");
+			screen = runner.Screen();
+			Assert.DoesNotContain("UI_InGame_Main", screen);
+			Assert.NotNull(GameObject.Find(Root3D + "UI_InGame_Result"));
+			Assert.Equal(3, UserBike.resultBoard.lap);
+			Assert.Equal(2, UserBike.resultBoard.lapTimes.Count);
+			foreach (LinkController ai in InGameManager.instance.AILinks) Assert.True(ai.motorbike.resultBoard.lap >= 3);   // they are faster
+			Assert.Equal(4, InGameManager.instance.lapPosition);
+			// the penalty is taken back and the two laps' distance (a lap is 942 m) credited, once
+			Assert.InRange(GameData.instance.mileage.value, 1800, 2100);
+			Assert.Equal((int)InGameManager.instance.mileage, GameData.instance.mileage.value);
+			InGameManager.instance.SetMileage();
+			Assert.Equal((int)InGameManager.instance.mileage, GameData.instance.mileage.value);
+		}
+
+		[Fact]
+		public void ARaceDoesNotStartWhileTheLevelIsLowTheRaceLockedTheBikeOfAnotherClassOrHelmetsShort()
+		{
+			var runner = ToRaceScreen(() =>
+			{
+				GameData.instance.campaignGroupDatas[0].pros[0].star = 0;   // the pro tier open at level 1
+				GameData.instance.ResearchCampaign();
+			});
+			int helmets = GameData.instance.helmet.value;
+			Assert.Contains(Popup + "\"2 level can be a challenge.\"", Run(runner, Pro, "wait 1", FirstRace, "wait 1"));
+			Run(runner, PopupOK, "wait 1", "press Escape", "wait 1");
+			Assert.Contains(Popup + "\"You must complete the previous campaign.\"", Run(runner, Amateur, "wait 1", SecondRace, "wait 1"));
+			Run(runner, PopupOK, "wait 1");
+			Assert.Contains(Popup + "\"B class motorbike can be a challenge.\"", Run(runner, Race + "Bottom/Practice Button", "wait 1", Race + "Practice/Scroll View/0/Right", "wait 1"));
+			Run(runner, PopupOK, "wait 1");
+			Assert.Equal(helmets, GameData.instance.helmet.value);
+
+			GameData.instance.helmet.value = 0;
+			string screen = Run(runner, Race + "Practice/Scroll View/0/Left", "wait 1");
+			Assert.Contains(Popup + "\"Helmet is low.\"", screen);
+			Assert.StartsWith("scene: Lobby", Run(runner, "wait 2"));
+			Assert.Equal(0, GameData.instance.helmet.value);
+			Assert.Equal(0, Runtime.exceptionCount);
+		}
+
+		[Fact]
+		public void APracticeRaceRidesItselfAndAWorldRecordRaceIsRiddenToTheFinish()
+		{
+			var runner = ToRaceScreen();
+			string screen = Run(runner, Race + "Bottom/Practice Button", "wait 1", Race + "Practice/Scroll View/0/Left", "wait 4");
+			Assert.Contains("UI_InGame_Intro/Automatic Driving", screen);   // practice may ride itself, and does by default
+			screen = Run(runner, Skip, "wait 4");   // after the touch controller's guide
+			Assert.Contains("Default/Lap/Value label=\"1/2\"", screen);
+			Assert.DoesNotContain("Default/Position", screen);   // alone on the track
+			WaitFor(runner, () => Finished, 90);
+			Assert.Equal(3, UserBike.resultBoard.lap);
+			Assert.Equal(1, InGameManager.instance.lapPosition);
+			Assert.NotNull(GameObject.Find(Root3D + "UI_InGame_Result"));
+
+			runner = ToRaceScreen();
+			GameSetting.instance.controller = GameSetting.Controller.Button;
+			int tries = GameData.instance.worldRecord.dayTry;
+			Run(runner, Race + "Bottom/World Record Button", "wait 1", "press Escape", "wait 1",   // the public-profile message
+				Root2D + "UI_SelectCountry/Scroll View/0/Flag 2", "wait 1", Root2D + "UI_SelectCountry/Quit Button", "wait 1");
+			screen = Run(runner, Race + "World Record/Scroll View/0/Left", "wait 4", Skip, "wait 2");
+			Assert.Equal(tries - 1, GameData.instance.worldRecord.dayTry);
+			Assert.Contains("Default/Lap/Value label=\"1/1\"", screen);
+			runner.Execute("wait 4");
+			Ride(runner, () => Finished, 60);
+			Assert.Equal(2, UserBike.resultBoard.lap);
+			Assert.Single(UserBike.resultBoard.lapTimes);
+			Assert.NotNull(GameObject.Find(Root3D + "UI_InGame_Result"));
+		}
+
+		[Fact]
+		public void PauseResumesRestartsForAHelmetOrGoesToTheLobbyButNotBeforeTheLightsAreOut()
+		{
+			var runner = ToRaceScreen();
+			GameSetting.instance.controller = GameSetting.Controller.Button;
+			int helmets = GameData.instance.helmet.value;
+			string screen = Run(runner, Amateur, "wait 1", FirstRace, "wait 4", Skip, "wait 1.5", "press Escape", "wait 0.5");
+			Assert.Contains(Main + "UI_Toast/Contents label=\"You cannot go back at this stage.\"", screen);
+			Assert.DoesNotContain("UI_InGame_Pause", screen);
+
+			screen = Run(runner, "wait 4", Accelerator, "wait 2", Main + "Default/Quit Button", "wait 0.5");
+			Assert.Contains(Pause + "2/Label label=\"RESUME\"", screen);
+			float lapTime = UserBike.resultBoard.CalculateNowLapTime().time;
+			Run(runner, "wait 2");
+			Assert.Equal(lapTime, UserBike.resultBoard.CalculateNowLapTime().time);   // time stands still
+			screen = Run(runner, Pause + "2", "wait 1");
+			Assert.DoesNotContain("UI_InGame_Pause", screen);
+			Assert.True(UserBike.resultBoard.CalculateNowLapTime().time > lapTime);
+
+			Run(runner, "press Escape", "wait 0.5");
+			int ridden = (int)UserBike.mileage;
+			screen = Run(runner, Pause + "1", "wait 2");
+			Assert.Equal(helmets - 2, GameData.instance.helmet.value);   // the restart takes its helmet
+			ridden = GameData.instance.mileage.value - 3000;   // the distance ridden (a frame more after Resume), and the new race's penalty
+			Assert.InRange(ridden, 20, 80);
+			Assert.Contains(Skip, screen);
+			Assert.Equal(0f, UserBike.mileage);
+
+			Run(runner, Skip, "wait 6", Accelerator, "wait 2", "press Escape", "wait 0.5");
+			int ridden2 = (int)UserBike.mileage;
+			screen = Run(runner, Pause + "3", "wait 3");
+			Assert.StartsWith("scene: Lobby", screen);
+			Assert.Contains(Race + "Bottom/Campaign Button", screen);   // back on the race screen
+			Assert.InRange(GameData.instance.mileage.value - ridden, ridden2, ridden2 + 2);
+			Assert.Equal(0, Runtime.exceptionCount);
+		}
+
+		/// <summary>The finish box of the track, and a bike's sweep across it (as MotorbikeController's ForwardProcess casts it).</summary>
+		static RaycastHit Cross(bool forward)
+		{
+			Physics.Raycast(new Vector3(0f, 1f, forward ? -1f : 1f), forward ? Vector3.forward : Vector3.back, out RaycastHit hit, 2f, 1 << (int)GameEnvironment.Layer.ResultTrigger);
+			return hit;
+		}
+
+		[Fact]
+		public void TheFinishCountsALapForwardOnlyAfterTheStartCrossingOnceAndOneMoreCrossingForEachTheWrongWay()
+		{
+			Game.Start();
+			var finish = new GameObject("Finish") { layer = (int)GameEnvironment.Layer.ResultTrigger };
+			BoxCollider box = finish.AddComponent<BoxCollider>();
+			box.isTrigger = true;
+			box.size = new Vector3(80f, 10f, 0.2f);
+			var board = new ResultBoard();
+			int finishes = 0;
+			board.Reset();
+			board.onFinish = (bike, best, hadBest) => finishes++;
+			board.Start();
+			CTime time = CTime.instance;
+
+			time.realtimeSinceStartup += 3f;
+			board.CheckFinish(Cross(true), 2f, 0.02f);   // the grid is behind the line: this crossing starts lap 1
+			Assert.Equal(1, board.lap);
+			time.realtimeSinceStartup += 30f;
+			board.CheckFinish(Cross(true), 2f, 0.02f);
+			board.CheckFinish(Cross(true), 2f, 0.02f);   // the same crossing seen again
+			Assert.Equal(2, board.lap);
+			Assert.Equal(1, finishes);
+			Assert.InRange(board.lapTimes[0].time, 32.98f, 33f);
+
+			time.realtimeSinceStartup += 11f;
+			board.CheckFinish(Cross(false), 2f, 0.02f);   // back over the line the wrong way
+			Assert.Equal(1, board.wrongLap);
+			time.realtimeSinceStartup += 11f;
+			board.CheckFinish(Cross(true), 2f, 0.02f);   // and forward again: that only makes up for it
+			Assert.Equal(2, board.lap);
+			time.realtimeSinceStartup += 30f;
+			board.CheckFinish(Cross(true), 2f, 0.02f);
+			Assert.Equal(3, board.lap);
+			Assert.Equal(2, finishes);
+			Assert.Equal(board.lapTimes[0].time + board.lapTimes[1].time, board.totalLapTime.time, 3);
+		}
+	}
+}
