@@ -23,6 +23,9 @@ namespace GooglePlayGames
 		/// <summary>Test hook: the progress (0 to 100) reported for an achievement, 0 when none.</summary>
 		public static double DebugGetAchievementProgress(string achievementID) { return LocalSocialService.AchievementProgress(achievementID); }
 
+		/// <summary>Test hook: puts another player's best score (a rival, shown under its id) on a board.</summary>
+		public static void DebugSetScore(string board, string userID, long value, string metadata = null) { LocalSocialService.SetScore(board, userID, value, metadata); }
+
 		public static bool DebugLogEnabled { get; set; }
 
 		static PlayGamesPlatform _instance;

@@ -21,6 +21,8 @@ namespace Game.Tests
 		{
 			Mibelio.PlayerPrefs.DeleteAll();
 			ReviveSingletons();
+			// GameData's lap-time text (the default its loading falls back to) still holds the last game's table; a new process starts it empty.
+			typeof(GameData).GetField("_sb", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new System.Text.StringBuilder());
 			var runner = new CommandRunner(output ?? new StringWriter());
 			runner.Boot();
 			// The singletons that static fields create once per process went with the last game's objects; a new process makes them anew.

@@ -25,6 +25,15 @@ namespace UnityEngine.SocialPlatforms
 		}
 	}
 
+	/// <summary>Another player who has a score here (a rival that a test put on a board): a public profile named after its id.</summary>
+	internal sealed class LocalSocialProfile : IUserProfile
+	{
+		public string id { get; internal set; }
+		public string userName { get { return id; } }
+		public bool isFriend { get { return false; } }
+		public Texture2D image { get { return null; } }
+	}
+
 	/// <summary>One score row: the player's best (lowest: the boards here are lap times) and the metadata sent with it.</summary>
 	internal sealed class LocalScore
 	{
@@ -66,6 +75,23 @@ namespace UnityEngine.SocialPlatforms
 				row.order = ++_order;
 			}
 			return true;
+		}
+
+		/// <summary>Another player's best on a board (a test's rival); no sign-in needed.</summary>
+		internal static void SetScore(string board, string userID, long value, string metadata)
+		{
+			List<LocalScore> rows;
+			if (!_boards.TryGetValue(board, out rows)) _boards[board] = rows = new List<LocalScore>();
+			rows.RemoveAll(r => r.userID == userID);
+			rows.Add(new LocalScore { userID = userID, value = value, metadata = metadata, order = ++_order });
+		}
+
+		/// <summary>Whether any board has a score of this player.</summary>
+		internal static bool HasScores(string userID)
+		{
+			foreach (List<LocalScore> rows in _boards.Values)
+				if (rows.Exists(r => r.userID == userID)) return true;
+			return false;
 		}
 
 		/// <summary>The board's rows, best (lowest) first; ties go to the earlier report.</summary>

@@ -21,12 +21,13 @@ namespace UnityEngine
 			if (callback != null) callback(ok);
 		}
 
-		/// <summary>Answers the profiles it knows (only the local player); unknown ids are left out.</summary>
+		/// <summary>Answers the profiles it knows (the local player, and other players with a score); unknown ids are left out.</summary>
 		public static void LoadUsers(string[] userIDs, Action<IUserProfile[]> callback)
 		{
 			var found = new List<IUserProfile>();
 			foreach (string id in userIDs ?? new string[0])
 				if (id == LocalSocialService.localUser.id) found.Add(LocalSocialService.localUser);
+				else if (LocalSocialService.HasScores(id)) found.Add(new LocalSocialProfile { id = id });
 			if (callback != null) callback(found.ToArray());
 		}
 

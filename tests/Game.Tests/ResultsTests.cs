@@ -1,0 +1,330 @@
+using System;
+using System.IO;
+using GooglePlayGames;
+using Player;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>[results]: a finished race pays the rewards of its type and saves them; the result screen's buttons.</summary>
+	public class ResultsTests : IDisposable
+	{
+		const string Root2D = "UI Root (2D)/", Race = Root2D + "UI_Race/", Root3D = "UI Root (3D)/", Result = Root3D + "UI_InGame_Result/";
+		const string Reward = Result + "Reward Record/Reward/", Record = Result + "Reward Record/Record/", Page = Result + "Reward Record/Page Button";
+		const string Lobby = Result + "Bottom RCA/Lobby Button", Restart = Result + "Bottom RCA/Restart Button", Advertise = Result + "Bottom RCA/Advertise Button";
+		const string Skip = Root3D + "UI_InGame_Intro/Shadow", Top = "UI_Top/Information/";
+		const string Amateur = Race + "Campaign/Root/Scroll View/0/AMATEUR", FirstRace = Race + "Campaign/Sub Root/Scroll View/0/Left";
+		const string Practice = Race + "Practice/Scroll View/0/Left", WorldRecord = Race + "World Record/Scroll View/0/Left";
+		const string Board = "leaderboard_world_record_1";
+
+		static string Run(CommandRunner runner, params string[] commands)
+		{
+			foreach (string c in commands) runner.Execute(c.StartsWith("wait") || c.StartsWith("press") || c.StartsWith("touch") ? c : "click " + c);
+			return runner.Screen();
+		}
+
+		static string Label(string path, string text) { return path + " label=\"" + text + "\""; }
+
+		/// <summary>A first run to the lobby, then RACE with its tutorial and reward explanation dismissed (as RaceTests does).</summary>
+		static CommandRunner ToRaceScreen()
+		{
+			UI_Race.showInsideIndex = -1;
+			UI_Lobby.playSkippableAdvertiseCount = 0;   // no skippable ad in the first three leavings of a result
+			var runner = Game.Start();
+			Run(runner, "wait 6", Root2D + "UI_Initialize/Title/Touch To Start", "wait 4", "press Escape", "wait 1", "press Escape", "wait 1",
+				"press Escape", "wait 1", Root2D + "UI_Lobby/Total Information/Tap/Upgrade Button", "wait 1",
+				"press Escape", "wait 1", "press Escape", "wait 1", "press Escape", "wait 1", Root2D + "UI_Lobby/Race Button", "wait 2");
+			for (int i = 0; i < 5; i++) runner.Execute("press Escape");
+			runner.Execute("wait 1");
+			GameSetting.instance.controller = GameSetting.Controller.Button;
+			return runner;
+		}
+
+		/// <summary>The world-record list: its public-profile message dismissed and a country picked.</summary>
+		static void ToWorldRecords(CommandRunner runner)
+		{
+			Run(runner, Race + "Bottom/World Record Button", "wait 1", "press Escape", "wait 1",
+				Root2D + "UI_SelectCountry/Scroll View/0/Flag 2", "wait 1", Root2D + "UI_SelectCountry/Quit Button", "wait 1");
+		}
+
+		/// <summary>A new process on the same save.</summary>
+		static CommandRunner Relaunch()
+		{
+			Game.ReviveSingletons();
+			Mibelio.PlayerPrefs.table.Clear();
+			Mibelio.PlayerPrefs.Load();
+			var runner = new CommandRunner(new StringWriter());
+			runner.Boot();
+			Run(runner, "wait 6", Root2D + "UI_Initialize/Title/Touch To Start", "wait 4");
+			return runner;
+		}
+
+		static MotorbikeController UserBike { get { return InGameManager.instance.userLink.motorbike; } }
+		static bool Finished { get { return InGameManager.instance != null && InGameManager.instance.lapPosition != -1; } }
+
+		/// <summary>The Button controller ridden by one finger (as RaceTests' Ride): the accelerator, or an arrow while the road bends away.</summary>
+		static void Ride(CommandRunner runner, float seconds)
+		{
+			for (float t = 0; t < seconds && !Finished; t += 0.1f)
+			{
+				MotorbikeController bike = UserBike;
+				Vector3 position = bike.model.root.position, forward = bike.model.root.forward;
+				Vector3 ahead = InGameManager.instance.roadData.GetDrivingPoint(bike.roadDistanceFromLine + 30f, 0f, bike.roadLineIndex) - position;
+				forward.y = ahead.y = 0f;
+				bool left = forward.x * ahead.z - forward.z * ahead.x > 0f;
+				runner.Execute(Vector3.Angle(forward, ahead) <= 6f || bike.speed.now < 60f ? "touch 1200 100" : left ? "touch 60 100" : "touch 290 100");
+				runner.Execute("wait 0.1");
+			}
+			runner.Execute("release");
+		}
+
+		static void WaitForFinish(CommandRunner runner, float seconds)
+		{
+			for (float t = 0; t < seconds && !Finished; t += 0.5f) runner.Execute("wait 0.5");
+		}
+
+		/// <summary>
+		/// A rule test's finish: after a short ride, the race ends at a given place (and total time) the way UI_InGame_Main's
+		/// finish hands it on: the HUD closes, the place and the distance are set and the result screen is shown.
+		/// </summary>
+		static string FinishAt(CommandRunner runner, int place, float totalTime = 0f)
+		{
+			Run(runner, Skip, "wait 6", "touch 1200 100", "wait 3", "release");
+			if (totalTime > 0f) UserBike.resultBoard.totalLapTime.time = totalTime;
+			GameObject.Find(Root3D + "UI_InGame_Main").GetComponent<UI_InGame_Main>().Close();
+			InGameManager.instance.lapPosition = place;
+			InGameManager.instance.mileage = UserBike.mileage;
+			UI_InGame_Result.Show(null);
+			return Run(runner, "wait 4");
+		}
+
+		public void Dispose()
+		{
+			Runtime.Reset();
+			UI_Lobby.ui_RaceLoad = false;
+			UI_Race.showInsideIndex = -1;
+		}
+
+		[Fact]
+		public void ACampaignPodiumPaysStarsTheClearCoinThePlaceCoinAndExperienceOpensTheNextRaceAndIsSavedAndShownInTheLobby()
+		{
+			var runner = ToRaceScreen();
+			// The player stand-in has one finger: it cannot hold the accelerator and steer at once, as a rider needs to keep up
+			// with the AI riders. The game's own administrator switch lets the AI ride the player's bike instead.
+			GameSetting.instance.administratorUserAI = true;
+			GameData data = GameData.instance;
+			GameData.CampaignData amateur1 = data.campaignGroupDatas[0].amateurs[0], amateur2 = data.campaignGroupDatas[0].amateurs[1];
+			Assert.Equal(-1, amateur2.star);
+			int coin = data.coin.value, mileage = data.mileage.value;
+			UnityEngine.Random.seed = 5;
+			Run(runner, Amateur, "wait 1", FirstRace, "wait 4", Skip);
+			WaitForFinish(runner, 90);
+			int place = InGameManager.instance.lapPosition, ridden = (int)InGameManager.instance.mileage;
+			Assert.InRange(place, 1, 3);
+			int placeCoin = new[] { 0, 300, 200, 100 }[place];
+
+			string screen = Run(runner, "wait 4");
+			Assert.Contains(Label(Reward + "Title", "Complete Campaign"), screen);
+			Assert.Contains(Reward + "Stars/" + (4 - place), screen);   // 3, 2 or 1 stars for 1st, 2nd or 3rd
+			Assert.Contains(Label(Reward + "Position/Value", UI_RaceRewardExplain.LapPositionToString(place)), screen);
+			Assert.Contains(Label(Reward + "Special/Contents", "Clear reward"), screen);
+			Assert.Contains(Label(Reward + "Special/Coin/Value", "500"), screen);
+			Assert.Contains(Label(Reward + "Basic/Coin/Value", placeCoin.ToString()), screen);
+			Assert.Contains(Label(Reward + "Basic/Experience/Value", "5"), screen);
+			Assert.Contains(Label(Reward + "Level/Bar/Value", "5/10"), screen);
+			Assert.Contains(Label(Reward + "Mileage/Value", GameEnvironment.instance.ToLocalizeDistanceString(ridden, 1000D, true)), screen);
+			Assert.InRange(ridden, 1800, 2100);   // two laps of 942 m and the run from the grid
+			Assert.Equal(4 - place, amateur1.star);
+			Assert.Equal(0, amateur2.star);   // the next race is open
+			Assert.Equal(coin + placeCoin + 500, data.coin.value);
+			Assert.Equal(mileage + ridden, data.mileage.value);
+
+			screen = Run(runner, Page, "wait 0.5");
+			Assert.Contains(Label(Record + "Campaign/Right", UserBike.resultBoard.totalLapTime.sTime + "\n\n" + UserBike.resultBoard.bestLapTime.sTime + "\n\n"
+				+ UserBike.resultBoard.lapTimes[0].sTime + "\n" + UserBike.resultBoard.lapTimes[1].sTime), screen);
+
+			screen = Run(runner, Lobby, "wait 3");
+			Assert.StartsWith("scene: Lobby", screen);
+			Assert.Contains(Label(Race + Top + "Coin Label", (coin + placeCoin + 500).ToString("N0")), screen);
+			Assert.Contains(FirstRace + "/Stars/" + (4 - place) + " ", screen);   // the race card's stars
+			Assert.DoesNotContain(Race + "Campaign/Sub Root/Scroll View/0/Right/Stars", screen);
+			Assert.Equal(mileage + ridden, data.mileage.value);   // credited once
+
+			runner.Execute("quit");
+			Relaunch();
+			data = GameData.instance;
+			Assert.Equal(4 - place, data.campaignGroupDatas[0].amateurs[0].star);
+			Assert.Equal(0, data.campaignGroupDatas[0].amateurs[1].star);
+			Assert.Equal(coin + placeCoin + 500, data.coin.value);
+			Assert.Equal(5, data.experience.value);
+			Assert.Equal(mileage + ridden, data.selectPurchaseMotorbike.mileage);
+			Assert.Equal(0, Runtime.exceptionCount);
+		}
+
+		[Fact]
+		public void CampaignStarsNeverGoDownTheClearCoinIsPaidOnceAndTheLevelRisesAtItsStep()
+		{
+			var runner = ToRaceScreen();
+			GameData data = GameData.instance;
+			GameData.CampaignData amateur1 = data.campaignGroupDatas[0].amateurs[0];
+			int coin = data.coin.value;
+			Run(runner, Amateur, "wait 1", FirstRace, "wait 4");
+			string screen = FinishAt(runner, 2);
+			Assert.Contains(Reward + "Stars/2", screen);
+			Assert.Contains(Label(Reward + "Special/Coin/Value", "500"), screen);
+			Assert.Contains(Label(Reward + "Basic/Coin/Value", "200"), screen);
+			Assert.Equal(2, amateur1.star);
+			Assert.Equal(coin += 700, data.coin.value);
+
+			Run(runner, Restart, "wait 4");
+			screen = FinishAt(runner, 3);
+			Assert.DoesNotContain(Reward + "Stars", screen);
+			Assert.Contains(Label(Reward + "Contents", "3rd"), screen);
+			Assert.DoesNotContain(Reward + "Special/Coin", screen);
+			Assert.Contains(Label(Reward + "Basic/Coin/Value", "100"), screen);
+			Assert.Equal(2, amateur1.star);
+			Assert.Equal(coin += 100, data.coin.value);
+			Assert.Equal(2, data.level.value);   // 10 experience: the level 2 step
+			Assert.Contains(Label(Reward + "Level/From Level", "Lv2"), screen);
+
+			Run(runner, Restart, "wait 4");
+			screen = FinishAt(runner, 1);
+			Assert.Contains(Reward + "Stars/3", screen);
+			Assert.DoesNotContain(Reward + "Special/Coin", screen);
+			Assert.Equal(3, amateur1.star);
+			Assert.Equal(coin + 300, data.coin.value);
+			Assert.Equal(0, Runtime.exceptionCount);
+		}
+
+		[Fact]
+		public void APracticeRecordEntersTheMapsLapTimeTableAndPaysTheNewRecordReward()
+		{
+			var runner = ToRaceScreen();
+			GameData data = GameData.instance;
+			int coin = data.coin.value, pieces = data.upgradeSpeedPiece.value + data.upgradeTorquePiece.value + data.upgradeCurvePiece.value + data.upgradeBrakePiece.value;
+			Run(runner, Race + "Bottom/Practice Button", "wait 1", Practice, "wait 4", Skip);
+			WaitForFinish(runner, 90);   // it rides itself
+			string time = UserBike.resultBoard.totalLapTime.sTime, best = UserBike.resultBoard.bestLapTime.sTime;
+			string screen = Run(runner, "wait 4");
+			Assert.Contains(Label(Reward + "Title", "New Record"), screen);
+			Assert.Contains(Label(Reward + "Contents", time), screen);
+			Assert.Contains(Label(Reward + "Basic/Experience/Value", "5"), screen);
+			Assert.Contains(Label(Reward + "Basic/Coin/Value", "200"), screen);
+			Assert.Contains(Reward + "Upgrade Pieces/Brake/Value", screen);
+			int newPieces = data.upgradeSpeedPiece.value + data.upgradeTorquePiece.value + data.upgradeCurvePiece.value + data.upgradeBrakePiece.value - pieces;
+			Assert.InRange(newPieces, 1, 3);
+			string blank = "\n2. __:__.___\n3. __:__.___\n4. __:__.___\n5. __:__.___\n6. __:__.___\n7. __:__.___\n8. __:__.___\n9. __:__.___";
+			screen = Run(runner, Page, "wait 0.5");
+			Assert.Contains(Label(Record + "Practice/Total Lap Time", "[FF1C1C]1. " + time + "[FFFFFF]" + blank), screen);
+			Assert.Contains(Label(Record + "Practice/Best Lap Time", "[FF1C1C]1. " + best + "[FFFFFF]" + blank), screen);
+
+			screen = Run(runner, Lobby, "wait 3");
+			Assert.Contains(Label(Practice + "/Total Lap Time", "1. " + time + blank), screen);
+			runner.Execute("quit");
+			Relaunch();
+			data = GameData.instance;
+			Assert.Equal(time, data.GetLapTimeData(GameData.RaceType.Practice, "Misano").totalLapTimes[0].sTime);
+			Assert.Equal(coin + 200, data.coin.value);
+			Assert.Equal(5, data.experience.value);
+			Assert.Equal(pieces + newPieces, data.upgradeSpeedPiece.value + data.upgradeTorquePiece.value + data.upgradeCurvePiece.value + data.upgradeBrakePiece.value);
+			Assert.Equal(0, Runtime.exceptionCount);
+		}
+
+		[Fact]
+		public void AWorldRecordIsReportedToTheLeaderboardItsFirstRankPaysTenOilAndTheRaceScreenListsIt()
+		{
+			PlayGamesPlatform.DebugReset();   // an empty board
+			var runner = ToRaceScreen();
+			int oil = GameData.instance.oil.value;
+			ToWorldRecords(runner);
+			Run(runner, WorldRecord, "wait 4", Skip, "wait 6");
+			Ride(runner, 60);
+			Assert.True(Finished);
+			string time = GameServiceHelper.ToLeaderboardTimeString(UserBike.resultBoard.totalLapTime.time);
+			string screen = Run(runner, "wait 4");
+			Assert.Contains(Label(Reward + "Title", "New Record"), screen);
+			Assert.Contains(Label(Reward + "Contents", "1. " + time), screen);
+			Assert.Contains(Label(Reward + "Basic/Oil/Value", "10"), screen);
+			Assert.Equal(oil + 10, GameData.instance.oil.value);
+			LeaderboardData mine = GameData.instance.worldRecordDatas[0].leaderboard.userData;
+			Assert.Equal(1, mine.rank);
+			Assert.Equal(UserBike.resultBoard.totalLapTime.time, mine.value, 2);
+
+			screen = Run(runner, Page, "wait 0.5");
+			Assert.Contains(Label(Record + "World Record/Records/1/User Name", "1. Player"), screen);
+			Assert.Contains(Record + "World Record/Records/1/Flag sprite=" + GameSetting.instance.country, screen);
+			Assert.Contains(Label(Record + "World Record/Records/2/Total Lap Time", "__:__.___"), screen);
+
+			screen = Run(runner, Lobby, "wait 3");
+			Assert.Contains(Label(WorldRecord + "/Records/1/User Name", "1. Player"), screen);
+			Assert.Contains(Label(WorldRecord + "/Records/1/Total Lap Time", GameServiceHelper.ToLeaderboardTimeString(mine.value)), screen);
+			Assert.Contains(Label(Race + Top + "Oil Label", (oil + 10).ToString("N0")), screen);
+			// the public-profile message again (a race was run); "do not show again today" is kept
+			Run(runner, Root2D + "UI_SetWorldRecordPublicProfileMessage/Do Not Show Again", Root2D + "UI_SetWorldRecordPublicProfileMessage/OK Button", "wait 1");
+			Assert.Equal(DateTime.Now.Day, GameSetting.instance.setWorldRecordPublicProfileMessages[0]);
+			Assert.Equal(0, Runtime.exceptionCount);
+		}
+
+		[Fact]
+		public void AWorldRecordPaysTheOilOfTheFirstRewardRowItsRankFitsAndOnlyForABetterRankOrTime()
+		{
+			PlayGamesPlatform.DebugReset();
+			var runner = ToRaceScreen();
+			for (int i = 0; i < 12; i++) PlayGamesPlatform.DebugSetScore(Board, "Rival " + (i + 1), 20000 + i * 1000);   // 20 s to 31 s
+			GameData data = GameData.instance;
+			int oil = data.oil.value;
+			ToWorldRecords(runner);
+			Run(runner, WorldRecord, "wait 4");
+			string screen = FinishAt(runner, 1, 40f);
+			Assert.Contains(Label(Reward + "Contents", "13. 00:40.000"), screen);
+			Assert.Equal(oil += 1, data.oil.value);   // "Else": any rank
+
+			Run(runner, Restart, "wait 4");
+			screen = FinishAt(runner, 1, 45f);
+			Assert.Contains(Label(Reward + "Title", "Complete World Record"), screen);
+			Assert.Equal(oil, data.oil.value);   // the board keeps the better 40 s: no better rank or time
+
+			Run(runner, Restart, "wait 4");
+			screen = FinishAt(runner, 1, 24.5f);
+			Assert.Contains(Label(Reward + "Contents", "6. 00:24.500\n↑13. 00:40.000"), screen);
+			Assert.Contains(Label(Reward + "Basic/Oil/Value", "5"), screen);   // "2nd-10th"
+			Assert.Equal(oil + 5, data.oil.value);
+			Assert.Equal(0, data.worldRecord.dayTry);
+			Assert.Equal(0, Runtime.exceptionCount);
+		}
+
+		[Fact]
+		public void TheResultButtonsLeaveOnlyOnceSettledOpenTheRepairsAndStatusPayTheWatchedAdAndRestart()
+		{
+			var runner = ToRaceScreen();
+			GameData data = GameData.instance;
+			Run(runner, Race + "Bottom/Practice Button", "wait 1", Practice, "wait 4", Skip);
+			WaitForFinish(runner, 90);
+			string screen = Run(runner, Lobby, "wait 0.5");   // still under the curtain: the rewards are not shown yet
+			Assert.StartsWith("scene: InGame - Misano", screen);
+			Assert.DoesNotContain(Result + "Reward Record", screen);
+
+			screen = Run(runner, "wait 4", Reward + "Engine Oil/Enable Repair Button", "wait 1");
+			Assert.Contains(Label(Reward + "Engine Oil/Value", SingleTool.ToStringN_(data.selectPurchaseMotorbike.engineOilConditionRatio * 100f) + "%"), screen);
+			Assert.Contains(Label(Root3D + "UI_PurchaseEngineOil/Title", "ENGINE OIL"), screen);
+			screen = Run(runner, "press Escape", "wait 1", Reward + "Tire/Enable Repair Button", "wait 1");
+			Assert.Contains(Label(Root3D + "UI_PurchaseTire/Title", "TIRE"), screen);
+			screen = Run(runner, "press Escape", "wait 1", Reward + "Motorbike Status/Button", "wait 1");
+			Assert.Contains(Label(Root3D + "UI_MotorbikeStatus/Motorbike/Title", data.selectMotorbike.data.fullName), screen);
+
+			int oil = data.oil.value;
+			screen = Run(runner, "press Escape", "wait 1", Advertise, "wait 6");   // the ads stand-in: watched to the end
+			Assert.Equal(oil + 5, data.oil.value);
+			Assert.Contains(Label(Root3D + "UI_ProductPopup/Contents", "+5"), screen);
+			Assert.DoesNotContain(Result + "Bottom RCA", screen);
+			Assert.Contains(Result + "Bottom RC/Lobby Button", screen);
+
+			int helmets = data.helmet.value;
+			screen = Run(runner, "press Escape", "wait 1", Result + "Bottom RC/Restart Button", "wait 4");
+			Assert.Contains(Skip, screen);   // the race again, for its helmet
+			Assert.Equal(helmets - 1, data.helmet.value);
+			Assert.Equal(0, Runtime.exceptionCount);
+		}
+	}
+}
