@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using Player;
+using UnityEngine;
 
 namespace Game.Tests
 {
@@ -20,15 +21,103 @@ namespace Game.Tests
 		public static CommandRunner Start(StringWriter output = null)
 		{
 			Mibelio.PlayerPrefs.DeleteAll();
-			ReviveSingletons();
 			// GameData's lap-time text (the default its loading falls back to) still holds the last game's table; a new process starts it empty.
 			typeof(GameData).GetField("_sb", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new System.Text.StringBuilder());
+			return Launch(output);
+		}
+
+		/// <summary>A new process: the player boots, and the singletons that static fields create once per process are made anew.</summary>
+		static CommandRunner Launch(StringWriter output = null)
+		{
+			ReviveSingletons();
+			UI_Lobby.playSkippableAdvertiseCount = 0;   // a new process has left no race yet, so no skippable ad is due
 			var runner = new CommandRunner(output ?? new StringWriter());
 			runner.Boot();
-			// The singletons that static fields create once per process went with the last game's objects; a new process makes them anew.
 			CTime.instance = CTime.NewInstance(true);
 			RunOnGameThread.instance = RunOnGameThread.NewInstance(true);
 			return runner;
+		}
+
+		public const string Touch = "click UI Root (2D)/UI_Initialize/Title/Touch To Start";
+
+		/// <summary>Runs the player's commands (a bare path is clicked) and returns what the screen shows.</summary>
+		public static string Run(CommandRunner runner, params string[] commands)
+		{
+			foreach (string c in commands)
+				runner.Execute(Array.IndexOf(new[] { "wait", "click", "press", "touch", "release", "screen", "quit" }, c.Split(' ')[0]) >= 0 ? c : "click " + c);
+			return runner.Screen();
+		}
+
+		/// <summary>From the start, the logo and sign-in, to the touch and the lobby.</summary>
+		public static string ToLobby(CommandRunner runner) { return Run(runner, "wait 6", Touch, "wait 4"); }
+
+		/// <summary>A first run to a clear lobby: the bonus and reward popups closed, the lobby tutorial stepped through (its step 2 waits for the Upgrade tab).</summary>
+		public static CommandRunner FirstRunToLobby()
+		{
+			var runner = Start();
+			ToLobby(runner);
+			Run(runner, "press Escape", "wait 1", "press Escape", "wait 1", "press Escape", "wait 1", "UI Root (2D)/UI_Lobby/Total Information/Tap/Upgrade Button", "wait 1",
+				"press Escape", "wait 1", "press Escape", "wait 1", "press Escape", "wait 1");
+			return runner;
+		}
+
+		/// <summary>A new process on the same save file: the file is backed up and read again, nothing else is kept.</summary>
+		public static CommandRunner Relaunch()
+		{
+			Mibelio.PlayerPrefs.Backup();
+			Mibelio.PlayerPrefs.table.Clear();
+			Mibelio.PlayerPrefs.Load();
+			return Launch();
+		}
+
+		/// <summary>Quits the running game (if any) and plays a new process on the same save to the lobby.</summary>
+		public static CommandRunner RelaunchToLobby(CommandRunner previous = null)
+		{
+			previous?.Execute("quit");
+			CommandRunner runner = Relaunch();
+			ToLobby(runner);
+			return runner;
+		}
+
+		/// <summary>A first run to the lobby, then RACE with its first-time tutorial and reward explanation dismissed.</summary>
+		public static CommandRunner ToRaceScreen(Action beforeRace = null)
+		{
+			UI_Race.showInsideIndex = -1;   // a new process opens the race screen on the campaign groups
+			var runner = FirstRunToLobby();
+			beforeRace?.Invoke();
+			Run(runner, "UI Root (2D)/UI_Lobby/Race Button", "wait 2");
+			for (int i = 0; i < 5; i++) runner.Execute("press Escape");   // four tutorial steps, then the reward explanation
+			runner.Execute("wait 1");
+			return runner;
+		}
+
+		public static MotorbikeController UserBike { get { return InGameManager.instance.userLink.motorbike; } }
+		public static bool Finished { get { return InGameManager.instance != null && InGameManager.instance.lapPosition != -1; } }
+
+		/// <summary>
+		/// A player on the Button controller: holds the accelerator, and holds the left or right arrow instead while the road
+		/// 30 m ahead bends away by more than 6 degrees (at speed; slower, the accelerator), until done or the time is up.
+		/// </summary>
+		public static void Ride(CommandRunner runner, Func<bool> done, float seconds)
+		{
+			for (float t = 0; t < seconds && !done(); t += 0.1f)
+			{
+				MotorbikeController bike = UserBike;
+				Vector3 position = bike.model.root.position, forward = bike.model.root.forward;
+				Vector3 ahead = InGameManager.instance.roadData.GetDrivingPoint(bike.roadDistanceFromLine + 30f, 0f, bike.roadLineIndex) - position;
+				forward.y = ahead.y = 0f;
+				bool left = forward.x * ahead.z - forward.z * ahead.x > 0f;
+				runner.Execute(Vector3.Angle(forward, ahead) <= 6f || bike.speed.now < 60f ? "touch 1200 100" : left ? "touch 60 100" : "touch 290 100");
+				runner.Execute("wait 0.1");
+			}
+		}
+
+		/// <summary>A test may stop in the middle of a race: the race and its leftovers go before the next game starts.</summary>
+		public static void EndRace()
+		{
+			Runtime.Reset();
+			UI_Lobby.ui_RaceLoad = false;
+			UI_Race.showInsideIndex = -1;
 		}
 
 		/// <summary>Application.Quit told every singleton it is gone for good (true in a real process, which then ends); a new game in this process needs them back.</summary>

@@ -4,29 +4,13 @@ using Xunit;
 
 namespace Game.Tests
 {
+	using static Game;
+
 	/// <summary>[garage-shop]: buying bikes, suits and helmets in the shop, the shop's refusals, and equipping owned items in the garage.</summary>
 	public class GarageShopTests
 	{
 		const string Shop = "UI Root (2D)/UI_Shop/", Garage = "UI Root (2D)/UI_Garage/";
 		const string No = "click UI Root (2D)/UI_Popup/Buttons/1", OK = No, Yes = "click UI Root (2D)/UI_Popup/Buttons/2";
-
-		static string Run(CommandRunner runner, params string[] commands)
-		{
-			foreach (string c in commands) runner.Execute(c);
-			return runner.Screen();
-		}
-
-		/// <summary>A first run into the shop: the lobby's bonus and reward popups and its tutorial dismissed (as in LobbyTests).</summary>
-		static CommandRunner ToShop()
-		{
-			var runner = Game.Start();
-			Run(runner, "wait 6", "click UI Root (2D)/UI_Initialize/Title/Touch To Start", "wait 4",
-				"press Escape", "wait 1", "press Escape", "wait 1", "press Escape", "wait 1",
-				"click UI Root (2D)/UI_Lobby/Total Information/Tap/Upgrade Button", "wait 1",
-				"press Escape", "wait 1", "press Escape", "wait 1", "press Escape", "wait 1",
-				"click UI Root (2D)/UI_Lobby/Shop Button", "wait 3");
-			return runner;
-		}
 
 		/// <summary>A buy button, "buy?" Yes, "purchased" OK, then "use it?" Yes or No.</summary>
 		static string Buy(CommandRunner runner, string button, bool use)
@@ -45,22 +29,11 @@ namespace Game.Tests
 			Buy(runner, "Helmet List/1/Oil Button", false);
 		}
 
-		/// <summary>A new process on the same save file.</summary>
-		static GameData Relaunch()
-		{
-			Game.ReviveSingletons();
-			Mibelio.PlayerPrefs.table.Clear();
-			Mibelio.PlayerPrefs.Load();
-			var runner = new CommandRunner(new StringWriter());
-			runner.Boot();
-			runner.Execute("wait 6");
-			return GameData.instance;
-		}
-
 		[Fact]
 		public void ShopSellsABikeAndASuitForCoinsAndAHelmetForOil()
 		{
-			var runner = ToShop();
+			var runner = FirstRunToLobby();
+			Run(runner, "click UI Root (2D)/UI_Lobby/Shop Button", "wait 3");
 			GameData data = GameData.instance;
 			int coin = data.coin.value, oil = data.oil.value;
 			BuyBikeSuitHelmet(runner, true);
@@ -71,7 +44,8 @@ namespace Game.Tests
 			Assert.Contains("Motorbike Explain/Model label=\"2015 RC300 Blue\"", Run(runner, "click " + Shop + "UI_Top/Information/Quit Button", "wait 3"));
 			Assert.Equal(0, UnityEngine.Runtime.exceptionCount);
 
-			data = Relaunch();
+			Run(Relaunch(), "wait 6");
+			data = GameData.instance;
 			Assert.Equal(coin - 800, data.coin.value);
 			Assert.Equal(oil - 5, data.oil.value);
 			Assert.True(data.ContainsPurchaseMotorbike(1) && data.ContainsPurchaseSuit(1) && data.ContainsPurchaseHelmet(1));
@@ -80,7 +54,8 @@ namespace Game.Tests
 		[Fact]
 		public void ShopRefusesTooLowALevelTooFewCoinsAndTooLittleOilAndSellsNothing()
 		{
-			var runner = ToShop();
+			var runner = FirstRunToLobby();
+			Run(runner, "click UI Root (2D)/UI_Lobby/Shop Button", "wait 3");
 			GameData data = GameData.instance;
 			int coin = data.coin.value;
 
@@ -104,7 +79,8 @@ namespace Game.Tests
 		[Fact]
 		public void GarageEquipsAnotherOwnedBikeSuitAndHelmetAndTheChoiceIsSaved()
 		{
-			var runner = ToShop();
+			var runner = FirstRunToLobby();
+			Run(runner, "click UI Root (2D)/UI_Lobby/Shop Button", "wait 3");
 			BuyBikeSuitHelmet(runner, false);
 			Run(runner, "click " + Shop + "UI_Top/Information/Quit Button", "wait 3", "click UI Root (2D)/UI_Lobby/Garage Button", "wait 3");
 
@@ -115,7 +91,8 @@ namespace Game.Tests
 			Assert.Contains("Motorbike Explain/Model label=\"2015 RC300 Blue\"", Run(runner, "click " + Garage + "UI_Top/Information/Quit Button", "wait 3"));
 			Assert.Equal(0, UnityEngine.Runtime.exceptionCount);
 
-			GameData data = Relaunch();   // what the next race reads: GameData's selected bike, suit and helmet
+			Run(Relaunch(), "wait 6");
+			GameData data = GameData.instance;   // what the next race reads: GameData's selected bike, suit and helmet
 			Assert.Equal(1, data.selectMotorbike.data.ID);
 			Assert.Equal(1, data.selectPurchaseSuit.ID);
 			Assert.Equal(1, data.selectPurchaseHelmet.ID);

@@ -10,40 +10,13 @@ using Xunit;
 
 namespace Game.Tests
 {
+	using static Game;
+
 	/// <summary>[lobby-jobs]: events, settings, country, user, cloud, game-service menu, tutorial, screenshot, deep-link reward.</summary>
 	public class LobbyJobsTests
 	{
 		const string Root = "UI Root (2D)/", Lobby = Root + "UI_Lobby/", Top = Lobby + "UI_Top/Information/", Set = Root + "UI_Setting/";
 		const string Games = Lobby + "Google Play Games/", Yes = "click " + Root + "UI_Popup/Buttons/2";
-		const string Touch = "click " + Root + "UI_Initialize/Title/Touch To Start";
-
-		static string Run(CommandRunner runner, params string[] commands)
-		{
-			foreach (string c in commands) runner.Execute(c.StartsWith("wait") || c.StartsWith("press") || c.StartsWith("click") ? c : "click " + c);
-			return runner.Screen();
-		}
-
-		/// <summary>A first run up to a clear lobby: the bonus popups closed, the lobby tutorial stepped through.</summary>
-		static CommandRunner FirstRun()
-		{
-			var runner = Game.Start();
-			Run(runner, "wait 6", Touch, "wait 4", "press Escape", "wait 1", "press Escape", "wait 1", "press Escape", "wait 1",
-				Lobby + "Total Information/Tap/Upgrade Button", "wait 1", "press Escape", "wait 1", "press Escape", "wait 1", "press Escape", "wait 1");
-			return runner;
-		}
-
-		/// <summary>A new process on the same save file, played to the lobby.</summary>
-		static CommandRunner Relaunch(CommandRunner runner)
-		{
-			runner.Execute("quit");
-			Game.ReviveSingletons();
-			Mibelio.PlayerPrefs.table.Clear();
-			Mibelio.PlayerPrefs.Load();
-			runner = new CommandRunner(new StringWriter());
-			runner.Boot();
-			Run(runner, "wait 6", Touch, "wait 4");
-			return runner;
-		}
 
 		/// <summary>Records what reaches the device stand-in, as "Class.method(args)".</summary>
 		static List<string> RecordDevice(Func<string, string, object> answer = null)
@@ -56,7 +29,7 @@ namespace Game.Tests
 		[Fact]
 		public void AReachedEventIsClaimedOnceFromItsPopupAndStaysClaimed()
 		{
-			var runner = FirstRun();
+			var runner = FirstRunToLobby();
 			string screen = Run(runner, Lobby + "Total Information/Upgrade/Speed/Upgrade Button", "wait 2");   // C class first upgrade: -100 coin
 			Assert.Contains("UI_EventPopup/Contents label=\"C Class Motorbike First Upgrade\"", screen);
 			Assert.Contains("Event Button/Highlight", screen);
@@ -68,7 +41,7 @@ namespace Game.Tests
 			Assert.Contains("Coin Label label=\"1,100\"", screen);
 			Assert.DoesNotContain("Event Button/Highlight", screen);
 
-			screen = Run(Relaunch(runner), Lobby + "Event Button", "wait 1");
+			screen = Run(RelaunchToLobby(runner), Lobby + "Event Button", "wait 1");
 			Assert.Contains("Coin Label label=\"1,100\"", screen);
 			Assert.Contains("UI_Event/Scroll View/7/Title label=\"C Class Motorbike First Upgrade\"", screen);
 			Assert.Contains("UI_Event/Scroll View/7/Achieve", screen);
@@ -79,7 +52,7 @@ namespace Game.Tests
 		[Fact]
 		public void LeavingTheSettingsSavesAndAppliesThemAndTheNextStartKeepsThem()
 		{
-			var runner = FirstRun();
+			var runner = FirstRunToLobby();
 			Run(runner, Lobby + "Settings Button", "wait 1", Set + "Display/Graphics/Low", Set + "Display/Camera/Wide", Set + "Display/Driving Guide/Off",
 				Set + "Tabs/Controller Button", Set + "Controller/Type/Button", Set + "Tabs/User Button", Set + "User/Language/Korean", Set + "Tabs/Audio Button");
 			GameObject.Find(Set + "Audio/BGM").GetComponent<UIScrollBar>().value = 0.4f;   // the player's drag of the BGM bar
@@ -91,7 +64,7 @@ namespace Game.Tests
 			Assert.Equal(0.4f, AudioController.instance.categorys[0].volume, 3);
 			Assert.Equal("Korean", Localization.language);
 
-			Relaunch(runner);
+			RelaunchToLobby(runner);
 			Assert.Equal(0.4f, AudioController.instance.categorys[0].volume, 3);
 			GameSetting s = GameSetting.instance;
 			Assert.Equal((GameSetting.Graphics.Low, GameSetting.Camera.Wide, false, GameSetting.Controller.Button, "Korean", 0.2f),
@@ -101,7 +74,7 @@ namespace Game.Tests
 		[Fact]
 		public void ACountryPickedFromTheWorldRecordTabOrTheSettingsFlagShowsInBothScreens()
 		{
-			var runner = FirstRun();
+			var runner = FirstRunToLobby();
 			string T = Root + "UI_Tutorial/Next Button";
 			Run(runner, Lobby + "Race Button", "wait 2", T, "wait 1", T, "wait 1", T, "wait 1", T, "wait 1", Root + "UI_RaceRewardExplain/Close Button", "wait 1");
 			string screen = Run(runner, Root + "UI_Race/Bottom/World Record Button", "wait 2");   // no country yet: the picker opens
@@ -120,7 +93,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheUserScreenCopiesTheIDAndSigningOutAndInRestartsIntoTheLobby()
 		{
-			var runner = FirstRun();
+			var runner = FirstRunToLobby();
 			List<string> device = RecordDevice();
 			string screen;
 			try { screen = Run(runner, Top + "User Button", "wait 1", Root + "UI_User/ID Copy Button", "wait 1"); }
@@ -146,7 +119,7 @@ namespace Game.Tests
 		{
 			string cloud = Path.Combine(Game.dataPath, "SavedGames", UI_Lobby.CLOUD_FILENAME);
 			if (File.Exists(cloud)) File.Delete(cloud);
-			var runner = FirstRun();
+			var runner = FirstRunToLobby();
 			Run(runner, Lobby + "Game Service Button", "wait 1");
 			string screen = Run(runner, Games + "Load Cloud Button", "wait 1", Yes, "wait 1");
 			Assert.Contains("UI_Popup/Contents label=\"There is no data to be loaded from the Google Cloud.\"", screen);
@@ -163,7 +136,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheGameServiceMenuReachesPlayGamesAndWithoutSignInAsksToSignIn()
 		{
-			var runner = FirstRun();
+			var runner = FirstRunToLobby();
 			int lines = UnityEngine.Debug.lines.Count;
 			Run(runner, Lobby + "Game Service Button", "wait 1", Games + "Achievement Button", Games + "Leaderboard Button");
 			Assert.Equal(new[] { "Social.ShowAchievementsUI", "Social.ShowLeaderboardUI" }, UnityEngine.Debug.lines.Skip(lines).Where(l => l.StartsWith("Social.Show")));
@@ -207,7 +180,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheTopBarCameraCapturesSavesAJpegAndSharesIt()
 		{
-			var runner = FirstRun();
+			var runner = FirstRunToLobby();
 			string screen = Run(runner, Top + "Camera Button", "wait 1");
 			Assert.Contains("UI_Capture/Action/Android/Save Button", screen);
 			List<string> device = RecordDevice();
@@ -230,7 +203,7 @@ namespace Game.Tests
 		[Fact]
 		public void ALiveOpsDeepLinkRewardIsPaidOnceInTheLobbyWithItsPopup()
 		{
-			var runner = FirstRun();
+			var runner = FirstRunToLobby();
 			int coin = GameData.instance.coin.value;
 			runner.Execute("quit");
 			Game.ReviveSingletons();
@@ -248,7 +221,7 @@ namespace Game.Tests
 			Assert.Contains("UI_ProductPopup/Contents label=\"+500\"", screen);
 			Assert.Contains("Coin Label label=\"" + (coin + 500).ToString("N0") + "\"", Run(runner, Root + "UI_ProductPopup/OK Button", "wait 1"));
 
-			screen = Run(Relaunch(runner), "wait 1");
+			screen = Run(RelaunchToLobby(runner), "wait 1");
 			Assert.DoesNotContain("UI_ProductPopup", screen);
 			Assert.Contains("Coin Label label=\"" + (coin + 500).ToString("N0") + "\"", screen);
 		}

@@ -7,38 +7,19 @@ using Xunit;
 
 namespace Game.Tests
 {
+	using static Game;
+
 	/// <summary>[lobby]: from the start through sign-in and "touch to start" to the lobby; save and restore; quitting.</summary>
 	public class LobbyTests
 	{
-		const string Touch = "click UI Root (2D)/UI_Initialize/Title/Touch To Start";
 		const string No = "click UI Root (2D)/UI_Popup/Buttons/1", Yes = "click UI Root (2D)/UI_Popup/Buttons/2";
 		const string QuitQuestion = "UI_Popup/Contents label=\"Are you sure you want to quit the game?\"";
 		static readonly string Dat = Path.Combine(Game.dataPath, "MibelioPlayerPrefs.dat");
 
-		static string Run(CommandRunner runner, params string[] commands)
-		{
-			foreach (string c in commands) runner.Execute(c);
-			return runner.Screen();
-		}
-
-		static string ToLobby(CommandRunner runner) { return Run(runner, "wait 6", Touch, "wait 4"); }
-
-		/// <summary>A new process: the save file is backed up and read again, nothing else is kept.</summary>
-		static CommandRunner Relaunch()
-		{
-			Game.ReviveSingletons();
-			Mibelio.PlayerPrefs.Backup();
-			Mibelio.PlayerPrefs.table.Clear();
-			Mibelio.PlayerPrefs.Load();
-			var runner = new CommandRunner(new StringWriter());
-			runner.Boot();
-			return runner;
-		}
-
 		[Fact]
 		public void StartShowsTheCountsAndTheSelectedBike()
 		{
-			string screen = ToLobby(Game.Start());
+			string screen = ToLobby(Start());
 			GameData data = GameData.instance;
 			Assert.StartsWith("scene: Lobby", screen);
 			Assert.Contains("UI_Top/Information/Level Label label=\"" + data.level.value.ToString("N0") + "\"", screen);

@@ -5,6 +5,8 @@ using Xunit;
 
 namespace Game.Tests
 {
+	using static Game;
+
 	/// <summary>[race]: choose a race and ride it to the finish line; the checks before a race; pause.</summary>
 	public class RaceTests : IDisposable
 	{
@@ -13,49 +15,7 @@ namespace Game.Tests
 		const string FirstRace = Race + "Campaign/Sub Root/Scroll View/0/Left", SecondRace = Race + "Campaign/Sub Root/Scroll View/0/Right";
 		const string Popup = Root2D + "UI_Popup/Contents label=", PopupOK = Root2D + "UI_Popup/Buttons/1";
 		const string Skip = Root3D + "UI_InGame_Intro/Shadow", Pause = Root3D + "UI_InGame_Pause/Buttons/";
-		const string Accelerator = "touch 1200 100", Left = "touch 60 100", Right = "touch 290 100";
-
-		static string Run(CommandRunner runner, params string[] commands)
-		{
-			foreach (string c in commands) runner.Execute(c.StartsWith("wait") || c.StartsWith("press") || c.StartsWith("touch") ? c : "click " + c);
-			return runner.Screen();
-		}
-
-		/// <summary>A first run to the lobby, then RACE with its first-time reward explanation and tutorial dismissed.</summary>
-		static CommandRunner ToRaceScreen(Action beforeRace = null)
-		{
-			UI_Race.showInsideIndex = -1;   // a new process opens the race screen on the campaign groups
-			var runner = Game.Start();
-			Run(runner, "wait 6", Root2D + "UI_Initialize/Title/Touch To Start", "wait 4", "press Escape", "wait 1", "press Escape", "wait 1",
-				"press Escape", "wait 1", Root2D + "UI_Lobby/Total Information/Tap/Upgrade Button", "wait 1",
-				"press Escape", "wait 1", "press Escape", "wait 1", "press Escape", "wait 1");
-			beforeRace?.Invoke();
-			Run(runner, Root2D + "UI_Lobby/Race Button", "wait 2");
-			for (int i = 0; i < 5; i++) runner.Execute("press Escape");   // four tutorial steps, then the reward explanation
-			runner.Execute("wait 1");
-			return runner;
-		}
-
-		static MotorbikeController UserBike { get { return InGameManager.instance.userLink.motorbike; } }
-		static bool Finished { get { return InGameManager.instance.lapPosition != -1; } }
-
-		/// <summary>
-		/// A player on the Button controller: holds the accelerator, and holds the left or right arrow instead while the road
-		/// 30 m ahead bends away by more than 6 degrees (at speed; slower, the accelerator), until done or the time is up.
-		/// </summary>
-		static void Ride(CommandRunner runner, Func<bool> done, float seconds)
-		{
-			for (float t = 0; t < seconds && !done(); t += 0.1f)
-			{
-				MotorbikeController bike = UserBike;
-				Vector3 position = bike.model.root.position, forward = bike.model.root.forward;
-				Vector3 ahead = InGameManager.instance.roadData.GetDrivingPoint(bike.roadDistanceFromLine + 30f, 0f, bike.roadLineIndex) - position;
-				forward.y = ahead.y = 0f;
-				bool left = forward.x * ahead.z - forward.z * ahead.x > 0f;
-				runner.Execute(Vector3.Angle(forward, ahead) <= 6f || bike.speed.now < 60f ? Accelerator : left ? Left : Right);
-				runner.Execute("wait 0.1");
-			}
-		}
+		const string Accelerator = "touch 1200 100";
 
 		static void WaitFor(CommandRunner runner, Func<bool> done, float seconds)
 		{
@@ -63,12 +23,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>A test may stop in the middle of a race: the race and its leftovers go before the next game starts.</summary>
-		public void Dispose()
-		{
-			Runtime.Reset();
-			UI_Lobby.ui_RaceLoad = false;
-			UI_Race.showInsideIndex = -1;
-		}
+		public void Dispose() { EndRace(); }
 
 		[Fact]
 		public void TheFirstAmateurRaceIsRiddenWithTheButtonsForTwoLapsAgainstThreeAIRidersAndHandedToTheResult()

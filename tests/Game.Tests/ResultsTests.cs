@@ -7,6 +7,8 @@ using Xunit;
 
 namespace Game.Tests
 {
+	using static Game;
+
 	/// <summary>[results]: a finished race pays the rewards of its type and saves them; the result screen's buttons.</summary>
 	public class ResultsTests : IDisposable
 	{
@@ -18,25 +20,12 @@ namespace Game.Tests
 		const string Practice = Race + "Practice/Scroll View/0/Left", WorldRecord = Race + "World Record/Scroll View/0/Left";
 		const string Board = "leaderboard_world_record_1";
 
-		static string Run(CommandRunner runner, params string[] commands)
-		{
-			foreach (string c in commands) runner.Execute(c.StartsWith("wait") || c.StartsWith("press") || c.StartsWith("touch") ? c : "click " + c);
-			return runner.Screen();
-		}
-
 		static string Label(string path, string text) { return path + " label=\"" + text + "\""; }
 
 		/// <summary>A first run to the lobby, then RACE with its tutorial and reward explanation dismissed (as RaceTests does).</summary>
 		static CommandRunner ToRaceScreen()
 		{
-			UI_Race.showInsideIndex = -1;
-			UI_Lobby.playSkippableAdvertiseCount = 0;   // no skippable ad in the first three leavings of a result
-			var runner = Game.Start();
-			Run(runner, "wait 6", Root2D + "UI_Initialize/Title/Touch To Start", "wait 4", "press Escape", "wait 1", "press Escape", "wait 1",
-				"press Escape", "wait 1", Root2D + "UI_Lobby/Total Information/Tap/Upgrade Button", "wait 1",
-				"press Escape", "wait 1", "press Escape", "wait 1", "press Escape", "wait 1", Root2D + "UI_Lobby/Race Button", "wait 2");
-			for (int i = 0; i < 5; i++) runner.Execute("press Escape");
-			runner.Execute("wait 1");
+			var runner = Game.ToRaceScreen();
 			GameSetting.instance.controller = GameSetting.Controller.Button;
 			return runner;
 		}
@@ -46,37 +35,6 @@ namespace Game.Tests
 		{
 			Run(runner, Race + "Bottom/World Record Button", "wait 1", "press Escape", "wait 1",
 				Root2D + "UI_SelectCountry/Scroll View/0/Flag 2", "wait 1", Root2D + "UI_SelectCountry/Quit Button", "wait 1");
-		}
-
-		/// <summary>A new process on the same save.</summary>
-		static CommandRunner Relaunch()
-		{
-			Game.ReviveSingletons();
-			Mibelio.PlayerPrefs.table.Clear();
-			Mibelio.PlayerPrefs.Load();
-			var runner = new CommandRunner(new StringWriter());
-			runner.Boot();
-			Run(runner, "wait 6", Root2D + "UI_Initialize/Title/Touch To Start", "wait 4");
-			return runner;
-		}
-
-		static MotorbikeController UserBike { get { return InGameManager.instance.userLink.motorbike; } }
-		static bool Finished { get { return InGameManager.instance != null && InGameManager.instance.lapPosition != -1; } }
-
-		/// <summary>The Button controller ridden by one finger (as RaceTests' Ride): the accelerator, or an arrow while the road bends away.</summary>
-		static void Ride(CommandRunner runner, float seconds)
-		{
-			for (float t = 0; t < seconds && !Finished; t += 0.1f)
-			{
-				MotorbikeController bike = UserBike;
-				Vector3 position = bike.model.root.position, forward = bike.model.root.forward;
-				Vector3 ahead = InGameManager.instance.roadData.GetDrivingPoint(bike.roadDistanceFromLine + 30f, 0f, bike.roadLineIndex) - position;
-				forward.y = ahead.y = 0f;
-				bool left = forward.x * ahead.z - forward.z * ahead.x > 0f;
-				runner.Execute(Vector3.Angle(forward, ahead) <= 6f || bike.speed.now < 60f ? "touch 1200 100" : left ? "touch 60 100" : "touch 290 100");
-				runner.Execute("wait 0.1");
-			}
-			runner.Execute("release");
 		}
 
 		static void WaitForFinish(CommandRunner runner, float seconds)
@@ -99,12 +57,7 @@ namespace Game.Tests
 			return Run(runner, "wait 4");
 		}
 
-		public void Dispose()
-		{
-			Runtime.Reset();
-			UI_Lobby.ui_RaceLoad = false;
-			UI_Race.showInsideIndex = -1;
-		}
+		public void Dispose() { EndRace(); }
 
 		[Fact]
 		public void ACampaignPodiumPaysStarsTheClearCoinThePlaceCoinAndExperienceOpensTheNextRaceAndIsSavedAndShownInTheLobby()
@@ -152,7 +105,7 @@ namespace Game.Tests
 			Assert.Equal(mileage + ridden, data.mileage.value);   // credited once
 
 			runner.Execute("quit");
-			Relaunch();
+			RelaunchToLobby();
 			data = GameData.instance;
 			Assert.Equal(4 - place, data.campaignGroupDatas[0].amateurs[0].star);
 			Assert.Equal(0, data.campaignGroupDatas[0].amateurs[1].star);
@@ -222,7 +175,7 @@ namespace Game.Tests
 			screen = Run(runner, Lobby, "wait 3");
 			Assert.Contains(Label(Practice + "/Total Lap Time", "1. " + time + blank), screen);
 			runner.Execute("quit");
-			Relaunch();
+			RelaunchToLobby();
 			data = GameData.instance;
 			Assert.Equal(time, data.GetLapTimeData(GameData.RaceType.Practice, "Misano").totalLapTimes[0].sTime);
 			Assert.Equal(coin + 200, data.coin.value);
@@ -239,7 +192,8 @@ namespace Game.Tests
 			int oil = GameData.instance.oil.value;
 			ToWorldRecords(runner);
 			Run(runner, WorldRecord, "wait 4", Skip, "wait 6");
-			Ride(runner, 60);
+			Ride(runner, () => Finished, 60);
+			runner.Execute("release");
 			Assert.True(Finished);
 			string time = GameServiceHelper.ToLeaderboardTimeString(UserBike.resultBoard.totalLapTime.time);
 			string screen = Run(runner, "wait 4");

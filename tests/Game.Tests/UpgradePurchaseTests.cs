@@ -10,39 +10,20 @@ using Xunit;
 
 namespace Game.Tests
 {
+	using static Game;
+
 	/// <summary>[upgrade-purchase]: upgrades on the lobby's panel, repair, the purchase screens, ads and real money.</summary>
 	public class UpgradePurchaseTests
 	{
 		const string Root = "UI Root (2D)/", Info = Root + "UI_Lobby/Total Information/", Top = Root + "UI_Lobby/UI_Top/Information/";
 		const string OK = "click " + Root + "UI_Popup/Buttons/1", Yes = "click " + Root + "UI_Popup/Buttons/2";
-		const string Touch = "click " + Root + "UI_Initialize/Title/Touch To Start";
-
-		static string Run(CommandRunner runner, params string[] commands)
-		{
-			foreach (string c in commands) runner.Execute(c);
-			return runner.Screen();
-		}
 
 		static string Label(string path, string text) { return path + " label=\"" + text + "\""; }
-
-		/// <summary>A first run to the lobby with its first-run popups and tutorial done (the tutorial leaves the Upgrade tab open).</summary>
-		static CommandRunner Lobby()
-		{
-			var runner = Game.Start();
-			Run(runner, "wait 6", Touch, "wait 4", "press Escape", "wait 1", "press Escape", "wait 1", "press Escape", "wait 1",
-				"click " + Info + "Tap/Upgrade Button", "wait 1", "press Escape", "wait 1", "press Escape", "wait 1", "press Escape", "wait 1");
-			return runner;
-		}
 
 		/// <summary>A new process on the save file, to the lobby: what was saved.</summary>
 		static GameData Reload(out CommandRunner runner)
 		{
-			Game.ReviveSingletons();
-			Mibelio.PlayerPrefs.table.Clear();
-			Mibelio.PlayerPrefs.Load();
-			runner = new CommandRunner(new StringWriter());
-			runner.Boot();
-			Run(runner, "wait 6", Touch, "wait 4");
+			runner = RelaunchToLobby();
 			return GameData.instance;
 		}
 
@@ -54,7 +35,7 @@ namespace Game.Tests
 		[Fact]
 		public void UpgradeSpendsAPieceAndTheStepsCoinsRaisesTheStatIsSavedAndEndsAtTheTopLevel()
 		{
-			var runner = Lobby();
+			var runner = FirstRunToLobby();
 			string speed = Info + "Upgrade/Speed/";
 			Assert.Contains(Label(speed + "Next/Value1", "(0) 180"), runner.Screen());
 
@@ -86,7 +67,7 @@ namespace Game.Tests
 		[Fact]
 		public void TooFewCoinsForAnUpgradeSaysCoinIsLowAndOffersTheCoinShop()
 		{
-			var runner = Lobby();
+			var runner = FirstRunToLobby();
 			GameData.instance.coin.value = 50;
 			Assert.Contains("UI_Popup/Contents label=\"Coin is low.\"", Run(runner, "click " + Info + "Upgrade/Torque/Upgrade Button", "wait 1"));
 			Assert.Contains(Root + "UI_PurchaseCoin/Scroll View/0/Oil Button", Run(runner, OK, "wait 1"));
@@ -97,7 +78,7 @@ namespace Game.Tests
 		[Fact]
 		public void RepairFitsTheNewItemAtFullConditionPaidInOilOrCoins()
 		{
-			var runner = Lobby();
+			var runner = FirstRunToLobby();
 			GameData data = GameData.instance;
 			GameData.PurchaseMotorbike bike = data.selectPurchaseMotorbike;
 			bike.mileageAfterEngineOilChange = 15000;   // as if raced 15 km on the 20 km oil and the 30 km tire
@@ -131,7 +112,7 @@ namespace Game.Tests
 		[Fact]
 		public void OilBuysCoinsHelmetsAndAPieceBoxWhoseMachineGrantsPiecesAndTooLittleOilSaysSo()
 		{
-			var runner = Lobby();
+			var runner = FirstRunToLobby();
 			GameData data = GameData.instance;
 			int oil = data.oil.value, coin = data.coin.value, helmet = data.helmet.value, pieces = Pieces(data).Sum();
 
@@ -163,7 +144,7 @@ namespace Game.Tests
 		[Fact]
 		public void AnAdPaysOnlyWhenWatchedToTheEndAndSpendsADailyTryAndStartsTheCooldown()
 		{
-			var runner = Lobby();
+			var runner = FirstRunToLobby();
 			GameData data = GameData.instance;
 			TimeItemData ad = data.oil_UpgradePieceAdvertise;
 			int oil = data.oil.value;
@@ -201,7 +182,7 @@ namespace Game.Tests
 			AndroidJavaObject.DebugAnswer = (cls, name, args) => { if (cls.Contains("InappBilling")) billing.Add(name); return null; };
 			try
 			{
-				var runner = Lobby();
+				var runner = FirstRunToLobby();
 				GameData data = GameData.instance;
 				int oil = data.oil.value;
 				string screen = Run(runner, "click " + Top + "Oil Button", "wait 1", "click " + Root + "UI_PurchaseOil/Scroll View/1/Cash Button", "wait 1", Yes, "wait 1");
