@@ -11,7 +11,6 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return attachedTo; } }
 		public Transform transform { get { return attachedTo.transform; } }
-		public string tag { get { return attachedTo.tag; } set { attachedTo.tag = value; } }
 
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
@@ -33,16 +32,12 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return attachedTo.GetComponent(type); }
 		public T GetComponent<T>() { return attachedTo.GetComponent<T>(); }
-		public Component GetComponent(string type) { return attachedTo.GetComponent(type); }
 		public T[] GetComponents<T>() { return attachedTo.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() { return attachedTo.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return attachedTo.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return attachedTo.GetComponentInParent<T>(); }
 		public bool CompareTag(string tag) { return attachedTo.tag == tag; }
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { attachedTo.SendMessage(methodName, value, options); }
 		public void SendMessage(string methodName, SendMessageOptions options) { attachedTo.SendMessage(methodName, null, options); }
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { attachedTo.SendMessageUpwards(methodName, value, options); }
 		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { attachedTo.BroadcastMessage(methodName, value, options); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { attachedTo.BroadcastMessage(methodName, null, options); }
 	}
@@ -66,10 +61,6 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout = true;
-
-		public static void print(object message) { Debug.Log(message); }
-
 		public Coroutine StartCoroutine(IEnumerator routine) { return Runtime.StartCoroutine(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName, object value = null)
 		{
@@ -77,14 +68,9 @@ namespace UnityEngine
 			return routine == null ? null : Runtime.StartCoroutine(this, routine, methodName);
 		}
 		public void StopCoroutine(string methodName) { Runtime.StopCoroutines(this, c => c.methodName == methodName); }
-		public void StopCoroutine(IEnumerator routine) { Runtime.StopCoroutines(this, c => c.Runs(routine)); }
-		public void StopCoroutine(Coroutine routine) { Runtime.StopCoroutines(this, c => c == routine); }
 		public void StopAllCoroutines() { Runtime.StopCoroutines(this, c => true); }
 
 		public void Invoke(string methodName, float time) { Runtime.AddInvoke(this, methodName, time, -1f); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Runtime.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Runtime.CancelInvoke(this, null); }
-		public void CancelInvoke(string methodName) { Runtime.CancelInvoke(this, methodName); }
-		public bool IsInvoking(string methodName) { return Runtime.IsInvoking(this, methodName); }
 	}
 }

@@ -39,11 +39,6 @@ namespace UnityEngine
 			_activeSelf = value;
 			if (wasActive != activeInHierarchy) Runtime.ActiveChanged(this, !wasActive);
 		}
-		public void SetActiveRecursively(bool state)
-		{
-			foreach (Transform child in transform) child.gameObject.SetActiveRecursively(state);
-			SetActive(state);
-		}
 
 		internal void Attach(Component c)
 		{
@@ -66,21 +61,11 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() { foreach (Component c in components) if (c is T t) return t; return default(T); }
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components) if (c.GetType().Name == type) return c;
-			return null;
-		}
 		public T[] GetComponents<T>()
 		{
 			var list = new List<T>();
 			foreach (Component c in components) if (c is T t) list.Add(t);
 			return list.ToArray();
-		}
-		public T GetComponentInChildren<T>()
-		{
-			T[] all = GetComponentsInChildren<T>();
-			return all.Length > 0 ? all[0] : default(T);
 		}
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
@@ -94,15 +79,6 @@ namespace UnityEngine
 			foreach (Component c in go.components) if (c is T t) list.Add(t);
 			foreach (Transform child in go.transform) Collect(child.gameObject, includeInactive, list);
 		}
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = transform; t != null; t = t.parent)
-			{
-				T found = t.gameObject.GetComponent<T>();
-				if (found != null) return found;
-			}
-			return default(T);
-		}
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
@@ -110,12 +86,6 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool received = false;
-			for (Transform t = transform; t != null; t = t.parent) received |= Runtime.Send(t.gameObject, methodName, value);
-			if (!received && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
 		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			bool received = Broadcast(this, methodName, value);
@@ -162,12 +132,6 @@ namespace UnityEngine
 				GameObject found = FindByName(child.gameObject, name);
 				if (found != null) return found;
 			}
-			return null;
-		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			foreach (GameObject go in Runtime.AllGameObjects()) if (go.activeInHierarchy && go.tag == tag) return go;
 			return null;
 		}
 	}

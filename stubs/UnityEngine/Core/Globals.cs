@@ -54,7 +54,6 @@ namespace UnityEngine
 		public static Vector3 acceleration { get; set; }
 		public static Touch[] touches { get { return held.ToArray(); } }
 		public static int touchCount { get { return held.Count; } }
-		public static Touch GetTouch(int index) { return held[index]; }
 		public static bool GetButtonDown(string buttonName) { return buttonsDown.Contains(buttonName); }
 		public static string[] GetJoystickNames() { return new string[0]; }
 
@@ -120,7 +119,7 @@ namespace UnityEngine
 		public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; }
 	}
 
-	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+	public static class SleepTimeout { public const int NeverSleep = -1; }
 
 	public static class Debug
 	{
@@ -134,11 +133,8 @@ namespace UnityEngine
 			Console.Error.WriteLine(line);
 		}
 		public static void Log(object message) { Write("", message); }
-		public static void Log(object message, Object context) { Write("", message); }
 		public static void LogWarning(object message) { Write("Warning: ", message); }
-		public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
 		public static void LogError(object message) { Write("Error: ", message); }
-		public static void LogError(object message, Object context) { Write("Error: ", message); }
 		public static void LogException(Exception exception) { Write("Exception: ", exception); }
 	}
 }

@@ -14,8 +14,6 @@ namespace UnityEngine
 		public string name { get { return NameOwner()._name; } set { NameOwner()._name = value ?? ""; } }
 		internal virtual Object NameOwner() { return this; }
 
-		public int GetInstanceID() { return instanceID; }
-
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 
 		public static bool operator ==(Object a, Object b)
@@ -39,15 +37,8 @@ namespace UnityEngine
 		}
 
 		public static Object Instantiate(Object original) { return Cloner.Instantiate(original); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object copy = Cloner.Instantiate(original, t => { t.position = position; t.rotation = rotation; });
-			return copy;
-		}
 		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Instantiate(original); }
 
-		public static Object FindObjectOfType(Type type) { Object[] all = FindObjectsOfType(type); return all.Length > 0 ? all[0] : null; }
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			var found = new List<Object>();

@@ -8,19 +8,8 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-	public class ScriptableObject : Object
-	{
-		public static ScriptableObject CreateInstance(Type type)
-		{
-			var so = (ScriptableObject)Activator.CreateInstance(type, true);
-			so.name = "";
-			Serializer.FillDefaults(so);
-			Runtime.Call(so, "Awake");
-			Runtime.Call(so, "OnEnable");
-			return so;
-		}
-		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-	}
+
+	public class ScriptableObject : Object { }
 
 	public class TextAsset : Object
 	{
@@ -28,7 +17,6 @@ namespace UnityEngine
 		public TextAsset() : this(new byte[0]) { }
 		internal TextAsset(byte[] data) { this.data = data; }
 		public string text { get { return Encoding.UTF8.GetString(data); } }
-		public byte[] bytes { get { return data; } }
 	}
 
 	public static class Resources
@@ -46,7 +34,6 @@ namespace UnityEngine
 		}
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
 		public static Object Load(string path, Type systemTypeInstance)
 		{
@@ -220,7 +207,7 @@ namespace UnityEngine
 	internal static class Cloner
 	{
 		/// <summary>Object.Instantiate: a deep copy of the object's tree, its inner references pointing into the copy, then woken.</summary>
-		internal static Object Instantiate(Object original, Action<Transform> place = null)
+		internal static Object Instantiate(Object original)
 		{
 			if (original is ScriptableObject || !(original is GameObject || original is Component))
 			{
@@ -238,7 +225,6 @@ namespace UnityEngine
 				clone = Copy(source, null, map);
 				foreach (var pair in map) if (pair.Key is Component from) Serializer.CopyFields(from, pair.Value, map);
 				clone.name = source.name + "(Clone)";
-				place?.Invoke(clone.transform);
 			}
 			finally { Runtime.loading--; }
 			Runtime.Activate(clone);

@@ -245,7 +245,6 @@ namespace UnityEngine
 			invocations.Add(new Invocation { owner = owner, methodName = name, due = Time.time + delay, repeat = repeat });
 		}
 		internal static void CancelInvoke(MonoBehaviour owner, string name) { invocations.RemoveAll(i => i.owner == owner && (name == null || i.methodName == name)); }
-		internal static bool IsInvoking(MonoBehaviour owner, string name) { return invocations.Exists(i => i.owner == owner && i.methodName == name); }
 
 		// ---- scenes -----------------------------------------------------------------------------------------
 
@@ -306,9 +305,6 @@ namespace UnityEngine
 			Broadcast("OnApplicationQuit");
 			quitRequested = true;
 		}
-
-		/// <summary>Sends OnApplicationPause(paused) to every active script, as the device does when the app goes to the background.</summary>
-		public static void Pause(bool paused) { Broadcast("OnApplicationPause", paused); }
 
 		/// <summary>Forgets every object and timer: a fresh player (tests start each game anew).</summary>
 		public static void Reset()
