@@ -20,9 +20,6 @@ namespace GooglePlayGames
 		/// <summary>Test hook: signs out and forgets every score, achievement and the refuse switch (saved-game files stay on disk).</summary>
 		public static void DebugReset() { LocalSocialService.Reset(); }
 
-		/// <summary>Test hook: the progress (0 to 100) reported for an achievement, 0 when none.</summary>
-		public static double DebugGetAchievementProgress(string achievementID) { return LocalSocialService.AchievementProgress(achievementID); }
-
 		/// <summary>Test hook: puts another player's best score (a rival, shown under its id) on a board.</summary>
 		public static void DebugSetScore(string board, string userID, long value, string metadata = null) { LocalSocialService.SetScore(board, userID, value, metadata); }
 

@@ -113,12 +113,6 @@ namespace UnityEngine.SocialPlatforms
 			return true;
 		}
 
-		internal static double AchievementProgress(string achievementID)
-		{
-			double value;
-			return _achievements.TryGetValue(achievementID ?? "", out value) ? value : 0d;
-		}
-
 		/// <summary>Saved games are files in a folder under Application.persistentDataPath.</summary>
 		internal static string SavedGamePath(string filename)
 		{
