@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Texture, Texture2D, RenderTexture and TextureFormat (the engine is absent here): pixels are kept in memory and encode to real PNG and JPEG bytes; nothing is drawn.
+// Stand-in for UnityEngine's Texture, Texture2D, RenderTexture and TextureFormat (the engine is absent here): pixels are kept in memory and encode to real PNG and JPEG bytes (SkiaSharp); nothing is drawn.
 using System;
 
 namespace UnityEngine
