@@ -30,7 +30,6 @@ namespace UnityEngine
 		internal bool atEndOfFrame;
 		internal YieldInstruction waitingOn;
 
-		internal bool Runs(IEnumerator routine) { foreach (IEnumerator e in stack) if (e == routine) return true; return false; }
 		internal override bool keepWaiting { get { return !done; } }
 	}
 }

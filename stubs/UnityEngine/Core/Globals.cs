@@ -17,7 +17,6 @@ namespace UnityEngine
 		public static float fixedDeltaTime = 0.02f;
 		public static float timeScale = 1f;
 		public static float realtimeSinceStartup { get; private set; }
-		public static float timeSinceLevelLoad { get; internal set; }
 		public static int frameCount { get; private set; }
 		public static int renderedFrameCount { get { return frameCount; } }
 
@@ -27,12 +26,11 @@ namespace UnityEngine
 			unscaledDeltaTime = step;
 			frameDelta = step * timeScale;
 			time += frameDelta;
-			timeSinceLevelLoad += frameDelta;
 			realtimeSinceStartup += step;
 		}
 		internal static void BeginFixed() { inFixed = true; fixedTime += fixedDeltaTime; }
 		internal static void EndFixed() { inFixed = false; }
-		internal static void Reset() { time = fixedTime = realtimeSinceStartup = timeSinceLevelLoad = frameDelta = 0f; frameCount = 0; timeScale = 1f; fixedDeltaTime = 0.02f; inFixed = false; }
+		internal static void Reset() { time = fixedTime = realtimeSinceStartup = frameDelta = 0f; frameCount = 0; timeScale = 1f; fixedDeltaTime = 0.02f; inFixed = false; }
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }

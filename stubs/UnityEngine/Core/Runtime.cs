@@ -114,7 +114,7 @@ namespace UnityEngine
 				if (c is Transform) { DestroyNow(c.gameObject); return; }
 				if (c.enableCalled) { c.enableCalled = false; Call(c, "OnDisable"); }
 				if (c.awoken) Call(c, "OnDestroy");
-				if (c is MonoBehaviour mb) { StopCoroutines(mb, co => true); CancelInvoke(mb, null); behaviours.Remove(mb); }
+				if (c is MonoBehaviour mb) { StopCoroutines(mb, co => true); CancelInvoke(mb); behaviours.Remove(mb); }
 				c.gameObject.components.Remove(c);
 				c.destroyed = true;
 			}
@@ -244,7 +244,7 @@ namespace UnityEngine
 		{
 			invocations.Add(new Invocation { owner = owner, methodName = name, due = Time.time + delay, repeat = repeat });
 		}
-		internal static void CancelInvoke(MonoBehaviour owner, string name) { invocations.RemoveAll(i => i.owner == owner && (name == null || i.methodName == name)); }
+		internal static void CancelInvoke(MonoBehaviour owner) { invocations.RemoveAll(i => i.owner == owner); }
 
 		// ---- scenes -----------------------------------------------------------------------------------------
 
@@ -257,7 +257,6 @@ namespace UnityEngine
 			Debug.Log("Loading level " + name);
 			foreach (GameObject root in roots.ToArray()) if (!root.dontDestroyOnLoad) DestroyNow(root);
 			Application.loadedLevelName = name;
-			Time.timeSinceLevelLoad = 0f;
 			SceneLoader.LoadScene(name);
 			Broadcast("OnLevelWasLoaded", Application.loadedLevel);
 		}
