@@ -1,9 +1,7 @@
-// Stand-in for the Vungle ads plugin (no ad network here): a blank ad that plays for 4 s of game time and then reports a completed view.
+// Stand-in for the Vungle ads plugin (no ad network here): plays the Unity Ads stand-in's blank ad (4 s of game time) and then reports a completed view.
 using System;
-using System.Collections;
-using System.Threading;
 using UnityEngine;
-using Object = UnityEngine.Object;
+using UnityEngine.Advertisements;
 
 public class AdFinishedEventArgs
 {
@@ -14,9 +12,6 @@ public class AdFinishedEventArgs
 
 public static class Vungle
 {
-	/// <summary>How long the blank ad plays, in seconds of game time.</summary>
-	const float PLAY_TIME = 4f;
-
 	static bool _playing;
 
 	public static event Action<bool> adPlayableEvent;
@@ -36,29 +31,15 @@ public static class Vungle
 		if (_playing) return;
 		_playing = true;
 		Debug.Log("Vungle: playing a blank ad");
-		var go = new GameObject("Vungle (blank ad)");
-		Object.DontDestroyOnLoad(go);
-		go.AddComponent<VungleBlankAdPlayer>().StartCoroutine(Play(go));
+		if (onAdStartedEvent != null) onAdStartedEvent();
+		BlankAdPlayer.Play("Vungle (blank ad)", () =>
+		{
+			_playing = false;
+			if (onAdFinishedEvent != null) onAdFinishedEvent(new AdFinishedEventArgs { IsCompletedView = true, TimeWatched = Advertisement.DebugPlayTime });
+			if (adPlayableEvent != null) adPlayableEvent(true);
+		});
 	}
 
 	public static void onPause() { }
 	public static void onResume() { }
-
-	static IEnumerator Play(GameObject go)
-	{
-		DateTime started = DateTime.Now;
-		if (onAdStartedEvent != null) onAdStartedEvent();
-		yield return new WaitForSeconds(PLAY_TIME);
-		// The game times the ad by the wall clock (DateTime.Now) and fails one shorter than 3 s, while the player runs game
-		// time as fast as it can: so the ad also lasts PLAY_TIME seconds of real time.
-		TimeSpan left = TimeSpan.FromSeconds(PLAY_TIME) - (DateTime.Now - started);
-		if (left > TimeSpan.Zero) Thread.Sleep(left);
-		_playing = false;
-		Object.Destroy(go);
-		if (onAdFinishedEvent != null) onAdFinishedEvent(new AdFinishedEventArgs { IsCompletedView = true, TimeWatched = PLAY_TIME });
-		if (adPlayableEvent != null) adPlayableEvent(true);
-	}
 }
-
-/// <summary>Hidden object that runs the blank ad's coroutine.</summary>
-internal class VungleBlankAdPlayer : MonoBehaviour { }

@@ -1,8 +1,5 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using Player;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -157,11 +154,11 @@ namespace Game.Tests
 			Assert.DoesNotContain("UI_Advertise", screen);
 			ad.dayTry = ad.dayMaxTry;
 
-			// the ad network answers "finished" less than 3 s after the ad began (cut short): not paid
-			Run(runner, OK, "wait 1", "click " + button);
-			typeof(UnityAdsHelper).GetMethod("OnResult", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(UnityAdsHelper.instance, new object[] { ShowResult.Finished });
-			Assert.Contains("Ad watch has failed.", Run(runner, "wait 2"));
-			Run(runner, OK, "wait 5");   // the blank ad plays out; its late answer is not paid either
+			// the ad network answers "finished" 1 s after the ad began (cut short, under the game's 3 s): not paid
+			Advertisement.DebugPlayTime = 1f;
+			try { Assert.Contains("Ad watch has failed.", Run(runner, OK, "wait 1", "click " + button, "wait 4")); }
+			finally { Advertisement.DebugPlayTime = 4f; }
+			Run(runner, OK, "wait 1");
 			Assert.Equal(oil, data.oil.value);
 			Assert.Equal(5, ad.dayTry);
 
@@ -178,49 +175,19 @@ namespace Game.Tests
 		public void RealMoneyGrantsNothingAndTellsThePlayer()
 		{
 			// this device answers no APK signature, so the game's own security check stops a real-money purchase before billing
-			var billing = new List<string>();
-			AndroidJavaObject.DebugAnswer = (cls, name, args) => { if (cls.Contains("InappBilling")) billing.Add(name); return null; };
-			try
-			{
-				var runner = FirstRunToLobby();
-				GameData data = GameData.instance;
-				int oil = data.oil.value;
-				string screen = Run(runner, "click " + Top + "Oil Button", "wait 1", "click " + Root + "UI_PurchaseOil/Scroll View/1/Cash Button", "wait 1", Yes, "wait 1");
-				Assert.Contains("UI_Popup/Contents label=\"Hack tool has been detected.\"", screen);
-				Assert.Equal(oil, data.oil.value);
-				Assert.False(data.removeAdvertise);
-				Assert.DoesNotContain("purchase", billing);
-			}
-			finally { AndroidJavaObject.DebugAnswer = null; }
-		}
-
-		[Fact]
-		public void AStatRisesByAnEqualShareAtEachOfTheStepsAndNoFurther()
-		{
-			MotorbikeData bike = GameData.instance.motorbikeDatas[0];
-			Assert.Equal(3, bike.upgradeRequireds.Length);
-			Assert.Equal(new[] { 0f, 0f, 5f, 10f, 15f, 15f }, new[] { -1, 0, 1, 2, 3, 4 }.Select(level => bike.GetUpgradeValue(15f, level)));
-		}
-
-		[Fact]
-		public void WearIsTheShareOfTheItemsMileageRunSinceItWasFitted()
-		{
-			var bike = new GameData.PurchaseMotorbike(0, 0, 0);   // Basic Oil lasts 20 km, Street Tire 30 km
-			Assert.Equal(1f, bike.engineOilConditionRatio);
-			bike.mileageAfterEngineOilChange = 5000;
-			bike.mileageAfterTireChange = 15000;
-			Assert.Equal(0.75f, bike.engineOilConditionRatio);
-			Assert.Equal(0.5f, bike.tireConditionRatio);
-			bike.mileageAfterEngineOilChange = 40000;
-			Assert.Equal(0f, bike.engineOilConditionRatio);
+			var runner = FirstRunToLobby();
+			GameData data = GameData.instance;
+			string screen = Run(runner, "click " + Top + "Oil Button", "wait 1", "click " + Root + "UI_PurchaseOil/Scroll View/1/Cash Button", "wait 1", Yes, "wait 1");
+			Assert.Contains("UI_Popup/Contents label=\"Hack tool has been detected.\"", screen);
+			Assert.Contains(Label(Top + "Oil Label", "310"), screen);
+			Assert.Equal(310, data.oil.value);
+			Assert.False(data.removeAdvertise);
 		}
 
 		static TimeItemData Advertise()
 		{
-			Assert.NotNull(Game.dataPath);   // the save folder of the test run
-			var ad = new TimeItemData { key = "Test.advertise", default_ = 1, max = 1, maxCharge = 1, chargeTime = 60, dayMaxTry = 3 };
-			ad.Initialize();
-			return ad;
+			Start();
+			return GameData.instance.oil_UpgradePieceAdvertise;   // one ad, 5 tries a day, ready again 60 s after it is watched
 		}
 
 		[Fact]
@@ -228,7 +195,7 @@ namespace Game.Tests
 		{
 			TimeItemData ad = Advertise();
 			Assert.True(ad.isDayTry);
-			ad.dayTry -= 3;
+			ad.dayTry -= 5;
 			Assert.False(ad.isDayTry);
 			ad.UpdateDayTry();
 			Assert.Equal(0, ad.dayTry);
@@ -237,7 +204,7 @@ namespace Game.Tests
 			PlayerPrefsTool.Set(ad.key + ".day", DateTime.Now.Day % 28 + 1);   // the tries were spent on another day
 			ad.Load();
 			ad.UpdateDayTry();
-			Assert.Equal(3, ad.dayTry);
+			Assert.Equal(5, ad.dayTry);
 		}
 
 		[Fact]

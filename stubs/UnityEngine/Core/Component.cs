@@ -32,12 +32,8 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return attachedTo.GetComponent(type); }
 		public T GetComponent<T>() { return attachedTo.GetComponent<T>(); }
-		public T[] GetComponents<T>() { return attachedTo.GetComponents<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return attachedTo.GetComponentsInChildren<T>(includeInactive); }
-		public bool CompareTag(string tag) { return attachedTo.tag == tag; }
 
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { attachedTo.SendMessage(methodName, value, options); }
-		public void SendMessage(string methodName, SendMessageOptions options) { attachedTo.SendMessage(methodName, null, options); }
 		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { attachedTo.BroadcastMessage(methodName, value, options); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { attachedTo.BroadcastMessage(methodName, null, options); }
 	}

@@ -225,7 +225,7 @@ namespace UnityEngine
 				if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
 				if (y is WaitForSeconds wait) co.resumeTime = Time.time + wait.seconds;
 				else if (y is WaitForEndOfFrame) co.atEndOfFrame = true;
-				else if (y is YieldInstruction instruction && !(y is WaitForFixedUpdate)) co.waitingOn = instruction;
+				else if (y is YieldInstruction instruction) co.waitingOn = instruction;
 				co.resumeFrame = Time.frameCount + 1;
 				return;
 			}

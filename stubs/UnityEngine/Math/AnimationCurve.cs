@@ -11,11 +11,9 @@ namespace UnityEngine
 		public float inTangent;
 		public float outTangent;
 
+		/// <summary>A key as a data file gives it, [time, value] (flat tangents).</summary>
 		public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = 0f; outTangent = 0f; }
-		public Keyframe(float time, float value, float inTangent, float outTangent)
-		{
-			this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
-		}
+
 	}
 
 	[Serializable]

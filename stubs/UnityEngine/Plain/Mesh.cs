@@ -44,16 +44,7 @@ namespace UnityEngine
 			}
 		}
 
-		public int subMeshCount
-		{
-			get { return _subMeshes.Count; }
-			set
-			{
-				if (value < 0) value = 0;
-				while (_subMeshes.Count > value) _subMeshes.RemoveAt(_subMeshes.Count - 1);
-				while (_subMeshes.Count < value) _subMeshes.Add(new int[0]);
-			}
-		}
+		public int subMeshCount { get { return _subMeshes.Count; } }
 
 		public int[] GetTriangles(int submesh)
 		{

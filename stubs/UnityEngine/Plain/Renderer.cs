@@ -92,7 +92,6 @@ namespace UnityEngine
 				}
 				return _sharedMesh;
 			}
-			set { _sharedMesh = value; _instancedBy = this; }
 		}
 	}
 }
