@@ -37,7 +37,7 @@ public class UI_Race : UI_BasicMonitor
     {
         base.Awake();
 
-        UI_Top.Show("RACE", TITLE_FRAME_COLOR, base.OnBack, OnQuit, this, true);
+        UI_Top.Show("RACE", TITLE_FRAME_COLOR, OnBack, OnQuit, this, true);
     }
 
     protected void OnEnable()

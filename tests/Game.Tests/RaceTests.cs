@@ -161,6 +161,19 @@ namespace Game.Tests
 			Assert.Equal(0, Runtime.exceptionCount);
 		}
 
+		[Fact]
+		public void TheBackArrowLeavesTheRaceListForTheGroupsAndThenTheScreenForTheLobby()
+		{
+			var runner = ToRaceScreen();
+			const string Back = Race + "UI_Top/Title/Back Button";
+			string screen = Run(runner, Amateur, "wait 1", Back, "wait 1");
+			Assert.Contains(Amateur, screen);
+			Assert.DoesNotContain(FirstRace, screen);
+			screen = Run(runner, Back, "wait 1");
+			Assert.DoesNotContain("UI_Race", screen);
+			Assert.Contains(Root2D + "UI_Lobby/Race Button", screen);
+		}
+
 		/// <summary>The finish box of the track, and a bike's sweep across it (as MotorbikeController's ForwardProcess casts it).</summary>
 		static RaycastHit Cross(bool forward)
 		{
