@@ -327,7 +327,7 @@ public class UI_Shop : UI_BasicMonitor {
                 // of 217.6 fills to about 0.5.
                 UILinker.speed.value = Data.speed / MAX_SPEED;
                 SetMotorbikePerformanceSlider(UILinker.speed);
-                UILinker.speedValue.text = GameEnvironment.instance.ToLocalizeSpeedString(Data.speed);
+                UILinker.speedValue.text = GameEnvironment.instance.ToLocalizeSpeedString(Data.speed, false);
                 UILinker.speedUnit.text = GameEnvironment.instance.localizeSpeedUnit;
 
                 UILinker.torque.value = Data.torque / MAX_TORQUE;
