@@ -45,10 +45,31 @@ public class UI_Shop : UI_BasicMonitor {
 
         #endregion
 
+        #region Variables (Private)
+
+        private bool _show;
+        private bool _visible;
+
+        private Vector3 _hidePosition = Vector3Tool.zero;
+        private Vector3 _showPosition = Vector3Tool.zero;
+        private Vector3 _targetPosition = Vector3Tool.zero;
+
+        #endregion
+
         #region Properties
 
         public bool show {
             set {
+                if(value == false) {
+                    _show = false;
+                    _targetPosition = _hidePosition;
+                }
+                else {
+                    _show = true;
+                    _visible = true;
+                    _targetPosition = _showPosition;
+                    transform.gameObject.SetActive(true);
+                }
             }
         }
 
@@ -57,12 +78,31 @@ public class UI_Shop : UI_BasicMonitor {
         #region Functions
 
         public void Initialize(bool show = false) {
+            _showPosition = transform.localPosition;
+            _hidePosition = _showPosition + hidePositionOffset;
+            this.show = show;
+            transform.localPosition = _targetPosition;
         }
 
         public void Update() {
+            if(Vector3Tool.Distance(transform.localPosition, _targetPosition) > 1.0f) {
+                transform.localPosition = Vector3Tool.Lerp(transform.localPosition, _targetPosition, CTime.instance.deltaTime / UI_FADE_POSITION_TIME);
+            }
+            else {
+                transform.localPosition = _targetPosition;
+                if(_visible && !_show) {
+                    _visible = false;
+                    transform.gameObject.SetActive(false);
+                }
+            }
         }
 
         public void EndUpdate() {
+            transform.localPosition = _targetPosition;
+            if(_visible && !_show) {
+                _visible = false;
+                transform.gameObject.SetActive(false);
+            }
         }
 
         #endregion
