@@ -1170,6 +1170,7 @@ public class UI_Shop : UI_BasicMonitor {
     #region Static Functions (Public)
 
     public static void SetMotorbikePerformanceSlider(UISlider slider) {
+        slider.foregroundWidget.color = MOTORBIKE_PERFORMANCE_COLOR.Lerp((slider.value - MOTORBIKE_PERFORMANCE_COLOR_BEGIN) / MOTORBIKE_PERFORMANCE_COLOR_DIV);
     }
 
     public static Color GetMotorbikeClassColor(string class_) {
