@@ -107,6 +107,7 @@ public class ContinuousHeightModelMeshEditor
 		}
 		_shadowWidth += shadowPadding;
 		_shadowHalfWidth = _shadowWidth / 2;
+		shadowMeshEditor.width = _shadowWidth;
 	}
 
 	public bool flipTriangles { get { return _flipTriangles; } set { _flipTriangles = value; _reverseFlipTriangles = !value; } }

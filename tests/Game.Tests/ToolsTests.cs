@@ -88,5 +88,20 @@ namespace Game.Tests
 			Assert.Equal(new Vector2(0, 0), m.uv[4]);
 			Assert.Equal(new Vector2(1, 1), m.uv[7]);
 		}
+
+		[Fact]
+		public void TheReadmesKerbExportsItsShadowWithUVsSteppedByTheProfilesWidestGapPlusPadding()
+		{
+			var kerb = new ContinuousHeightModelMeshEditor(
+				new[] { V(0.25f, 0, 0), V(0.25f, 0.3f, 0) },
+				new[] { V(-0.25f, 0, 0), V(-0.25f, 0.3f, 0) });
+			kerb.Add(V(4, 0, 0), Vector3.right);
+			kerb.Add(V(4, 0, 10), Vector3.right);
+			kerb.LastCap();
+			Mesh kerbShadow = kerb.shadowMeshEditor.meshEditor.BuildMesh();
+			string obj = ObjExporter.MeshToString(kerbShadow);
+			// 10 along the line over a 1.5 wide strip (gap 0.5 + padding 1)
+			Assert.Contains("vt 0 0\nvt 1 0\nvt 0 6.6666665\nvt 1 6.6666665\n", obj);
+		}
 	}
 }
