@@ -61,13 +61,28 @@ namespace Game.Tests
 			return runner;
 		}
 
-		/// <summary>A new process on the same save file: the file is backed up and read again, nothing else is kept.</summary>
+		/// <summary>A new process on the same save file, played in this one: the save is read again, nothing else is kept (the backup that a start makes is left to <see cref="Process"/>).</summary>
 		public static CommandRunner Relaunch()
 		{
-			Mibelio.PlayerPrefs.Backup();
 			Mibelio.PlayerPrefs.table.Clear();
 			Mibelio.PlayerPrefs.Load();
 			return Launch();
+		}
+
+		/// <summary>Plays the commands in a new player process on the test run's save folder and returns what it printed.</summary>
+		public static string Process(params string[] commands)
+		{
+			var start = new System.Diagnostics.ProcessStartInfo("dotnet", "Player.dll") { WorkingDirectory = AppContext.BaseDirectory, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+			using (var player = System.Diagnostics.Process.Start(start))
+			{
+				player.StandardInput.Write(string.Join("\n", commands) + "\n");
+				player.StandardInput.Close();
+				player.ErrorDataReceived += (sender, e) => { };
+				player.BeginErrorReadLine();
+				string output = player.StandardOutput.ReadToEnd();
+				player.WaitForExit();
+				return output;
+			}
 		}
 
 		/// <summary>Quits the running game (if any) and plays a new process on the same save to the lobby.</summary>

@@ -20,15 +20,13 @@ namespace Game.Tests
 		public void StartShowsTheCountsAndTheSelectedBike()
 		{
 			string screen = ToLobby(Start());
-			GameData data = GameData.instance;
 			Assert.StartsWith("scene: Lobby", screen);
-			Assert.Contains("UI_Top/Information/Level Label label=\"" + data.level.value.ToString("N0") + "\"", screen);
-			Assert.Contains("UI_Top/Information/Coin Label label=\"" + data.coin.value.ToString("N0") + "\"", screen);
-			Assert.Contains("UI_Top/Information/Oil Label label=\"" + data.oil.value.ToString("N0") + "\"", screen);
-			Assert.Contains("UI_Top/Information/Helmet Label label=\"" + data.helmet.value.ToString("N0") + "\"", screen);
-			MotorbikeData bike = data.selectPurchaseMotorbike.data;
-			Assert.Contains("Motorbike Explain/Company label=\"" + bike.companyName.ToUpper() + "\"", screen);
-			Assert.Contains("Motorbike Explain/Model label=\"" + bike.year + " " + bike.modelName + " " + bike.colorName + "\"", screen);
+			Assert.Contains("UI_Top/Information/Level Label label=\"1\"", screen);
+			Assert.Contains("UI_Top/Information/Coin Label label=\"1,000\"", screen);
+			Assert.Contains("UI_Top/Information/Oil Label label=\"10\"", screen);
+			Assert.Contains("UI_Top/Information/Helmet Label label=\"5\"", screen);
+			Assert.Contains("Motorbike Explain/Company label=\"ROSSA\"", screen);
+			Assert.Contains("Motorbike Explain/Model label=\"2015 RC300 Red\"", screen);
 			Assert.Equal(0, UnityEngine.Runtime.exceptionCount);
 		}
 
@@ -37,20 +35,19 @@ namespace Game.Tests
 		{
 			var runner = Game.Start();
 			ToLobby(runner);
-			int start = GameData.instance.oil.value;
 			Run(runner, "press Escape", "wait 1", "quit");   // the first-run bonus popup's OK gives 300 oil; quitting saves
 			Assert.True(File.Exists(Dat));
 
-			string screen = ToLobby(runner = Relaunch());
+			File.Delete(Dat + ".bak");
+			string screen = Process("wait 6", Touch, "wait 4", "screen", "quit");   // a new process: the game backs the save up and reads it
 			Assert.True(File.Exists(Dat + ".bak"));
-			Assert.Contains("Oil Label label=\"" + (start + 300).ToString("N0") + "\"", screen);
+			Assert.Contains("Oil Label label=\"310\"", screen);
 			Assert.DoesNotContain("UI_Tutorial", screen);   // the lobby tutorial was seen
 
-			runner.Execute("quit");
 			runner = Relaunch();
 			string oilHash = Mibelio.PlayerPrefs.table.Keys.Single(k => k.EndsWith("oil.value_A"));
 			Mibelio.PlayerPrefs.SetString(oilHash, new string('0', 32));
-			Assert.Contains("Oil Label label=\"" + start.ToString("N0") + "\"", ToLobby(runner));
+			Assert.Contains("Oil Label label=\"10\"", ToLobby(runner));
 			runner.Execute("quit");
 			Relaunch();
 		}
@@ -58,13 +55,7 @@ namespace Game.Tests
 		[Fact]
 		public void EscapeInTheLobbyAsksToQuitNoKeepsPlayingYesSavesAndQuits()
 		{
-			var runner = Game.Start();
-			ToLobby(runner);
-			// the first run's bonus and reward popups, then the lobby tutorial (its step 2 waits for the Upgrade tab)
-			Run(runner, "press Escape", "wait 1", "press Escape", "wait 1", "press Escape", "wait 1",
-				"click UI Root (2D)/UI_Lobby/Total Information/Tap/Upgrade Button", "wait 1",
-				"press Escape", "wait 1", "press Escape", "wait 1", "press Escape", "wait 1");
-
+			var runner = FirstRunToLobby();
 			Assert.Contains(QuitQuestion, Run(runner, "press Escape", "wait 1"));
 			string screen = Run(runner, No, "wait 1");
 			Assert.DoesNotContain("UI_Popup", screen);

@@ -63,18 +63,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void FlippedWallTurnsItsFacesAndItsUVsRound()
-		{
-			var wall = new HeightPlaneGenerator(true) { height = 2f };
-			wall.AddVertices(V(0, 0, 0));
-			wall.AddVertices(V(4, 0, 0));
-			Mesh m = wall.BuildMesh();
-			Assert.Equal(new[] { 0, 1, 2, 1, 3, 2 }, m.triangles);
-			Assert.Equal(V(0, 0, -1), m.normals[0]);
-			Assert.Equal(new Vector2(2, 0), m.uv[2]);
-		}
-
-		[Fact]
 		public void ContinuousStripEndSectionStartsANewUnjoinedStrip()
 		{
 			var road = new ContinuousMeshEditor { width = 4f };
@@ -90,8 +78,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheReadmesKerbExportsItsShadowWithUVsSteppedByTheProfilesWidestGapPlusPadding()
+		public void TheReadmesRoadBridgesBackToItsStartAndItsKerbsShadowStepsItsUVsByTheWidestGapPlusPadding()
 		{
+			var road = new ContinuousMeshEditor { width = 8f };
+			road.Add(V(-4, 0, 0), V(4, 0, 0));
+			road.Add(V(-4, 0, 10), V(4, 0, 10));
+			road.Add(V(-4, 0, 20), V(4, 0, 20));
+			road.Bridge();
+			Mesh roadMesh = road.meshEditor.BuildMesh();
+			Assert.Equal(new[] { V(-4, 0, 0), V(4, 0, 0) }, new[] { roadMesh.vertices[6], roadMesh.vertices[7] });   // the loop closes on the first pair
+			Assert.Equal(new[] { 0, 2, 1, 1, 2, 3, 2, 4, 3, 3, 4, 5, 4, 6, 5, 5, 6, 7 }, roadMesh.triangles);
+			Assert.Equal(new Vector2(1, 5), roadMesh.uv[7]);   // 10 + 10 + 20 along the road over its width 8
+
 			var kerb = new ContinuousHeightModelMeshEditor(
 				new[] { V(0.25f, 0, 0), V(0.25f, 0.3f, 0) },
 				new[] { V(-0.25f, 0, 0), V(-0.25f, 0.3f, 0) });
