@@ -160,20 +160,20 @@ namespace Game.Tests
 			IgaworksUnityPluginAOS.DebugCalls.Clear();
 			var runner = Game.Start();
 			string T = Root + "UI_Tutorial/", Message = "UI_Tutorial/UI_Message/Action/Contents label=";
-			Assert.Contains(Message + "\"Tutorial1\"", Run(runner, "wait 6", Touch, "wait 4", "press Escape", "wait 1", "press Escape", "wait 1"));
+			Assert.Contains(Message + "\"Here you can see the condition of your motorbike's engine oil and tires. They wear out as you ride, so press REPAIR to restore them.\"", Run(runner, "wait 6", Touch, "wait 4", "press Escape", "wait 1", "press Escape", "wait 1"));
 			string screen = Run(runner, T + "Next Button", "wait 1");
-			Assert.Contains(Message + "\"Tutorial2\"", screen);
+			Assert.Contains(Message + "\"Tap UPGRADE to open the upgrade tab.\"", screen);
 			Assert.DoesNotContain("UI_Tutorial/Next Button", screen);   // step 2 waits for the Upgrade tab
-			Assert.Contains(Message + "\"Tutorial3\"", Run(runner, Lobby + "Total Information/Tap/Upgrade Button", "wait 1"));
-			Assert.Contains(Message + "\"Tutorial4\"", Run(runner, T + "Next Button", "wait 1"));
-			Assert.Contains(Message + "\"Tutorial5\"", Run(runner, T + "Next Button", "wait 1"));
+			Assert.Contains(Message + "\"Spend upgrade pieces and coins here to raise your motorbike's speed, torque, curve and brake.\"", Run(runner, Lobby + "Total Information/Tap/Upgrade Button", "wait 1"));
+			Assert.Contains(Message + "\"Open SETTINGS to change the graphics, the controller, the sound and the language.\"", Run(runner, T + "Next Button", "wait 1"));
+			Assert.Contains(Message + "\"Buy new motorbikes, suits and helmets in the SHOP, and choose what you ride in the GARAGE.\"", Run(runner, T + "Next Button", "wait 1"));
 			Assert.DoesNotContain("UI_Tutorial", Run(runner, T + "Next Button", "wait 1"));
 			Assert.Contains("Adbrix.firstTimeExperience(end_tutorial)", IgaworksUnityPluginAOS.DebugCalls);
 
-			Assert.Contains(Message + "\"Tutorial6\"", Run(runner, Lobby + "Race Button", "wait 2"));   // the race tutorial, on the first race screen
-			Assert.Contains(Message + "\"Tutorial7\"", Run(runner, T + "Next Button", "wait 1"));
-			Assert.Contains(Message + "\"Tutorial8\"", Run(runner, T + "Next Button", "wait 1"));
-			Assert.Contains(Message + "\"Tutorial9\"", Run(runner, T + "Next Button", "wait 1"));
+			Assert.Contains(Message + "\"These are the CAMPAIGN rewards: coins and experience for your finishing position and for clearing a race.\"", Run(runner, Lobby + "Race Button", "wait 2"));   // the race tutorial, on the first race screen
+			Assert.Contains(Message + "\"These are the WORLD RECORD rewards: oil for your world rank in the time attack.\"", Run(runner, T + "Next Button", "wait 1"));
+			Assert.Contains(Message + "\"These are the PRACTICE rewards: a small reward for finishing, and more for a new record.\"", Run(runner, T + "Next Button", "wait 1"));
+			Assert.Contains(Message + "\"Choose a class and a race type here to see its campaign rewards.\"", Run(runner, T + "Next Button", "wait 1"));
 			Assert.DoesNotContain("UI_Tutorial", Run(runner, T + "Next Button", "wait 1"));
 		}
 
