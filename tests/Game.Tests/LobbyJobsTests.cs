@@ -63,6 +63,7 @@ namespace Game.Tests
 			Assert.Equal(1, DistanceLOD.beginLevel);   // Low graphics: LOD from level 1 (High starts at 0)
 			Assert.Equal(0.4f, AudioController.instance.categorys[0].volume, 3);
 			Assert.Equal("Korean", Localization.language);
+			Assert.Contains("UI_Lobby/Race Button/Label label=\"레이스\"", screen);   // the lobby's captions follow the language at once
 
 			RelaunchToLobby(runner);
 			Assert.Equal(0.4f, AudioController.instance.categorys[0].volume, 3);
