@@ -1,5 +1,5 @@
 // Stand-in for the Unity player (the engine is absent here): boots scene "PreInitialize", runs frames at 30 a second of game time
-// and plays the commands of shared/PLAN.md ("The player"): wait, click, press, touch, release, screen, quit.
+// and plays the commands of shared/PLAN.md ("The player"): wait, click, press, touch, release, tilt, screen, quit.
 using System;
 using System.Globalization;
 using System.IO;
@@ -45,10 +45,11 @@ namespace Player
 				case "press": Input.PressButton(argument); Frames(1); break;
 				case "touch":
 					string[] xy = argument.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-					Input.HoldTouch(new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture)));
+					Input.HoldTouch(xy.Length > 2 ? int.Parse(xy[2]) : 0, new Vector2(Number(xy[0]), Number(xy[1])));
 					Frames(1);
 					break;
-				case "release": Input.ReleaseTouch(); Frames(1); break;
+				case "release": Input.ReleaseTouch(argument.Length > 0 ? int.Parse(argument) : null); Frames(1); break;
+				case "tilt": Input.acceleration = new Vector3(Number(argument), 0f, 0f); break;
 				case "screen": output.Write(Screen()); break;
 				case "quit": Application.Quit(); return false;
 				default: output.WriteLine("unknown command: " + line); break;
@@ -72,6 +73,8 @@ namespace Player
 			NGUIClick.Click(go);
 			Frames(1);
 		}
+
+		static float Number(string text) { return float.Parse(text, CultureInfo.InvariantCulture); }
 
 		/// <summary>What the screen shows: the scene, then every active widget under the UI roots.</summary>
 		public string Screen()

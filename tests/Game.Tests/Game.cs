@@ -44,7 +44,7 @@ namespace Game.Tests
 		public static string Run(CommandRunner runner, params string[] commands)
 		{
 			foreach (string c in commands)
-				runner.Execute(Array.IndexOf(new[] { "wait", "click", "press", "touch", "release", "screen", "quit" }, c.Split(' ')[0]) >= 0 ? c : "click " + c);
+				runner.Execute(Array.IndexOf(new[] { "wait", "click", "press", "touch", "release", "tilt", "screen", "quit" }, c.Split(' ')[0]) >= 0 ? c : "click " + c);
 			return runner.Screen();
 		}
 
@@ -94,20 +94,27 @@ namespace Game.Tests
 		public static MotorbikeController UserBike { get { return InGameManager.instance.userLink.motorbike; } }
 		public static bool Finished { get { return InGameManager.instance != null && InGameManager.instance.lapPosition != -1; } }
 
+		/// <summary>The angle in degrees from the user's bike's heading to the driving line a distance ahead: negative when the road bends left.</summary>
+		public static float RoadAngle(float distance)
+		{
+			MotorbikeController bike = UserBike;
+			Vector3 forward = bike.model.root.forward;
+			Vector3 ahead = InGameManager.instance.roadData.GetDrivingPoint(bike.roadDistanceFromLine + distance, 0f, bike.roadLineIndex) - bike.model.root.position;
+			forward.y = ahead.y = 0f;
+			return forward.x * ahead.z - forward.z * ahead.x > 0f ? -Vector3.Angle(forward, ahead) : Vector3.Angle(forward, ahead);
+		}
+
 		/// <summary>
-		/// A player on the Button controller: holds the accelerator, and holds the left or right arrow instead while the road
-		/// 30 m ahead bends away by more than 6 degrees (at speed; slower, the accelerator), until done or the time is up.
+		/// A player on the Button controller: holds the accelerator with one finger, and the left or right arrow with a second while
+		/// the road 45 m ahead bends away by more than 4 degrees (at speed), until done or the time is up.
 		/// </summary>
 		public static void Ride(CommandRunner runner, Func<bool> done, float seconds)
 		{
+			runner.Execute("touch 1200 100");
 			for (float t = 0; t < seconds && !done(); t += 0.1f)
 			{
-				MotorbikeController bike = UserBike;
-				Vector3 position = bike.model.root.position, forward = bike.model.root.forward;
-				Vector3 ahead = InGameManager.instance.roadData.GetDrivingPoint(bike.roadDistanceFromLine + 30f, 0f, bike.roadLineIndex) - position;
-				forward.y = ahead.y = 0f;
-				bool left = forward.x * ahead.z - forward.z * ahead.x > 0f;
-				runner.Execute(Vector3.Angle(forward, ahead) <= 6f || bike.speed.now < 60f ? "touch 1200 100" : left ? "touch 60 100" : "touch 290 100");
+				float angle = RoadAngle(45f);
+				runner.Execute(Math.Abs(angle) <= 4f || UserBike.speed.now < 60f ? "release 1" : angle < 0f ? "touch 60 100 1" : "touch 290 100 1");
 				runner.Execute("wait 0.1");
 			}
 		}

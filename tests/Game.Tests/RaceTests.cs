@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -31,6 +32,7 @@ namespace Game.Tests
 			var runner = ToRaceScreen();
 			GameSetting.instance.controller = GameSetting.Controller.Button;   // the player's setting
 			int helmets = GameData.instance.helmet.value;
+			UnityEngine.Random.seed = 5;
 			string screen = Run(runner, Amateur, "wait 1", FirstRace, "wait 4");
 			Assert.StartsWith("scene: InGame - Misano", screen);
 			Assert.Contains("UI_InGame_Intro/Skip", screen);
@@ -122,6 +124,27 @@ namespace Game.Tests
 			Assert.Equal(2, UserBike.resultBoard.lap);
 			Assert.Single(UserBike.resultBoard.lapTimes);
 			Assert.NotNull(GameObject.Find(Root3D + "UI_InGame_Result"));
+		}
+
+		/// <summary>A practice race without self-driving, steered every 0.2 s by the command made from the road's angle 30 m ahead, to the finish.</summary>
+		static void RidePractice(CommandRunner runner, Func<float, string> steer)
+		{
+			Run(runner, Race + "Bottom/Practice Button", "wait 1", Race + "Practice/Scroll View/0/Left", "wait 4", Root3D + "UI_InGame_Intro/Automatic Driving", Skip, "wait 1");
+			for (float t = 0; t < 90 && !Finished; t += 0.2f)
+			{
+				runner.Execute(steer(RoadAngle(30f)));
+				runner.Execute("wait 0.2");
+			}
+			Assert.Equal(3, UserBike.resultBoard.lap);
+		}
+
+		[Fact]
+		public void OnTouch2AFingerMovedOnTheLeftSteersAPracticeRaceToTheFinishAndOnAccelerometer2TheTiltDoes()
+		{
+			RidePractice(ToRaceScreen(), angle => "touch " + (300 + (int)(8f * angle)) + " 200 1");   // TOUCH 2, the default: full throttle with no finger on the right
+			var runner = ToRaceScreen();
+			GameSetting.instance.controller = GameSetting.Controller.Accelerometer2;   // full throttle with no finger
+			RidePractice(runner, angle => "tilt " + (0.04f * angle).ToString(CultureInfo.InvariantCulture));
 		}
 
 		[Fact]

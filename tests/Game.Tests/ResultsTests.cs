@@ -63,16 +63,14 @@ namespace Game.Tests
 		public void ACampaignPodiumPaysStarsTheClearCoinThePlaceCoinAndExperienceOpensTheNextRaceAndIsSavedAndShownInTheLobby()
 		{
 			var runner = ToRaceScreen();
-			// The player stand-in has one finger: it cannot hold the accelerator and steer at once, as a rider needs to keep up
-			// with the AI riders. The game's own administrator switch lets the AI ride the player's bike instead.
-			GameSetting.instance.administratorUserAI = true;
 			GameData data = GameData.instance;
 			GameData.CampaignData amateur1 = data.campaignGroupDatas[0].amateurs[0], amateur2 = data.campaignGroupDatas[0].amateurs[1];
 			Assert.Equal(-1, amateur2.star);
 			int coin = data.coin.value, mileage = data.mileage.value;
 			UnityEngine.Random.seed = 5;
-			Run(runner, Amateur, "wait 1", FirstRace, "wait 4", Skip);
-			WaitForFinish(runner, 90);
+			Run(runner, Amateur, "wait 1", FirstRace, "wait 4", Skip, "wait 1", "touch 1200 100", "wait 5");   // the throttle open at the lights
+			Ride(runner, () => Finished, 90);   // two fingers: the accelerator held, an arrow in the bends
+			runner.Execute("release");
 			int place = InGameManager.instance.lapPosition, ridden = (int)InGameManager.instance.mileage;
 			Assert.InRange(place, 1, 3);
 			int placeCoin = new[] { 0, 300, 200, 100 }[place];

@@ -57,16 +57,25 @@ namespace UnityEngine
 
 		/// <summary>Makes GetButtonDown(name) true for the next frame (the player's "press").</summary>
 		public static void PressButton(string buttonName) { buttonsDown.Add(buttonName); }
-		/// <summary>Puts a finger down at a screen point (Began, then Stationary each frame) until ReleaseTouch.</summary>
-		public static void HoldTouch(Vector2 position)
+		/// <summary>
+		/// Puts a finger down at a screen point (Began, then Stationary each frame) until ReleaseTouch; a finger already down
+		/// moves there instead (Moved, with deltaPosition, for one frame).
+		/// </summary>
+		public static void HoldTouch(int fingerId, Vector2 position)
 		{
-			held.Clear();
-			held.Add(new Touch { fingerId = 0, position = position, phase = TouchPhase.Began, tapCount = 1 });
+			int i = held.FindIndex(t => t.fingerId == fingerId);
+			if (i < 0) { held.Add(new Touch { fingerId = fingerId, position = position, phase = TouchPhase.Began, tapCount = 1 }); return; }
+			Touch moved = held[i];
+			moved.deltaPosition = position - moved.position;
+			moved.position = position;
+			moved.phase = TouchPhase.Moved;
+			held[i] = moved;
 		}
-		/// <summary>Lifts the finger: one frame of Ended, then no touch.</summary>
-		public static void ReleaseTouch()
+		/// <summary>Lifts a finger (every finger when fingerId is null): one frame of Ended, then no touch.</summary>
+		public static void ReleaseTouch(int? fingerId = null)
 		{
-			for (int i = 0; i < held.Count; i++) { Touch t = held[i]; t.phase = TouchPhase.Ended; held[i] = t; }
+			for (int i = 0; i < held.Count; i++)
+				if (fingerId == null || held[i].fingerId == fingerId) { Touch t = held[i]; t.phase = TouchPhase.Ended; held[i] = t; }
 		}
 
 		internal static void EndFrame()
