@@ -1,5 +1,5 @@
 // Stand-in for the Unity player (the engine is absent here): boots scene "PreInitialize", runs frames at 30 a second of game time
-// and plays the commands of shared/PLAN.md ("The player"): wait, click, press, touch, release, tilt, screen, quit.
+// and plays the commands of shared/PLAN.md ("The player"): wait, click, press, touch, release, tilt, drag, screen, quit.
 using System;
 using System.Globalization;
 using System.IO;
@@ -50,6 +50,10 @@ namespace Player
 					break;
 				case "release": Input.ReleaseTouch(argument.Length > 0 ? int.Parse(argument) : null); Frames(1); break;
 				case "tilt": Input.acceleration = new Vector3(Number(argument), 0f, 0f); break;
+				case "drag":
+					int last = argument.LastIndexOf(' ');
+					Drag(argument.Substring(0, last), Number(argument.Substring(last + 1)));
+					break;
 				case "screen": output.Write(Screen()); break;
 				case "quit": Application.Quit(); return false;
 				default: output.WriteLine("unknown command: " + line); break;
@@ -71,6 +75,16 @@ namespace Player
 			GameObject go = GameObject.Find(path);
 			if (go == null) { output.WriteLine("no active object at " + path); return; }
 			NGUIClick.Click(go);
+			Frames(1);
+		}
+
+		/// <summary>Leaves the NGUI slider or scroll bar at PATH at a value as a user's drag would (its onChange runs), then lets a frame run.</summary>
+		public void Drag(string path, float value)
+		{
+			GameObject go = GameObject.Find(path);
+			Collider c = go == null ? null : go.GetComponent<Collider>();
+			if (c == null || !c.enabled) { output.WriteLine("no slider a touch reaches at " + path); return; }
+			go.GetComponent<UIProgressBar>().value = value;
 			Frames(1);
 		}
 
@@ -96,6 +110,10 @@ namespace Player
 			if (sprite != null && sprite.enabled) parts.Append(" sprite=").Append(sprite.spriteName);
 			UIButton button = t.GetComponent<UIButton>();
 			if (button != null) parts.Append(button.isEnabled ? " button" : " button(disabled)");
+			UIToggle toggle = t.GetComponent<UIToggle>();
+			if (toggle != null) parts.Append(toggle.value ? " toggle=on" : " toggle=off");
+			UIProgressBar bar = t.GetComponent<UIProgressBar>();
+			if (bar != null) parts.Append(" value=").Append(bar.value.ToString("0.###", CultureInfo.InvariantCulture));
 			if (parts.Length > 0) sb.Append(path).Append(parts).Append('\n');
 			foreach (Transform child in t) Describe(child, path + "/" + child.name, sb);
 		}

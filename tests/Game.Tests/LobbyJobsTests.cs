@@ -54,9 +54,8 @@ namespace Game.Tests
 		{
 			var runner = FirstRunToLobby();
 			Run(runner, Lobby + "Settings Button", "wait 1", Set + "Display/Graphics/Low", Set + "Display/Camera/Wide", Set + "Display/Driving Guide/Off",
-				Set + "Tabs/Controller Button", Set + "Controller/Type/Button", Set + "Tabs/User Button", Set + "User/Language/Korean", Set + "Tabs/Audio Button");
-			GameObject.Find(Set + "Audio/BGM").GetComponent<UIScrollBar>().value = 0.4f;   // the player's drag of the BGM bar
-			GameObject.Find(Set + "Audio/Effect").GetComponent<UIScrollBar>().value = 0.2f;
+				Set + "Tabs/Controller Button", Set + "Controller/Type/Button", Set + "Tabs/User Button", Set + "User/Language/Korean", Set + "Tabs/Audio Button",
+				"drag " + Set + "Audio/BGM 0.4", "drag " + Set + "Audio/Effect 0.2");
 			string screen = Run(runner, Set + "UI_Top/Title/Back Button", "wait 1");
 			Assert.DoesNotContain("UI_Setting", screen);
 			Assert.Contains("UI_Lobby/Race Button", screen);
@@ -64,8 +63,12 @@ namespace Game.Tests
 			Assert.Equal(0.4f, AudioController.instance.categorys[0].volume, 3);
 			Assert.Equal("Korean", Localization.language);
 
-			RelaunchToLobby(runner);
+			runner = RelaunchToLobby(runner);
 			Assert.Equal(0.4f, AudioController.instance.categorys[0].volume, 3);
+			screen = Run(runner, Lobby + "Settings Button", "wait 1");
+			Assert.Contains(Set + "Display/Graphics/Low sprite=Toggle - Setting toggle=on", screen);
+			Assert.Contains(Set + "Display/Graphics/High sprite=Toggle - Setting toggle=off", screen);
+			Assert.Contains(Set + "Audio/BGM value=0.4\n", Run(runner, Set + "Tabs/Audio Button"));
 			GameSetting s = GameSetting.instance;
 			Assert.Equal((GameSetting.Graphics.Low, GameSetting.Camera.Wide, false, GameSetting.Controller.Button, "Korean", 0.2f),
 				(s.graphics, s.camera, s.drivingGuide, s.controller, s.language, (float)Math.Round(s.effect, 3)));

@@ -129,7 +129,9 @@ namespace Game.Tests
 		/// <summary>A practice race without self-driving, steered every 0.2 s by the command made from the road's angle 30 m ahead, to the finish.</summary>
 		static void RidePractice(CommandRunner runner, Func<float, string> steer)
 		{
-			Run(runner, Race + "Bottom/Practice Button", "wait 1", Race + "Practice/Scroll View/0/Left", "wait 4", Root3D + "UI_InGame_Intro/Automatic Driving", Skip, "wait 1");
+			string screen = Run(runner, Race + "Bottom/Practice Button", "wait 1", Race + "Practice/Scroll View/0/Left", "wait 4", Root3D + "UI_InGame_Intro/Automatic Driving");
+			Assert.Contains(Root3D + "UI_InGame_Intro/Automatic Driving sprite=Check Box button toggle=off", screen);
+			Run(runner, Skip, "wait 1");
 			for (float t = 0; t < 90 && !Finished; t += 0.2f)
 			{
 				runner.Execute(steer(RoadAngle(30f)));
