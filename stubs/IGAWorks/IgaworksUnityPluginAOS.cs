@@ -1,4 +1,4 @@
-// Stand-in for the IGAWorks Android plugin (no device here): records every call in DebugCalls and holds the deep-link delegate for a test to invoke.
+// Stand-in for the IGAWorks Android plugin (no device here): records every call in DebugCalls and holds the deep-link delegate, which the player's "deeplink JSON" invokes as a tapped LiveOps link does.
 using System;
 using System.Collections.Generic;
 
@@ -9,7 +9,7 @@ namespace IgaworksUnityAOS
 		/// <summary>Test hook: every call made, in order, as "Group.method(args)", e.g. "Adbrix.buy(oil)".</summary>
 		public static readonly List<string> DebugCalls = new List<string>();
 
-		/// <summary>Set by the game; a test may invoke it with a deep-link JSON string.</summary>
+		/// <summary>Set by the game; the player invokes it with a deep-link JSON string.</summary>
 		public static Action<string> OnReceiveDeeplinkData;
 
 		static void Record(string call, params object[] args)

@@ -1,9 +1,10 @@
 // Stand-in for the Unity player (the engine is absent here): boots scene "PreInitialize", runs frames at 30 a second of game time
-// and plays the commands of shared/PLAN.md ("The player"): wait, click, press, touch, release, tilt, drag, screen, quit.
+// and plays the commands of shared/PLAN.md ("The player"): wait, click, press, touch, release, tilt, drag, deeplink, screen, quit.
 using System;
 using System.Globalization;
 using System.IO;
 using System.Text;
+using IgaworksUnityAOS;
 using UnityEngine;
 
 namespace Player
@@ -54,6 +55,7 @@ namespace Player
 					int last = argument.LastIndexOf(' ');
 					Drag(argument.Substring(0, last), Number(argument.Substring(last + 1)));
 					break;
+				case "deeplink": IgaworksUnityPluginAOS.OnReceiveDeeplinkData?.Invoke(argument); Frames(1); break;
 				case "screen": output.Write(Screen()); break;
 				case "quit": Application.Quit(); return false;
 				default: output.WriteLine("unknown command: " + line); break;

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using GooglePlayGames;
 using IgaworksUnityAOS;
-using Player;
 using UnityEngine;
 using Xunit;
 
@@ -19,10 +18,10 @@ namespace Game.Tests
 		const string Games = Lobby + "Google Play Games/", Yes = "click " + Root + "UI_Popup/Buttons/2";
 
 		/// <summary>Records what reaches the device stand-in, as "Class.method(args)".</summary>
-		static List<string> RecordDevice(Func<string, string, object> answer = null)
+		static List<string> RecordDevice()
 		{
 			var calls = new List<string>();
-			AndroidJavaObject.DebugAnswer = (c, m, a) => { calls.Add(c + "." + m + "(" + string.Join(", ", a) + ")"); return answer == null ? null : answer(c, m); };
+			AndroidJavaObject.DebugAnswer = (c, m, a) => { calls.Add(c + "." + m + "(" + string.Join(", ", a) + ")"); return null; };
 			return calls;
 		}
 
@@ -197,6 +196,8 @@ namespace Game.Tests
 			{
 				byte[] jpeg = File.ReadAllBytes(files.Last());
 				Assert.Equal(new byte[] { 0xFF, 0xD8 }, jpeg.Take(2));
+				Assert.Contains("android.content.Intent.setAction(android.intent.action.SEND)", device);
+				Assert.Contains("android.content.Intent.putExtra(android.intent.extra.STREAM, file://" + files.First() + ")", device);
 				Assert.Contains("android.content.Intent.setType(image/jpeg)", device);
 				Assert.Contains("com.unity3d.player.UnityPlayerActivity.startActivity(UnityEngine.AndroidJavaObject)", device);
 			}
@@ -204,25 +205,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ALiveOpsDeepLinkRewardIsPaidOnceInTheLobbyWithItsPopup()
+		public void ALaunchDeepLinkRewardIsPaidOnceInTheLobbyWithItsPopupAndALiveOpsLinkOpensTheOilShop()
 		{
 			var runner = FirstRunToLobby();
 			int coin = GameData.instance.coin.value;
 			runner.Execute("quit");
-			Game.ReviveSingletons();
-			RecordDevice((c, m) => m == "getIntent" ? new AndroidJavaObject("android.content.Intent") :
-				m == "getStringExtra" ? new AndroidJavaObject("java.lang.String") : m == "toString" ? "{\"coin\": 500}" : null);
+			Environment.SetEnvironmentVariable("GAME_LAUNCH_DEEPLINK", "{\"coin\": 500}");
 			string screen;
-			try
-			{
-				runner = new CommandRunner(new StringWriter());
-				runner.Boot();
-				screen = Run(runner, "wait 6", Touch, "wait 4");
-			}
-			finally { AndroidJavaObject.DebugAnswer = null; }
+			try { screen = Run(runner = Relaunch(), "wait 6", Touch, "wait 4"); }
+			finally { Environment.SetEnvironmentVariable("GAME_LAUNCH_DEEPLINK", null); }
 			Assert.Contains("UI_ProductPopup/Image sprite=(Coin) 5000", screen);
 			Assert.Contains("UI_ProductPopup/Contents label=\"+500\"", screen);
 			Assert.Contains("Coin Label label=\"" + (coin + 500).ToString("N0") + "\"", Run(runner, Root + "UI_ProductPopup/OK Button", "wait 1"));
+			Assert.Contains("UI_PurchaseOil/Title label=\"OIL\"", Run(runner, "deeplink {\"showui\":\"UI_PurchaseOil\"}", "wait 1"));
 
 			screen = Run(RelaunchToLobby(runner), "wait 1");
 			Assert.DoesNotContain("UI_ProductPopup", screen);

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Java bridge (AndroidJavaObject, AndroidJavaClass, AndroidJavaRunnable; there is no device here): every call answers the default (null, 0, false, empty array) unless a test sets DebugAnswer, except the few device answers in Device (the current activity, runOnUiThread, the clipboard service).
+// Stand-in for UnityEngine's Java bridge (AndroidJavaObject, AndroidJavaClass, AndroidJavaRunnable; there is no device here): every call answers the default (null, 0, false, empty array) unless a test sets DebugAnswer, except the few device answers in Device (the current activity, runOnUiThread, the clipboard service, the launch intent, the share intent's constants, Uri.parse).
 using System;
 
 namespace UnityEngine
@@ -14,6 +14,7 @@ namespace UnityEngine
 		public static Func<string, string, object[], object> DebugAnswer;
 
 		readonly string _className;
+		readonly string _text;
 
 		public AndroidJavaObject(string className, params object[] args)
 		{
@@ -41,13 +42,25 @@ namespace UnityEngine
 		const string Activity = "com.unity3d.player.UnityPlayerActivity";
 
 		/// <summary>
-		/// The device's own answers: UnityPlayer's current activity exists, runs a runnable handed to runOnUiThread at once and
-		/// hands out its clipboard service; everything else answers the default.
+		/// The device's own answers: UnityPlayer's current activity exists, runs a runnable handed to runOnUiThread at once,
+		/// hands out its clipboard service and its launch intent, whose string extra is the environment variable
+		/// GAME_LAUNCH_DEEPLINK (none when unset); Intent's ACTION_SEND and EXTRA_STREAM are Android's strings; Uri.parse and
+		/// a string extra give an object holding their text (its toString); everything else answers the default.
 		/// </summary>
 		object Device(string name, object[] args)
 		{
 			if (_className == "com.unity3d.player.UnityPlayer" && name == "currentActivity") return new AndroidJavaObject(Activity, false);
+			if (_className == "android.content.Intent" && name == "ACTION_SEND") return "android.intent.action.SEND";
+			if (_className == "android.content.Intent" && name == "EXTRA_STREAM") return "android.intent.extra.STREAM";
+			if (_className == "android.net.Uri" && name == "parse") return new AndroidJavaObject(_className, (string)args[0]);
+			if (_className == "android.content.Intent" && name == "getStringExtra")
+			{
+				string extra = Environment.GetEnvironmentVariable("GAME_LAUNCH_DEEPLINK");
+				return extra == null ? null : new AndroidJavaObject("java.lang.String", extra);
+			}
+			if (name == "toString") return _text;
 			if (_className != Activity) return null;
+			if (name == "getIntent") return new AndroidJavaObject("android.content.Intent", false);
 			if (name == "runOnUiThread" && args.Length == 1 && args[0] is AndroidJavaRunnable runnable) runnable();
 			if (name == "CLIPBOARD_SERVICE") return "clipboard";
 			if (name == "getSystemService" && args.Length == 1 && "clipboard".Equals(args[0])) return new AndroidJavaObject("android.content.ClipboardManager", false);
@@ -56,6 +69,11 @@ namespace UnityEngine
 
 		/// <summary>An object the device hands out (not constructed by the game, so no "&lt;init&gt;" call).</summary>
 		AndroidJavaObject(string className, bool constructed) { _className = className; }
+
+		/// <summary>A device object that holds a text (a Uri, a string): toString gives it, and so does the log.</summary>
+		AndroidJavaObject(string className, string text) { _className = className; _text = text; }
+
+		public override string ToString() { return _text ?? base.ToString(); }
 
 		static T Answer<T>(object value)
 		{
