@@ -10,8 +10,8 @@ namespace GooglePlayGames
 {
 	public class PlayGamesPlatform
 	{
-		/// <summary>Test hook (not for the game): when true, sign-in is refused. Defaults to false (sign-in succeeds).</summary>
-		public static bool DebugRefuseSignIn
+		/// <summary>The user's answer to the next sign-ins (the player's "signin no"/"signin yes"): when true, sign-in is refused. Defaults to false (sign-in succeeds).</summary>
+		public static bool RefuseSignIn
 		{
 			get { return LocalSocialService.refuseSignIn; }
 			set { LocalSocialService.refuseSignIn = value; }

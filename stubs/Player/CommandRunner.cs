@@ -1,9 +1,10 @@
 // Stand-in for the Unity player (the engine is absent here): boots scene "PreInitialize", runs frames at 30 a second of game time
-// and plays the commands of shared/PLAN.md ("The player"): wait, click, press, touch, release, tilt, drag, deeplink, screen, quit.
+// and plays the commands of shared/PLAN.md ("The player"): wait, click, press, touch, release, tilt, drag, deeplink, signin, screen, quit.
 using System;
 using System.Globalization;
 using System.IO;
 using System.Text;
+using GooglePlayGames;
 using IgaworksUnityAOS;
 using UnityEngine;
 
@@ -56,6 +57,7 @@ namespace Player
 					Drag(argument.Substring(0, last), Number(argument.Substring(last + 1)));
 					break;
 				case "deeplink": IgaworksUnityPluginAOS.OnReceiveDeeplinkData?.Invoke(argument); Frames(1); break;
+				case "signin": PlayGamesPlatform.RefuseSignIn = argument == "no"; break;
 				case "screen": output.Write(Screen()); break;
 				case "quit": Application.Quit(); return false;
 				default: output.WriteLine("unknown command: " + line); break;

@@ -44,7 +44,7 @@ namespace Game.Tests
 		public static string Run(CommandRunner runner, params string[] commands)
 		{
 			foreach (string c in commands)
-				runner.Execute(Array.IndexOf(new[] { "wait", "click", "press", "touch", "release", "tilt", "drag", "deeplink", "screen", "quit" }, c.Split(' ')[0]) >= 0 ? c : "click " + c);
+				runner.Execute(Array.IndexOf(new[] { "wait", "click", "press", "touch", "release", "tilt", "drag", "deeplink", "signin", "screen", "quit" }, c.Split(' ')[0]) >= 0 ? c : "click " + c);
 			return runner.Screen();
 		}
 

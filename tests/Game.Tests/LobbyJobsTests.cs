@@ -104,9 +104,8 @@ namespace Game.Tests
 			Assert.Contains("android.content.ClipData.newPlainText(text, Real Moto ID: " + GameData.deviceUniqueID + ")", device);
 			Assert.Contains("android.content.ClipboardManager.setPrimaryClip()", device);
 
-			PlayGamesPlatform.DebugRefuseSignIn = true;
-			try { screen = Run(runner, Root + "UI_Popup/Buttons/1", "wait 1", Root + "UI_User/Logout Button", "wait 6", Yes, "wait 2", Touch, "wait 4", Top + "User Button", "wait 1"); }
-			finally { PlayGamesPlatform.DebugRefuseSignIn = false; }
+			try { screen = Run(runner, "signin no", Root + "UI_Popup/Buttons/1", "wait 1", Root + "UI_User/Logout Button", "wait 6", Yes, "wait 2", Touch, "wait 4", Top + "User Button", "wait 1"); }
+			finally { runner.Execute("signin yes"); }
 			Assert.StartsWith("scene: Lobby", screen);
 			Assert.Contains("UI_User/User Name label=\"Guest\"", screen);
 			screen = Run(runner, Root + "UI_User/Login Button", "wait 6", Touch, "wait 4", Top + "User Button", "wait 1");
@@ -144,16 +143,15 @@ namespace Game.Tests
 			Assert.Equal(new[] { "Social.ShowAchievementsUI", "Social.ShowLeaderboardUI" }, UnityEngine.Debug.lines.Skip(lines).Where(l => l.StartsWith("Social.Show")));
 
 			PlayGamesPlatform.DebugReset();
-			PlayGamesPlatform.DebugRefuseSignIn = true;
+			runner = Game.Start();
 			try
 			{
-				runner = Game.Start();
-				Run(runner, "wait 6", Yes, "wait 2", Touch, "wait 4", "press Escape", "wait 1", "press Escape", "wait 1");
+				Run(runner, "signin no", "wait 6", Yes, "wait 2", Touch, "wait 4", "press Escape", "wait 1", "press Escape", "wait 1");
 				string screen = Run(runner, Lobby + "Game Service Button", "wait 1");
 				Assert.Contains("UI_Popup/Contents label=\"You can use the Google Play Games must login.\"", screen);
 				Assert.DoesNotContain("Google Play Games/Achievement Button", screen);
 			}
-			finally { PlayGamesPlatform.DebugRefuseSignIn = false; }
+			finally { runner.Execute("signin yes"); }
 		}
 
 		[Fact]

@@ -95,15 +95,14 @@ namespace Game.Tests
 		public void RefusedSignInLetsThePlayerGoOnAsAGuest()
 		{
 			PlayGamesPlatform.DebugReset();
-			PlayGamesPlatform.DebugRefuseSignIn = true;
+			var runner = Game.Start();
 			try
 			{
-				var runner = Game.Start();
-				Assert.Contains("Do you want to continue?", Run(runner, "wait 6"));
+				Assert.Contains("Do you want to continue?", Run(runner, "signin no", "wait 6"));
 				Assert.StartsWith("scene: Lobby", Run(runner, Yes, "wait 2", Touch, "wait 4"));
 				Assert.False(GameServiceHelper.isAuthenticated);
 			}
-			finally { PlayGamesPlatform.DebugRefuseSignIn = false; }
+			finally { runner.Execute("signin yes"); }
 		}
 	}
 }

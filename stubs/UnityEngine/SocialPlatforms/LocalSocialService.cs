@@ -5,7 +5,7 @@ using System.IO;
 
 namespace UnityEngine.SocialPlatforms
 {
-	/// <summary>The one local player; signs in unless a test has set refuseSignIn.</summary>
+	/// <summary>The one local player; signs in unless the player has answered no (refuseSignIn).</summary>
 	internal sealed class LocalSocialUser : ILocalUser
 	{
 		public const string ID = "local_player_1";
