@@ -216,6 +216,9 @@ namespace Game.Tests
 			Run(runner, Root2D + "UI_SetWorldRecordPublicProfileMessage/Do Not Show Again", Root2D + "UI_SetWorldRecordPublicProfileMessage/OK Button", "wait 1");
 			Assert.Equal(DateTime.Now.Day, GameSetting.instance.setWorldRecordPublicProfileMessages[0]);
 			Assert.Equal(0, Runtime.exceptionCount);
+
+			screen = Run(RelaunchToLobby(runner), Root2D + "UI_Lobby/Race Button", "wait 2", Race + "Bottom/World Record Button", "wait 1");   // the board is kept
+			Assert.Contains(Label(WorldRecord + "/Records/1/Total Lap Time", GameServiceHelper.ToLeaderboardTimeString(mine.value)), screen);
 		}
 
 		[Fact]

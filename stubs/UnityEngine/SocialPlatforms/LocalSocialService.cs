@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.Json;
 
 namespace UnityEngine.SocialPlatforms
 {
@@ -47,49 +48,65 @@ namespace UnityEngine.SocialPlatforms
 	{
 		internal static bool refuseSignIn;
 		internal static readonly LocalSocialUser localUser = new LocalSocialUser();
-		static readonly Dictionary<string, List<LocalScore>> _boards = new Dictionary<string, List<LocalScore>>();
 		static readonly Dictionary<string, double> _achievements = new Dictionary<string, double>();
-		static long _order;
+		static readonly JsonSerializerOptions _json = new JsonSerializerOptions { IncludeFields = true };
 
 		internal static void Reset()
 		{
 			refuseSignIn = false;
 			localUser.authenticated = false;
-			_boards.Clear();
+			File.Delete(BoardsPath);
 			_achievements.Clear();
-			_order = 0;
+		}
+
+		/// <summary>The leaderboards are one file under Application.persistentDataPath, read at each use and written at each change.</summary>
+		static string BoardsPath { get { return Path.Combine(Application.persistentDataPath, "Leaderboards.json"); } }
+
+		static Dictionary<string, List<LocalScore>> Boards()
+		{
+			return File.Exists(BoardsPath) ? JsonSerializer.Deserialize<Dictionary<string, List<LocalScore>>>(File.ReadAllText(BoardsPath), _json) : new Dictionary<string, List<LocalScore>>();
+		}
+
+		/// <summary>A board's rows (a new board when missing).</summary>
+		static List<LocalScore> Rows(Dictionary<string, List<LocalScore>> boards, string board)
+		{
+			List<LocalScore> rows;
+			if (!boards.TryGetValue(board, out rows)) boards[board] = rows = new List<LocalScore>();
+			return rows;
 		}
 
 		/// <summary>Keeps the player's best (lowest) value; a worse report is accepted but changes nothing.</summary>
 		internal static bool ReportScore(long value, string board, string metadata)
 		{
 			if (!localUser.authenticated || string.IsNullOrEmpty(board)) return false;
-			List<LocalScore> rows;
-			if (!_boards.TryGetValue(board, out rows)) _boards[board] = rows = new List<LocalScore>();
+			Dictionary<string, List<LocalScore>> boards = Boards();
+			List<LocalScore> rows = Rows(boards, board);
 			LocalScore row = rows.Find(r => r.userID == localUser.id);
 			if (row == null) rows.Add(row = new LocalScore { userID = localUser.id, value = long.MaxValue });
 			if (value < row.value)
 			{
 				row.value = value;
 				row.metadata = metadata;
-				row.order = ++_order;
+				row.order = DateTime.UtcNow.Ticks;
 			}
+			File.WriteAllText(BoardsPath, JsonSerializer.Serialize(boards, _json));
 			return true;
 		}
 
 		/// <summary>Another player's best on a board (a test's rival); no sign-in needed.</summary>
 		internal static void SetScore(string board, string userID, long value, string metadata)
 		{
-			List<LocalScore> rows;
-			if (!_boards.TryGetValue(board, out rows)) _boards[board] = rows = new List<LocalScore>();
+			Dictionary<string, List<LocalScore>> boards = Boards();
+			List<LocalScore> rows = Rows(boards, board);
 			rows.RemoveAll(r => r.userID == userID);
-			rows.Add(new LocalScore { userID = userID, value = value, metadata = metadata, order = ++_order });
+			rows.Add(new LocalScore { userID = userID, value = value, metadata = metadata, order = DateTime.UtcNow.Ticks });
+			File.WriteAllText(BoardsPath, JsonSerializer.Serialize(boards, _json));
 		}
 
 		/// <summary>Whether any board has a score of this player.</summary>
 		internal static bool HasScores(string userID)
 		{
-			foreach (List<LocalScore> rows in _boards.Values)
+			foreach (List<LocalScore> rows in Boards().Values)
 				if (rows.Exists(r => r.userID == userID)) return true;
 			return false;
 		}
@@ -98,7 +115,7 @@ namespace UnityEngine.SocialPlatforms
 		internal static List<LocalScore> Ranked(string board)
 		{
 			List<LocalScore> rows;
-			var result = _boards.TryGetValue(board ?? "", out rows) ? new List<LocalScore>(rows) : new List<LocalScore>();
+			var result = Boards().TryGetValue(board ?? "", out rows) ? rows : new List<LocalScore>();
 			result.Sort((a, b) => a.value != b.value ? a.value.CompareTo(b.value) : a.order.CompareTo(b.order));
 			return result;
 		}
