@@ -11,11 +11,7 @@ namespace GooglePlayGames
 	public class PlayGamesPlatform
 	{
 		/// <summary>The user's answer to the next sign-ins (the player's "signin no"/"signin yes"): when true, sign-in is refused. Defaults to false (sign-in succeeds).</summary>
-		public static bool RefuseSignIn
-		{
-			get { return LocalSocialService.refuseSignIn; }
-			set { LocalSocialService.refuseSignIn = value; }
-		}
+		public static bool RefuseSignIn { set { LocalSocialService.refuseSignIn = value; } }
 
 		/// <summary>Test hook: signs out and forgets every score, achievement and the refuse switch (saved-game files stay on disk).</summary>
 		public static void DebugReset() { LocalSocialService.Reset(); }
