@@ -1,9 +1,11 @@
 // Stand-in for the Unity player (the engine is absent here): boots scene "PreInitialize", runs frames at 30 a second of game time
-// and plays the commands of shared/PLAN.md ("The player"): wait, click, press, touch, release, screen, quit.
+// and plays the commands of shared/PLAN.md ("The player"): wait, click, press, touch, release, tilt, drag, deeplink, signin, screen, quit.
 using System;
 using System.Globalization;
 using System.IO;
 using System.Text;
+using GooglePlayGames;
+using IgaworksUnityAOS;
 using UnityEngine;
 
 namespace Player
@@ -45,10 +47,17 @@ namespace Player
 				case "press": Input.PressButton(argument); Frames(1); break;
 				case "touch":
 					string[] xy = argument.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-					Input.HoldTouch(new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture)));
+					Input.HoldTouch(xy.Length > 2 ? int.Parse(xy[2]) : 0, new Vector2(Number(xy[0]), Number(xy[1])));
 					Frames(1);
 					break;
-				case "release": Input.ReleaseTouch(); Frames(1); break;
+				case "release": Input.ReleaseTouch(argument.Length > 0 ? int.Parse(argument) : null); Frames(1); break;
+				case "tilt": Input.acceleration = new Vector3(Number(argument), 0f, 0f); break;
+				case "drag":
+					int last = argument.LastIndexOf(' ');
+					Drag(argument.Substring(0, last), Number(argument.Substring(last + 1)));
+					break;
+				case "deeplink": IgaworksUnityPluginAOS.OnReceiveDeeplinkData?.Invoke(argument); Frames(1); break;
+				case "signin": PlayGamesPlatform.RefuseSignIn = argument == "no"; break;
 				case "screen": output.Write(Screen()); break;
 				case "quit": Application.Quit(); return false;
 				default: output.WriteLine("unknown command: " + line); break;
@@ -73,6 +82,18 @@ namespace Player
 			Frames(1);
 		}
 
+		/// <summary>Leaves the NGUI slider or scroll bar at PATH at a value as a user's drag would (its onChange runs), then lets a frame run.</summary>
+		public void Drag(string path, float value)
+		{
+			GameObject go = GameObject.Find(path);
+			Collider c = go == null ? null : go.GetComponent<Collider>();
+			if (c == null || !c.enabled) { output.WriteLine("no slider a touch reaches at " + path); return; }
+			go.GetComponent<UIProgressBar>().value = value;
+			Frames(1);
+		}
+
+		static float Number(string text) { return float.Parse(text, CultureInfo.InvariantCulture); }
+
 		/// <summary>What the screen shows: the scene, then every active widget under the UI roots.</summary>
 		public string Screen()
 		{
@@ -93,6 +114,10 @@ namespace Player
 			if (sprite != null && sprite.enabled) parts.Append(" sprite=").Append(sprite.spriteName);
 			UIButton button = t.GetComponent<UIButton>();
 			if (button != null) parts.Append(button.isEnabled ? " button" : " button(disabled)");
+			UIToggle toggle = t.GetComponent<UIToggle>();
+			if (toggle != null) parts.Append(toggle.value ? " toggle=on" : " toggle=off");
+			UIProgressBar bar = t.GetComponent<UIProgressBar>();
+			if (bar != null) parts.Append(" value=").Append(bar.value.ToString("0.###", CultureInfo.InvariantCulture));
 			if (parts.Length > 0) sb.Append(path).Append(parts).Append('\n');
 			foreach (Transform child in t) Describe(child, path + "/" + child.name, sb);
 		}

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using GooglePlayGames;
 using IgaworksUnityAOS;
-using Player;
 using UnityEngine;
 using Xunit;
 
@@ -19,10 +18,10 @@ namespace Game.Tests
 		const string Games = Lobby + "Google Play Games/", Yes = "click " + Root + "UI_Popup/Buttons/2";
 
 		/// <summary>Records what reaches the device stand-in, as "Class.method(args)".</summary>
-		static List<string> RecordDevice(Func<string, string, object> answer = null)
+		static List<string> RecordDevice()
 		{
 			var calls = new List<string>();
-			AndroidJavaObject.DebugAnswer = (c, m, a) => { calls.Add(c + "." + m + "(" + string.Join(", ", a) + ")"); return answer == null ? null : answer(c, m); };
+			AndroidJavaObject.DebugAnswer = (c, m, a) => { calls.Add(c + "." + m + "(" + string.Join(", ", a) + ")"); return null; };
 			return calls;
 		}
 
@@ -54,9 +53,8 @@ namespace Game.Tests
 		{
 			var runner = FirstRunToLobby();
 			Run(runner, Lobby + "Settings Button", "wait 1", Set + "Display/Graphics/Low", Set + "Display/Camera/Wide", Set + "Display/Driving Guide/Off",
-				Set + "Tabs/Controller Button", Set + "Controller/Type/Button", Set + "Tabs/User Button", Set + "User/Language/Korean", Set + "Tabs/Audio Button");
-			GameObject.Find(Set + "Audio/BGM").GetComponent<UIScrollBar>().value = 0.4f;   // the player's drag of the BGM bar
-			GameObject.Find(Set + "Audio/Effect").GetComponent<UIScrollBar>().value = 0.2f;
+				Set + "Tabs/Controller Button", Set + "Controller/Type/Button", Set + "Tabs/User Button", Set + "User/Language/Korean", Set + "Tabs/Audio Button",
+				"drag " + Set + "Audio/BGM 0.4", "drag " + Set + "Audio/Effect 0.2");
 			string screen = Run(runner, Set + "UI_Top/Title/Back Button", "wait 1");
 			Assert.DoesNotContain("UI_Setting", screen);
 			Assert.Contains("UI_Lobby/Race Button", screen);
@@ -65,8 +63,12 @@ namespace Game.Tests
 			Assert.Equal("Korean", Localization.language);
 			Assert.Contains("UI_Lobby/Race Button/Label label=\"레이스\"", screen);   // the lobby's captions follow the language at once
 
-			RelaunchToLobby(runner);
+			runner = RelaunchToLobby(runner);
 			Assert.Equal(0.4f, AudioController.instance.categorys[0].volume, 3);
+			screen = Run(runner, Lobby + "Settings Button", "wait 1");
+			Assert.Contains(Set + "Display/Graphics/Low sprite=Toggle - Setting toggle=on", screen);
+			Assert.Contains(Set + "Display/Graphics/High sprite=Toggle - Setting toggle=off", screen);
+			Assert.Contains(Set + "Audio/BGM value=0.4\n", Run(runner, Set + "Tabs/Audio Button"));
 			GameSetting s = GameSetting.instance;
 			Assert.Equal((GameSetting.Graphics.Low, GameSetting.Camera.Wide, false, GameSetting.Controller.Button, "Korean", 0.2f),
 				(s.graphics, s.camera, s.drivingGuide, s.controller, s.language, (float)Math.Round(s.effect, 3)));
@@ -103,9 +105,8 @@ namespace Game.Tests
 			Assert.Contains("android.content.ClipData.newPlainText(text, Real Moto ID: " + GameData.deviceUniqueID + ")", device);
 			Assert.Contains("android.content.ClipboardManager.setPrimaryClip()", device);
 
-			PlayGamesPlatform.DebugRefuseSignIn = true;
-			try { screen = Run(runner, Root + "UI_Popup/Buttons/1", "wait 1", Root + "UI_User/Logout Button", "wait 6", Yes, "wait 2", Touch, "wait 4", Top + "User Button", "wait 1"); }
-			finally { PlayGamesPlatform.DebugRefuseSignIn = false; }
+			try { screen = Run(runner, "signin no", Root + "UI_Popup/Buttons/1", "wait 1", Root + "UI_User/Logout Button", "wait 6", Yes, "wait 2", Touch, "wait 4", Top + "User Button", "wait 1"); }
+			finally { runner.Execute("signin yes"); }
 			Assert.StartsWith("scene: Lobby", screen);
 			Assert.Contains("UI_User/User Name label=\"Guest\"", screen);
 			screen = Run(runner, Root + "UI_User/Login Button", "wait 6", Touch, "wait 4", Top + "User Button", "wait 1");
@@ -143,16 +144,15 @@ namespace Game.Tests
 			Assert.Equal(new[] { "Social.ShowAchievementsUI", "Social.ShowLeaderboardUI" }, UnityEngine.Debug.lines.Skip(lines).Where(l => l.StartsWith("Social.Show")));
 
 			PlayGamesPlatform.DebugReset();
-			PlayGamesPlatform.DebugRefuseSignIn = true;
+			runner = Game.Start();
 			try
 			{
-				runner = Game.Start();
-				Run(runner, "wait 6", Yes, "wait 2", Touch, "wait 4", "press Escape", "wait 1", "press Escape", "wait 1");
+				Run(runner, "signin no", "wait 6", Yes, "wait 2", Touch, "wait 4", "press Escape", "wait 1", "press Escape", "wait 1");
 				string screen = Run(runner, Lobby + "Game Service Button", "wait 1");
 				Assert.Contains("UI_Popup/Contents label=\"You can use the Google Play Games must login.\"", screen);
 				Assert.DoesNotContain("Google Play Games/Achievement Button", screen);
 			}
-			finally { PlayGamesPlatform.DebugRefuseSignIn = false; }
+			finally { runner.Execute("signin yes"); }
 		}
 
 		[Fact]
@@ -195,6 +195,8 @@ namespace Game.Tests
 			{
 				byte[] jpeg = File.ReadAllBytes(files.Last());
 				Assert.Equal(new byte[] { 0xFF, 0xD8 }, jpeg.Take(2));
+				Assert.Contains("android.content.Intent.setAction(android.intent.action.SEND)", device);
+				Assert.Contains("android.content.Intent.putExtra(android.intent.extra.STREAM, file://" + files.First() + ")", device);
 				Assert.Contains("android.content.Intent.setType(image/jpeg)", device);
 				Assert.Contains("com.unity3d.player.UnityPlayerActivity.startActivity(UnityEngine.AndroidJavaObject)", device);
 			}
@@ -202,25 +204,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ALiveOpsDeepLinkRewardIsPaidOnceInTheLobbyWithItsPopup()
+		public void ALaunchDeepLinkRewardIsPaidOnceInTheLobbyWithItsPopupAndALiveOpsLinkOpensTheOilShop()
 		{
 			var runner = FirstRunToLobby();
 			int coin = GameData.instance.coin.value;
 			runner.Execute("quit");
-			Game.ReviveSingletons();
-			RecordDevice((c, m) => m == "getIntent" ? new AndroidJavaObject("android.content.Intent") :
-				m == "getStringExtra" ? new AndroidJavaObject("java.lang.String") : m == "toString" ? "{\"coin\": 500}" : null);
+			Environment.SetEnvironmentVariable("GAME_LAUNCH_DEEPLINK", "{\"coin\": 500}");
 			string screen;
-			try
-			{
-				runner = new CommandRunner(new StringWriter());
-				runner.Boot();
-				screen = Run(runner, "wait 6", Touch, "wait 4");
-			}
-			finally { AndroidJavaObject.DebugAnswer = null; }
+			try { screen = Run(runner = Relaunch(), "wait 6", Touch, "wait 4"); }
+			finally { Environment.SetEnvironmentVariable("GAME_LAUNCH_DEEPLINK", null); }
 			Assert.Contains("UI_ProductPopup/Image sprite=(Coin) 5000", screen);
 			Assert.Contains("UI_ProductPopup/Contents label=\"+500\"", screen);
 			Assert.Contains("Coin Label label=\"" + (coin + 500).ToString("N0") + "\"", Run(runner, Root + "UI_ProductPopup/OK Button", "wait 1"));
+			Assert.Contains("UI_PurchaseOil/Title label=\"OIL\"", Run(runner, "deeplink {\"showui\":\"UI_PurchaseOil\"}", "wait 1"));
 
 			screen = Run(RelaunchToLobby(runner), "wait 1");
 			Assert.DoesNotContain("UI_ProductPopup", screen);
