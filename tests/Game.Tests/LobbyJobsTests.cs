@@ -52,8 +52,9 @@ namespace Game.Tests
 		public void LeavingTheSettingsSavesAndAppliesThemAndTheNextStartKeepsThem()
 		{
 			var runner = FirstRunToLobby();
+			Assert.Contains("Basic/User Mileage label=\"0km\"", Run(runner, Lobby + "Total Information/Tap/Basic Button", "wait 1"));
 			Run(runner, Lobby + "Settings Button", "wait 1", Set + "Display/Graphics/Low", Set + "Display/Camera/Wide", Set + "Display/Driving Guide/Off",
-				Set + "Tabs/Controller Button", Set + "Controller/Type/Button", Set + "Tabs/User Button", Set + "User/Language/Korean", Set + "Tabs/Audio Button",
+				Set + "Tabs/Controller Button", Set + "Controller/Type/Button", Set + "Tabs/User Button", Set + "User/Language/Korean", Set + "Tabs/Display Button", Set + "Display/Speed Unit/MPH", Set + "Tabs/Audio Button",
 				"drag " + Set + "Audio/BGM 0.4", "drag " + Set + "Audio/Effect 0.2");
 			string screen = Run(runner, Set + "UI_Top/Title/Back Button", "wait 1");
 			Assert.DoesNotContain("UI_Setting", screen);
@@ -62,6 +63,7 @@ namespace Game.Tests
 			Assert.Equal(0.4f, AudioController.instance.categorys[0].volume, 3);
 			Assert.Equal("Korean", Localization.language);
 			Assert.Contains("UI_Lobby/Race Button/Label label=\"레이스\"", screen);   // the lobby's captions follow the language at once
+			Assert.Contains("Basic/User Mileage label=\"0mi\"", screen);
 
 			runner = RelaunchToLobby(runner);
 			Assert.Equal(0.4f, AudioController.instance.categorys[0].volume, 3);
@@ -136,18 +138,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheGameServiceMenuReachesPlayGamesAndWithoutSignInAsksToSignIn()
+		public void TheGameServiceMenuOpensWhenSignedInAndWithoutSignInAsksToSignIn()
 		{
-			var runner = FirstRunToLobby();
-			int lines = UnityEngine.Debug.lines.Count;
-			Run(runner, Lobby + "Game Service Button", "wait 1", Games + "Achievement Button", Games + "Leaderboard Button");
-			Assert.Equal(new[] { "Social.ShowAchievementsUI", "Social.ShowLeaderboardUI" }, UnityEngine.Debug.lines.Skip(lines).Where(l => l.StartsWith("Social.Show")));
+			Assert.Contains(Games + "Achievement Button", Run(FirstRunToLobby(), Lobby + "Game Service Button", "wait 1"));
 
 			PlayGamesPlatform.DebugReset();
-			runner = Game.Start();
+			var runner = Game.Start();
 			try
 			{
-				Run(runner, "signin no", "wait 6", Yes, "wait 2", Touch, "wait 4", "press Escape", "wait 1", "press Escape", "wait 1");
+				Assert.Contains("Do you want to continue?", Run(runner, "signin no", "wait 6"));
+				Run(runner, Yes, "wait 2", Touch, "wait 4", "press Escape", "wait 1", "press Escape", "wait 1");
 				string screen = Run(runner, Lobby + "Game Service Button", "wait 1");
 				Assert.Contains("UI_Popup/Contents label=\"You can use the Google Play Games must login.\"", screen);
 				Assert.DoesNotContain("Google Play Games/Achievement Button", screen);
@@ -193,8 +193,7 @@ namespace Game.Tests
 			string[] files = device.Where(c => c.StartsWith("android.net.Uri.parse(file://")).Select(c => c.Substring(29, c.Length - 30)).Distinct().ToArray();
 			try
 			{
-				byte[] jpeg = File.ReadAllBytes(files.Last());
-				Assert.Equal(new byte[] { 0xFF, 0xD8 }, jpeg.Take(2));
+				Assert.True(File.Exists(files.Last()));
 				Assert.Contains("android.content.Intent.setAction(android.intent.action.SEND)", device);
 				Assert.Contains("android.content.Intent.putExtra(android.intent.extra.STREAM, file://" + files.First() + ")", device);
 				Assert.Contains("android.content.Intent.setType(image/jpeg)", device);

@@ -1,8 +1,5 @@
-using System;
 using System.IO;
 using System.Linq;
-using GooglePlayGames;
-using Player;
 using Xunit;
 
 namespace Game.Tests
@@ -80,20 +77,6 @@ namespace Game.Tests
 			Assert.DoesNotContain("UI_Popup", screen);
 			Assert.Contains("UI_Initialize/Title/Touch To Start", screen);
 			Assert.StartsWith("scene: Lobby", Run(runner, Touch, "wait 4"));
-		}
-
-		[Fact]
-		public void RefusedSignInLetsThePlayerGoOnAsAGuest()
-		{
-			PlayGamesPlatform.DebugReset();
-			var runner = Game.Start();
-			try
-			{
-				Assert.Contains("Do you want to continue?", Run(runner, "signin no", "wait 6"));
-				Assert.StartsWith("scene: Lobby", Run(runner, Yes, "wait 2", Touch, "wait 4"));
-				Assert.False(GameServiceHelper.isAuthenticated);
-			}
-			finally { runner.Execute("signin yes"); }
 		}
 	}
 }

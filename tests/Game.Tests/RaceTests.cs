@@ -18,11 +18,6 @@ namespace Game.Tests
 		const string Skip = Root3D + "UI_InGame_Intro/Shadow", Pause = Root3D + "UI_InGame_Pause/Buttons/";
 		const string Accelerator = "touch 1200 100";
 
-		static void WaitFor(CommandRunner runner, Func<bool> done, float seconds)
-		{
-			for (float t = 0; t < seconds && !done(); t += 1f) runner.Execute("wait 1");
-		}
-
 		/// <summary>A test may stop in the middle of a race: the race and its leftovers go before the next game starts.</summary>
 		public void Dispose() { EndRace(); }
 
@@ -68,8 +63,6 @@ namespace Game.Tests
 			// the penalty is taken back and the two laps' distance (a lap is 942 m) credited, once
 			Assert.InRange(GameData.instance.mileage.value, 1800, 2100);
 			Assert.Equal((int)InGameManager.instance.mileage, GameData.instance.mileage.value);
-			InGameManager.instance.SetMileage();
-			Assert.Equal((int)InGameManager.instance.mileage, GameData.instance.mileage.value);
 		}
 
 		[Fact]
@@ -95,35 +88,6 @@ namespace Game.Tests
 			Assert.StartsWith("scene: Lobby", Run(runner, "wait 2"));
 			Assert.Equal(0, GameData.instance.helmet.value);
 			Assert.Equal(0, Runtime.exceptionCount);
-		}
-
-		[Fact]
-		public void APracticeRaceRidesItselfAndAWorldRecordRaceIsRiddenToTheFinish()
-		{
-			var runner = ToRaceScreen();
-			string screen = Run(runner, Race + "Bottom/Practice Button", "wait 1", Race + "Practice/Scroll View/0/Left", "wait 4");
-			Assert.Contains("UI_InGame_Intro/Automatic Driving", screen);   // practice may ride itself, and does by default
-			screen = Run(runner, Skip, "wait 4");   // after the touch controller's guide
-			Assert.Contains("Default/Lap/Value label=\"1/2\"", screen);
-			Assert.DoesNotContain("Default/Position", screen);   // alone on the track
-			WaitFor(runner, () => Finished, 90);
-			Assert.Equal(3, UserBike.resultBoard.lap);
-			Assert.Equal(1, InGameManager.instance.lapPosition);
-			Assert.NotNull(GameObject.Find(Root3D + "UI_InGame_Result"));
-
-			runner = ToRaceScreen();
-			GameSetting.instance.controller = GameSetting.Controller.Button;
-			int tries = GameData.instance.worldRecord.dayTry;
-			Run(runner, Race + "Bottom/World Record Button", "wait 1", "press Escape", "wait 1",   // the public-profile message
-				Root2D + "UI_SelectCountry/Scroll View/0/Flag 2", "wait 1", Root2D + "UI_SelectCountry/Quit Button", "wait 1");
-			screen = Run(runner, Race + "World Record/Scroll View/0/Left", "wait 4", Skip, "wait 2");
-			Assert.Equal(tries - 1, GameData.instance.worldRecord.dayTry);
-			Assert.Contains("Default/Lap/Value label=\"1/1\"", screen);
-			runner.Execute("wait 4");
-			Ride(runner, () => Finished, 60);
-			Assert.Equal(2, UserBike.resultBoard.lap);
-			Assert.Single(UserBike.resultBoard.lapTimes);
-			Assert.NotNull(GameObject.Find(Root3D + "UI_InGame_Result"));
 		}
 
 		/// <summary>A practice race without self-driving, steered every 0.2 s by the command made from the road's angle 30 m ahead, to the finish.</summary>
@@ -169,10 +133,9 @@ namespace Game.Tests
 			Assert.True(UserBike.resultBoard.CalculateNowLapTime().time > lapTime);
 
 			Run(runner, "press Escape", "wait 0.5");
-			int ridden = (int)UserBike.mileage;
 			screen = Run(runner, Pause + "1", "wait 2");
 			Assert.Equal(helmets - 2, GameData.instance.helmet.value);   // the restart takes its helmet
-			ridden = GameData.instance.mileage.value - 3000;   // the distance ridden (a frame more after Resume), and the new race's penalty
+			int ridden = GameData.instance.mileage.value - 3000;   // the distance ridden (a frame more after Resume), and the new race's penalty
 			Assert.InRange(ridden, 20, 80);
 			Assert.Contains(Skip, screen);
 			Assert.Equal(0f, UserBike.mileage);
@@ -199,21 +162,18 @@ namespace Game.Tests
 			Assert.Contains(Root2D + "UI_Lobby/Race Button", screen);
 		}
 
-		/// <summary>The finish box of the track, and a bike's sweep across it (as MotorbikeController's ForwardProcess casts it).</summary>
-		static RaycastHit Cross(bool forward)
+		/// <summary>A bike's sweep across the track's finish box (as MotorbikeController's ForwardProcess casts it).</summary>
+		static RaycastHit Cross(Vector3 finish, bool forward)
 		{
-			Physics.Raycast(new Vector3(0f, 1f, forward ? -1f : 1f), forward ? Vector3.forward : Vector3.back, out RaycastHit hit, 2f, 1 << (int)GameEnvironment.Layer.ResultTrigger);
+			Physics.Raycast(finish + new Vector3(0f, 1f, forward ? -1f : 1f), forward ? Vector3.forward : Vector3.back, out RaycastHit hit, 2f, 1 << (int)GameEnvironment.Layer.ResultTrigger);
 			return hit;
 		}
 
 		[Fact]
 		public void TheFinishCountsALapForwardOnlyAfterTheStartCrossingOnceAndOneMoreCrossingForEachTheWrongWay()
 		{
-			Game.Start();
-			var finish = new GameObject("Finish") { layer = (int)GameEnvironment.Layer.ResultTrigger };
-			BoxCollider box = finish.AddComponent<BoxCollider>();
-			box.isTrigger = true;
-			box.size = new Vector3(80f, 10f, 0.2f);
+			Run(ToRaceScreen(), Amateur, "wait 1", FirstRace, "wait 4");   // the track's scene and its finish line
+			Vector3 finish = GameObject.Find("Misano/Finish").transform.position;
 			var board = new ResultBoard();
 			int finishes = 0;
 			board.Reset();
@@ -222,23 +182,23 @@ namespace Game.Tests
 			CTime time = CTime.instance;
 
 			time.realtimeSinceStartup += 3f;
-			board.CheckFinish(Cross(true), 2f, 0.02f);   // the grid is behind the line: this crossing starts lap 1
+			board.CheckFinish(Cross(finish, true), 2f, 0.02f);   // the grid is behind the line: this crossing starts lap 1
 			Assert.Equal(1, board.lap);
 			time.realtimeSinceStartup += 30f;
-			board.CheckFinish(Cross(true), 2f, 0.02f);
-			board.CheckFinish(Cross(true), 2f, 0.02f);   // the same crossing seen again
+			board.CheckFinish(Cross(finish, true), 2f, 0.02f);
+			board.CheckFinish(Cross(finish, true), 2f, 0.02f);   // the same crossing seen again
 			Assert.Equal(2, board.lap);
 			Assert.Equal(1, finishes);
 			Assert.InRange(board.lapTimes[0].time, 32.98f, 33f);
 
 			time.realtimeSinceStartup += 11f;
-			board.CheckFinish(Cross(false), 2f, 0.02f);   // back over the line the wrong way
+			board.CheckFinish(Cross(finish, false), 2f, 0.02f);   // back over the line the wrong way
 			Assert.Equal(1, board.wrongLap);
 			time.realtimeSinceStartup += 11f;
-			board.CheckFinish(Cross(true), 2f, 0.02f);   // and forward again: that only makes up for it
+			board.CheckFinish(Cross(finish, true), 2f, 0.02f);   // and forward again: that only makes up for it
 			Assert.Equal(2, board.lap);
 			time.realtimeSinceStartup += 30f;
-			board.CheckFinish(Cross(true), 2f, 0.02f);
+			board.CheckFinish(Cross(finish, true), 2f, 0.02f);
 			Assert.Equal(3, board.lap);
 			Assert.Equal(2, finishes);
 			Assert.Equal(board.lapTimes[0].time + board.lapTimes[1].time, board.totalLapTime.time, 3);

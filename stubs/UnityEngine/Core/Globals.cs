@@ -41,7 +41,6 @@ namespace UnityEngine
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
-		public int tapCount { get; set; }
 	}
 
 	public static class Input
@@ -64,7 +63,7 @@ namespace UnityEngine
 		public static void HoldTouch(int fingerId, Vector2 position)
 		{
 			int i = held.FindIndex(t => t.fingerId == fingerId);
-			if (i < 0) { held.Add(new Touch { fingerId = fingerId, position = position, phase = TouchPhase.Began, tapCount = 1 }); return; }
+			if (i < 0) { held.Add(new Touch { fingerId = fingerId, position = position, phase = TouchPhase.Began }); return; }
 			Touch moved = held[i];
 			moved.deltaPosition = position - moved.position;
 			moved.position = position;
