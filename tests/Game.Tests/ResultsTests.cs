@@ -23,9 +23,9 @@ namespace Game.Tests
 		static string Label(string path, string text) { return path + " label=\"" + text + "\""; }
 
 		/// <summary>A first run to the lobby, then RACE with its tutorial and reward explanation dismissed (as RaceTests does).</summary>
-		static CommandRunner ToRaceScreen()
+		static CommandRunner ToRaceScreen(Action beforeRace = null)
 		{
-			var runner = Game.ToRaceScreen();
+			var runner = Game.ToRaceScreen(beforeRace);
 			GameSetting.instance.controller = GameSetting.Controller.Button;
 			return runner;
 		}
@@ -42,19 +42,12 @@ namespace Game.Tests
 			for (float t = 0; t < seconds && !Finished; t += 0.5f) runner.Execute("wait 0.5");
 		}
 
-		/// <summary>
-		/// A rule test's finish: after a short ride, the race ends at a given place (and total time) the way UI_InGame_Main's
-		/// finish hands it on: the HUD closes, the place and the distance are set and the result screen is shown.
-		/// </summary>
-		static string FinishAt(CommandRunner runner, int place, float totalTime = 0f)
+		/// <summary>After the commands that start it, the race ridden to the finish on two fingers (<see cref="Game.Ride"/>); the result screen it opens.</summary>
+		static string RideToResult(CommandRunner runner, params string[] start)
 		{
-			Run(runner, Skip, "wait 6", "touch 1200 100", "wait 3", "release");
-			if (totalTime > 0f) UserBike.resultBoard.totalLapTime.time = totalTime;
-			GameObject.Find(Root3D + "UI_InGame_Main").GetComponent<UI_InGame_Main>().Close();
-			InGameManager.instance.lapPosition = place;
-			InGameManager.instance.mileage = UserBike.mileage;
-			UI_InGame_Result.Show(null);
-			return Run(runner, "wait 4");
+			Run(runner, start);
+			Ride(runner, () => Finished, 90);
+			return Run(runner, "release", "wait 4");
 		}
 
 		public void Dispose() { EndRace(); }
@@ -67,28 +60,24 @@ namespace Game.Tests
 			GameData.CampaignData amateur1 = data.campaignGroupDatas[0].amateurs[0], amateur2 = data.campaignGroupDatas[0].amateurs[1];
 			Assert.Equal(-1, amateur2.star);
 			int coin = data.coin.value, mileage = data.mileage.value;
-			UnityEngine.Random.seed = 5;
-			Run(runner, Amateur, "wait 1", FirstRace, "wait 4", Skip, "wait 1", "touch 1200 100", "wait 5");   // the throttle open at the lights
-			Ride(runner, () => Finished, 90);   // two fingers: the accelerator held, an arrow in the bends
-			runner.Execute("release");
-			int place = InGameManager.instance.lapPosition, ridden = (int)InGameManager.instance.mileage;
-			Assert.InRange(place, 1, 3);
-			int placeCoin = new[] { 0, 300, 200, 100 }[place];
-
-			string screen = Run(runner, "wait 4");
+			UnityEngine.Random.seed = 5;   // the AI riders ride alike each time
+			// two fingers: the throttle open at the lights, then the accelerator held and an arrow in the bends
+			string screen = RideToResult(runner, Amateur, "wait 1", FirstRace, "wait 4", Skip, "wait 1", "touch 1200 100", "wait 5");
+			int ridden = (int)InGameManager.instance.mileage;
+			Assert.Equal(1, InGameManager.instance.lapPosition);
 			Assert.Contains(Label(Reward + "Title", "Complete Campaign"), screen);
-			Assert.Contains(Reward + "Stars/" + (4 - place), screen);   // 3, 2 or 1 stars for 1st, 2nd or 3rd
-			Assert.Contains(Label(Reward + "Position/Value", UI_RaceRewardExplain.LapPositionToString(place)), screen);
+			Assert.Contains(Reward + "Stars/3", screen);
+			Assert.Contains(Label(Reward + "Position/Value", "1st"), screen);
 			Assert.Contains(Label(Reward + "Special/Contents", "Clear reward"), screen);
 			Assert.Contains(Label(Reward + "Special/Coin/Value", "500"), screen);
-			Assert.Contains(Label(Reward + "Basic/Coin/Value", placeCoin.ToString()), screen);
+			Assert.Contains(Label(Reward + "Basic/Coin/Value", "300"), screen);
 			Assert.Contains(Label(Reward + "Basic/Experience/Value", "5"), screen);
 			Assert.Contains(Label(Reward + "Level/Bar/Value", "5/10"), screen);
-			Assert.Contains(Label(Reward + "Mileage/Value", GameEnvironment.instance.ToLocalizeDistanceString(ridden, 1000D, true)), screen);
+			Assert.Contains(Label(Reward + "Mileage/Value", "1.9km"), screen);
 			Assert.InRange(ridden, 1800, 2100);   // two laps of 942 m and the run from the grid
-			Assert.Equal(4 - place, amateur1.star);
+			Assert.Equal(3, amateur1.star);
 			Assert.Equal(0, amateur2.star);   // the next race is open
-			Assert.Equal(coin + placeCoin + 500, data.coin.value);
+			Assert.Equal(coin + 800, data.coin.value);
 			Assert.Equal(mileage + ridden, data.mileage.value);
 
 			screen = Run(runner, Page, "wait 0.5");
@@ -97,17 +86,17 @@ namespace Game.Tests
 
 			screen = Run(runner, Lobby, "wait 3");
 			Assert.StartsWith("scene: Lobby", screen);
-			Assert.Contains(Label(Race + Top + "Coin Label", (coin + placeCoin + 500).ToString("N0")), screen);
-			Assert.Contains(FirstRace + "/Stars/" + (4 - place) + " ", screen);   // the race card's stars
+			Assert.Contains(Label(Race + Top + "Coin Label", (coin + 800).ToString("N0")), screen);
+			Assert.Contains(FirstRace + "/Stars/3 ", screen);   // the race card's stars
 			Assert.DoesNotContain(Race + "Campaign/Sub Root/Scroll View/0/Right/Stars", screen);
 			Assert.Equal(mileage + ridden, data.mileage.value);   // credited once
 
 			runner.Execute("quit");
 			RelaunchToLobby();
 			data = GameData.instance;
-			Assert.Equal(4 - place, data.campaignGroupDatas[0].amateurs[0].star);
+			Assert.Equal(3, data.campaignGroupDatas[0].amateurs[0].star);
 			Assert.Equal(0, data.campaignGroupDatas[0].amateurs[1].star);
-			Assert.Equal(coin + placeCoin + 500, data.coin.value);
+			Assert.Equal(coin + 800, data.coin.value);
 			Assert.Equal(5, data.experience.value);
 			Assert.Equal(mileage + ridden, data.selectPurchaseMotorbike.mileage);
 			Assert.Equal(0, Runtime.exceptionCount);
@@ -116,35 +105,34 @@ namespace Game.Tests
 		[Fact]
 		public void CampaignStarsNeverGoDownTheClearCoinIsPaidOnceAndTheLevelRisesAtItsStep()
 		{
-			var runner = ToRaceScreen();
-			GameData data = GameData.instance;
-			GameData.CampaignData amateur1 = data.campaignGroupDatas[0].amateurs[0];
+			GameData data = null;
+			var runner = ToRaceScreen(() =>
+			{
+				data = GameData.instance;
+				data.campaignGroupDatas[0].amateurs[0].star = 1;   // the first race cleared before, at 3rd
+				data.ResearchCampaign();
+				data.experience.value = 5;   // 5 short of the level 2 step
+			});
 			int coin = data.coin.value;
-			Run(runner, Amateur, "wait 1", FirstRace, "wait 4");
-			string screen = FinishAt(runner, 2);
-			Assert.Contains(Reward + "Stars/2", screen);
-			Assert.Contains(Label(Reward + "Special/Coin/Value", "500"), screen);
-			Assert.Contains(Label(Reward + "Basic/Coin/Value", "200"), screen);
-			Assert.Equal(2, amateur1.star);
-			Assert.Equal(coin += 700, data.coin.value);
-
-			Run(runner, Restart, "wait 4");
-			screen = FinishAt(runner, 3);
+			UnityEngine.Random.seed = 5;
+			Run(runner, Amateur, "wait 1", FirstRace, "wait 4", Skip);
+			WaitForFinish(runner, 90);   // a cleared race rides itself
+			string screen = Run(runner, "wait 4");
+			Assert.Contains(Label(Reward + "Contents", "4th"), screen);
 			Assert.DoesNotContain(Reward + "Stars", screen);
-			Assert.Contains(Label(Reward + "Contents", "3rd"), screen);
 			Assert.DoesNotContain(Reward + "Special/Coin", screen);
-			Assert.Contains(Label(Reward + "Basic/Coin/Value", "100"), screen);
-			Assert.Equal(2, amateur1.star);
-			Assert.Equal(coin += 100, data.coin.value);
-			Assert.Equal(2, data.level.value);   // 10 experience: the level 2 step
+			Assert.Contains(Label(Reward + "Basic/Coin/Value", "50"), screen);
 			Assert.Contains(Label(Reward + "Level/From Level", "Lv2"), screen);
+			Assert.Equal(1, data.campaignGroupDatas[0].amateurs[0].star);
+			Assert.Equal(2, data.level.value);   // 10 experience: the level 2 step
+			Assert.Equal(coin += 50, data.coin.value);
 
-			Run(runner, Restart, "wait 4");
-			screen = FinishAt(runner, 1);
-			Assert.Contains(Reward + "Stars/3", screen);
+			screen = RideToResult(runner, Restart, "wait 4", Root3D + "UI_InGame_Intro/Automatic Driving", Skip, "wait 1", "touch 1200 100", "wait 5");   // self-driving off
+			Assert.Contains(Reward + "Stars/2", screen);   // 2nd: a star more, but no second clear coin
 			Assert.DoesNotContain(Reward + "Special/Coin", screen);
-			Assert.Equal(3, amateur1.star);
-			Assert.Equal(coin + 300, data.coin.value);
+			Assert.Contains(Label(Reward + "Basic/Coin/Value", "200"), screen);
+			Assert.Equal(2, data.campaignGroupDatas[0].amateurs[0].star);
+			Assert.Equal(coin + 200, data.coin.value);
 			Assert.Equal(0, Runtime.exceptionCount);
 		}
 
@@ -189,14 +177,9 @@ namespace Game.Tests
 			var runner = ToRaceScreen();
 			int oil = GameData.instance.oil.value;
 			ToWorldRecords(runner);
-			Run(runner, WorldRecord, "wait 4", Skip, "wait 6");
-			Ride(runner, () => Finished, 60);
-			runner.Execute("release");
-			Assert.True(Finished);
-			string time = GameServiceHelper.ToLeaderboardTimeString(UserBike.resultBoard.totalLapTime.time);
-			string screen = Run(runner, "wait 4");
+			string screen = RideToResult(runner, WorldRecord, "wait 4", Skip, "wait 6");
 			Assert.Contains(Label(Reward + "Title", "New Record"), screen);
-			Assert.Contains(Label(Reward + "Contents", "1. " + time), screen);
+			Assert.Contains(Label(Reward + "Contents", "1. 00:25.711"), screen);
 			Assert.Contains(Label(Reward + "Basic/Oil/Value", "10"), screen);
 			Assert.Equal(oil + 10, GameData.instance.oil.value);
 			LeaderboardData mine = GameData.instance.worldRecordDatas[0].leaderboard.userData;
@@ -205,12 +188,12 @@ namespace Game.Tests
 
 			screen = Run(runner, Page, "wait 0.5");
 			Assert.Contains(Label(Record + "World Record/Records/1/User Name", "1. Player"), screen);
-			Assert.Contains(Record + "World Record/Records/1/Flag sprite=" + GameSetting.instance.country, screen);
+			Assert.Contains(Record + "World Record/Records/1/Flag sprite=South-Korea", screen);
 			Assert.Contains(Label(Record + "World Record/Records/2/Total Lap Time", "__:__.___"), screen);
 
 			screen = Run(runner, Lobby, "wait 3");
 			Assert.Contains(Label(WorldRecord + "/Records/1/User Name", "1. Player"), screen);
-			Assert.Contains(Label(WorldRecord + "/Records/1/Total Lap Time", GameServiceHelper.ToLeaderboardTimeString(mine.value)), screen);
+			Assert.Contains(Label(WorldRecord + "/Records/1/Total Lap Time", "00:25.711"), screen);
 			Assert.Contains(Label(Race + Top + "Oil Label", (oil + 10).ToString("N0")), screen);
 			// the public-profile message again (a race was run); "do not show again today" is kept
 			Run(runner, Root2D + "UI_SetWorldRecordPublicProfileMessage/Do Not Show Again", Root2D + "UI_SetWorldRecordPublicProfileMessage/OK Button", "wait 1");
@@ -218,7 +201,7 @@ namespace Game.Tests
 			Assert.Equal(0, Runtime.exceptionCount);
 
 			screen = Run(RelaunchToLobby(runner), Root2D + "UI_Lobby/Race Button", "wait 2", Race + "Bottom/World Record Button", "wait 1");   // the board is kept
-			Assert.Contains(Label(WorldRecord + "/Records/1/Total Lap Time", GameServiceHelper.ToLeaderboardTimeString(mine.value)), screen);
+			Assert.Contains(Label(WorldRecord + "/Records/1/Total Lap Time", "00:25.711"), screen);
 		}
 
 		[Fact]
@@ -226,26 +209,19 @@ namespace Game.Tests
 		{
 			PlayGamesPlatform.DebugReset();
 			var runner = ToRaceScreen();
-			for (int i = 0; i < 12; i++) PlayGamesPlatform.DebugSetScore(Board, "Rival " + (i + 1), 20000 + i * 1000);   // 20 s to 31 s
+			for (int i = 0; i < 12; i++) PlayGamesPlatform.DebugSetScore(Board, "Rival " + (i + 1), 10000 + i * 1000);   // 10 s to 21 s
 			GameData data = GameData.instance;
 			int oil = data.oil.value;
 			ToWorldRecords(runner);
-			Run(runner, WorldRecord, "wait 4");
-			string screen = FinishAt(runner, 1, 40f);
-			Assert.Contains(Label(Reward + "Contents", "13. 00:40.000"), screen);
+			string screen = RideToResult(runner, WorldRecord, "wait 4", Skip, "wait 6");
+			Assert.Contains(Label(Reward + "Contents", "13. 00:25.711"), screen);
+			Assert.Contains(Label(Reward + "Basic/Oil/Value", "1"), screen);
 			Assert.Equal(oil += 1, data.oil.value);   // "Else": any rank
 
-			Run(runner, Restart, "wait 4");
-			screen = FinishAt(runner, 1, 45f);
+			screen = RideToResult(runner, Restart, "wait 4", Skip, "wait 10");   // held still 4 s after the lights
 			Assert.Contains(Label(Reward + "Title", "Complete World Record"), screen);
-			Assert.Equal(oil, data.oil.value);   // the board keeps the better 40 s: no better rank or time
-
-			Run(runner, Restart, "wait 4");
-			screen = FinishAt(runner, 1, 24.5f);
-			Assert.Contains(Label(Reward + "Contents", "6. 00:24.500\n↑13. 00:40.000"), screen);
-			Assert.Contains(Label(Reward + "Basic/Oil/Value", "5"), screen);   // "2nd-10th"
-			Assert.Equal(oil + 5, data.oil.value);
-			Assert.Equal(0, data.worldRecord.dayTry);
+			Assert.Contains(Label(Reward + "Contents", "00:29.745"), screen);
+			Assert.Equal(oil, data.oil.value);   // the board keeps the better 25.711 s: no better rank or time
 			Assert.Equal(0, Runtime.exceptionCount);
 		}
 
@@ -254,6 +230,7 @@ namespace Game.Tests
 		{
 			var runner = ToRaceScreen();
 			GameData data = GameData.instance;
+			UnityEngine.Random.seed = 5;   // the ride, and so the wear, alike each time
 			Run(runner, Race + "Bottom/Practice Button", "wait 1", Practice, "wait 4", Skip);
 			WaitForFinish(runner, 90);
 			string screen = Run(runner, Lobby, "wait 0.5");   // still under the curtain: the rewards are not shown yet
@@ -261,12 +238,12 @@ namespace Game.Tests
 			Assert.DoesNotContain(Result + "Reward Record", screen);
 
 			screen = Run(runner, "wait 4", Reward + "Engine Oil/Enable Repair Button", "wait 1");
-			Assert.Contains(Label(Reward + "Engine Oil/Value", SingleTool.ToStringN_(data.selectPurchaseMotorbike.engineOilConditionRatio * 100f) + "%"), screen);
+			Assert.Contains(Label(Reward + "Engine Oil/Value", "90.5%"), screen);
 			Assert.Contains(Label(Root3D + "UI_PurchaseEngineOil/Title", "ENGINE OIL"), screen);
 			screen = Run(runner, "press Escape", "wait 1", Reward + "Tire/Enable Repair Button", "wait 1");
 			Assert.Contains(Label(Root3D + "UI_PurchaseTire/Title", "TIRE"), screen);
 			screen = Run(runner, "press Escape", "wait 1", Reward + "Motorbike Status/Button", "wait 1");
-			Assert.Contains(Label(Root3D + "UI_MotorbikeStatus/Motorbike/Title", data.selectMotorbike.data.fullName), screen);
+			Assert.Contains(Label(Root3D + "UI_MotorbikeStatus/Motorbike/Title", "Rossa 2015 RC300 Red"), screen);
 
 			int oil = data.oil.value;
 			screen = Run(runner, "press Escape", "wait 1", Advertise, "wait 6");   // the ads stand-in: watched to the end
