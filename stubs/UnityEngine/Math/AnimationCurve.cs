@@ -13,7 +13,6 @@ namespace UnityEngine
 
 		/// <summary>A key as a data file gives it, [time, value] (flat tangents).</summary>
 		public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = 0f; outTangent = 0f; }
-
 	}
 
 	[Serializable]

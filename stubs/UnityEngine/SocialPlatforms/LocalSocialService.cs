@@ -67,6 +67,8 @@ namespace UnityEngine.SocialPlatforms
 			return File.Exists(BoardsPath) ? JsonSerializer.Deserialize<Dictionary<string, List<LocalScore>>>(File.ReadAllText(BoardsPath), _json) : new Dictionary<string, List<LocalScore>>();
 		}
 
+		static void Save(Dictionary<string, List<LocalScore>> boards) { File.WriteAllText(BoardsPath, JsonSerializer.Serialize(boards, _json)); }
+
 		/// <summary>A board's rows (a new board when missing).</summary>
 		static List<LocalScore> Rows(Dictionary<string, List<LocalScore>> boards, string board)
 		{
@@ -89,7 +91,7 @@ namespace UnityEngine.SocialPlatforms
 				row.metadata = metadata;
 				row.order = DateTime.UtcNow.Ticks;
 			}
-			File.WriteAllText(BoardsPath, JsonSerializer.Serialize(boards, _json));
+			Save(boards);
 			return true;
 		}
 
@@ -100,7 +102,7 @@ namespace UnityEngine.SocialPlatforms
 			List<LocalScore> rows = Rows(boards, board);
 			rows.RemoveAll(r => r.userID == userID);
 			rows.Add(new LocalScore { userID = userID, value = value, metadata = metadata, order = DateTime.UtcNow.Ticks });
-			File.WriteAllText(BoardsPath, JsonSerializer.Serialize(boards, _json));
+			Save(boards);
 		}
 
 		/// <summary>Whether any board has a score of this player.</summary>
