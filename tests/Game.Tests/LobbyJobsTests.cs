@@ -196,6 +196,8 @@ namespace Game.Tests
 				Assert.True(File.Exists(files.Last()));
 				Assert.Contains("android.content.Intent.setAction(android.intent.action.SEND)", device);
 				Assert.Contains("android.content.Intent.putExtra(android.intent.extra.STREAM, file://" + files.First() + ")", device);
+				Assert.Contains("android.content.Intent.putExtra(android.intent.extra.TEXT, Real Moto)", device);
+				Assert.Contains("android.content.Intent.putExtra(android.intent.extra.SUBJECT, Real Moto)", device);
 				Assert.Contains("android.content.Intent.setType(image/jpeg)", device);
 				Assert.Contains("com.unity3d.player.UnityPlayerActivity.startActivity(UnityEngine.AndroidJavaObject)", device);
 			}

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Java bridge (AndroidJavaObject, AndroidJavaClass, AndroidJavaRunnable; there is no device here): every call answers the default (null, 0, false, empty array) unless a test sets DebugAnswer, except the few device answers in Device (the current activity, runOnUiThread, the clipboard service, the launch intent, the share intent's constants, Uri.parse).
+// Stand-in for UnityEngine's Java bridge (AndroidJavaObject, AndroidJavaClass, AndroidJavaRunnable; there is no device here): every call answers the default (null, 0, false, empty array) unless a test sets DebugAnswer, except the few device answers in Device (the current activity, runOnUiThread, the clipboard service, the launch intent, the share intent's constants ACTION_SEND, EXTRA_STREAM, EXTRA_TEXT and EXTRA_SUBJECT, Uri.parse).
 using System;
 
 namespace UnityEngine
@@ -44,7 +44,7 @@ namespace UnityEngine
 		/// <summary>
 		/// The device's own answers: UnityPlayer's current activity exists, runs a runnable handed to runOnUiThread at once,
 		/// hands out its clipboard service and its launch intent, whose string extra is the environment variable
-		/// GAME_LAUNCH_DEEPLINK (none when unset); Intent's ACTION_SEND and EXTRA_STREAM are Android's strings; Uri.parse and
+		/// GAME_LAUNCH_DEEPLINK (none when unset); Intent's ACTION_SEND, EXTRA_STREAM, EXTRA_TEXT and EXTRA_SUBJECT are Android's strings; Uri.parse and
 		/// a string extra give an object holding their text (its toString); everything else answers the default.
 		/// </summary>
 		object Device(string name, object[] args)
@@ -52,6 +52,8 @@ namespace UnityEngine
 			if (_className == "com.unity3d.player.UnityPlayer" && name == "currentActivity") return new AndroidJavaObject(Activity, false);
 			if (_className == "android.content.Intent" && name == "ACTION_SEND") return "android.intent.action.SEND";
 			if (_className == "android.content.Intent" && name == "EXTRA_STREAM") return "android.intent.extra.STREAM";
+			if (_className == "android.content.Intent" && name == "EXTRA_TEXT") return "android.intent.extra.TEXT";
+			if (_className == "android.content.Intent" && name == "EXTRA_SUBJECT") return "android.intent.extra.SUBJECT";
 			if (_className == "android.net.Uri" && name == "parse") return new AndroidJavaObject(_className, (string)args[0]);
 			if (_className == "android.content.Intent" && name == "getStringExtra")
 			{
