@@ -186,8 +186,9 @@ public class AndroidTool
             }
             
         }
-        catch
+        catch (Exception e)
         {
+            Debug.LogException(e);
         }
     }
 
