@@ -152,6 +152,7 @@ public class BipManager {
 			bipData = bipFrame.bipDatas[i];
 			
 			bipData.position = tr.localPosition;
+			bipData.eulerAngles = tr.localEulerAngles;
 			bipData.rotation = tr.localRotation;
 		}
 	}
