@@ -3,8 +3,7 @@ using System.Diagnostics;
 public class EnvironmentTool
 {
 	/// <summary>
-	/// The Process object is cached, but the memory properties read from it may show values from
-	/// when it was fetched.
+	/// The Process object is cached, and it is refreshed before the memory properties are read from it.
 	/// </summary>
 	static Process _currentProcess = null;
 	public static Process currentProcess
@@ -16,6 +15,6 @@ public class EnvironmentTool
 			return _currentProcess;
 		}
 	}
-	public static long totalMemory { get { return currentProcess.VirtualMemorySize64; } }
-	public static long usedMemory { get { return currentProcess.PrivateMemorySize64; } }
+	public static long totalMemory { get { currentProcess.Refresh(); return currentProcess.VirtualMemorySize64; } }
+	public static long usedMemory { get { currentProcess.Refresh(); return currentProcess.PrivateMemorySize64; } }
 }
