@@ -118,12 +118,15 @@ public class EventMonitor : MonoBehaviour {
 
 	public bool showUpdate = false;
 
+	private string cachedName;
+
 
 	/// <summary>
 	/// Each handler only logs when its flag is set, and the object name is appended so several
 	/// monitors can be told apart.
 	/// </summary>
 	protected void Awake() {
+		cachedName = gameObject.name;
 		if (showAwake)
 			Debug.Log("Awake() " + gameObject.name);
 	}
@@ -173,7 +176,7 @@ public class EventMonitor : MonoBehaviour {
 	/// </summary>
 	protected void OnAudioFilterRead(float[] data, int channels) {
 		if (showOnAudioFilterRead)
-			Debug.Log("OnAudioFilterRead(" + data + ", " + channels + ") " + gameObject.name);
+			Debug.Log("OnAudioFilterRead(" + data + ", " + channels + ") " + cachedName);
 	}
 
 	protected void OnBecameInvisible() {
@@ -337,6 +340,7 @@ public class EventMonitor : MonoBehaviour {
 	protected void OnRenderImage(RenderTexture src, RenderTexture dest) {
 		if (showOnRenderImage)
 			Debug.Log("OnRenderImage(" + src + ", " + dest + ") " + gameObject.name);
+		Graphics.Blit(src, dest);
 	}
 
 	protected void OnRenderObject() {

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Texture, Texture2D, RenderTexture and TextureFormat (the engine is absent here): pixels are kept in memory and encode to real PNG and JPEG bytes (SkiaSharp); nothing is drawn.
+// Stand-in for UnityEngine's Texture, Texture2D, RenderTexture, TextureFormat and Graphics.Blit (the engine is absent here): pixels are kept in memory and encode to real PNG and JPEG bytes (SkiaSharp); nothing is drawn.
 using System;
 
 namespace UnityEngine
@@ -12,6 +12,12 @@ namespace UnityEngine
 	}
 
 	public class RenderTexture : Texture { }
+
+	public static class Graphics
+	{
+		/// <summary>Render textures hold no pixels here, so there is nothing to copy.</summary>
+		public static void Blit(Texture source, RenderTexture dest) { }
+	}
 
 	public class Texture2D : Texture
 	{
