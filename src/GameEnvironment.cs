@@ -235,11 +235,10 @@ public class GameEnvironment : EasyScriptableObject<GameEnvironment>
 
 
 		// m/sec 도출
-		var now_msec = torqueSum / this.KPH_To_msec;
+		var now_msec = (now_kmh + target_kmh) / this.KPH_To_msec;
 
-		// The average speed over a linear slowdown is half the starting speed. For example, 36
-		// km/h down to 0 with brakeTorque 12 takes 3 seconds at 10 m/s, giving 15 m. Note that the
-		// speed used is the difference, not now_kmh.
+		// The average speed over a linear slowdown is half the sum of the start and target speeds.
+		// For example, 36 km/h down to 0 with brakeTorque 12 takes 3 seconds at 10 m/s, giving 15 m.
 		return torqueSec * now_msec / 2.0f; // 리턴
 	}
 

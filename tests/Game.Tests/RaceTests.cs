@@ -63,6 +63,8 @@ namespace Game.Tests
 			// the penalty is taken back and the two laps' distance (a lap is 942 m) credited, once
 			Assert.InRange(GameData.instance.mileage.value, 1800, 2100);
 			Assert.Equal((int)InGameManager.instance.mileage, GameData.instance.mileage.value);
+			// an AI's braking distance from 100 to 50 km/h at 10 km/h a second: 5 s at 75 km/h on average
+			Assert.Equal(104.17f, GameEnvironment.instance.GetBrakingDistance(100f, 50f, 10f), 2);
 		}
 
 		[Fact]
