@@ -56,6 +56,7 @@ namespace GooglePlayGames
 		/// Despite the name, requests are served first in, first out: Update takes index 0.
 		/// </summary>
 		private List<LoadScoresRequestData> _loadScoresRequestStack = new List<LoadScoresRequestData>();
+		private float _lastCloudSaveRealtime = 0f;
 
 		#region Initialize
 
@@ -405,10 +406,12 @@ namespace GooglePlayGames
 						}
 						else
 						{
+							System.TimeSpan playedTime = metaData.TotalTimePlayed + System.TimeSpan.FromSeconds(Time.realtimeSinceStartup - _lastCloudSaveRealtime);
+							_lastCloudSaveRealtime = Time.realtimeSinceStartup;
 							PlayGamesPlatform.Instance.SavedGame.CommitUpdate
 							(
 								metaData,
-								new SavedGameMetadataUpdate.Builder().WithUpdatedPlayedTime(System.DateTime.Now.TimeOfDay).WithUpdatedDescription("Saved game at " + System.DateTime.Now).Build(),
+								new SavedGameMetadataUpdate.Builder().WithUpdatedPlayedTime(playedTime).WithUpdatedDescription("Saved game at " + System.DateTime.Now).Build(),
 								datas,
 								(SavedGameRequestStatus resultStatus, ISavedGameMetadata resultMetaData) =>
 								{

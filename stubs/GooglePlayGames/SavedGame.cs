@@ -9,7 +9,10 @@ namespace GooglePlayGames.BasicApi.SavedGame
 	public enum SavedGameRequestStatus { Success, InternalError }
 	public enum ConflictResolutionStrategy { UseLongestPlaytime }
 
-	public interface ISavedGameMetadata { }
+	public interface ISavedGameMetadata
+	{
+		TimeSpan TotalTimePlayed { get; }
+	}
 
 	public interface ISavedGameClient
 	{
@@ -24,6 +27,8 @@ namespace GooglePlayGames.BasicApi.SavedGame
 		TimeSpan? _playedTime;
 		string _description;
 
+		internal TimeSpan? UpdatedPlayedTime { get { return _playedTime; } }
+
 		public class Builder
 		{
 			readonly SavedGameMetadataUpdate _update = new SavedGameMetadataUpdate();
@@ -37,6 +42,9 @@ namespace GooglePlayGames.BasicApi.SavedGame
 	internal sealed class LocalSavedGame : ISavedGameMetadata
 	{
 		public string path;
+
+		/// <summary>Kept beside the saved game, in ticks; a game never saved has played no time.</summary>
+		public TimeSpan TotalTimePlayed { get { return File.Exists(path + ".time") ? TimeSpan.FromTicks(long.Parse(File.ReadAllText(path + ".time"))) : TimeSpan.Zero; } }
 	}
 
 	/// <summary>Needs the local player signed in; a game never saved reads as no bytes.</summary>
@@ -58,6 +66,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
 				{
 					Directory.CreateDirectory(Path.GetDirectoryName(game.path));
 					File.WriteAllBytes(game.path, updatedBinaryData ?? new byte[0]);
+					if (updateForMetadata != null && updateForMetadata.UpdatedPlayedTime.HasValue) File.WriteAllText(game.path + ".time", updateForMetadata.UpdatedPlayedTime.Value.Ticks.ToString());
 					status = SavedGameRequestStatus.Success;
 				}
 				catch (Exception e) { Debug.Log("SavedGame: write failed: " + e.Message); }
