@@ -76,6 +76,8 @@ public class InGameButtonController
     //진행
     public void Process()
     {
+        if (onInput == null) return;
+
         // Targets reset each frame, so no held touch means the inputs fade to zero.
         _x.target = 0;
         _y.target = 0;
