@@ -43,7 +43,7 @@ public class LobbyCameraEffect : MonoBehaviour {
 	/// </summary>
 	public bool blurEnable {
 		get {
-			return actorBackgroundBlur.enabled;
+			return allBlur.enabled;
 		}
 		set {
 			switch(GameSetting.instance.graphics) {
