@@ -260,6 +260,7 @@ namespace Mibelio
 				{
 					// Only these five types are written; any other value type is skipped by
 					// continue and lost on the next save.
+					if (pair.Value == null) continue;
 					switch (pair.Value.GetType().ToString())
 					{
 					case "System.String": _sb.Append("s"); break;
