@@ -412,6 +412,11 @@ public class MotorbikeController : MonoBehaviour {
             GameObjectTool.Destroy(model.gameObject);
         }
 
+        if (v.pt_shadow != null) {
+            GameObjectTool.Destroy(v.pt_shadow.gameObject);
+            v.pt_shadow = null;
+        }
+
         // 현재 위치
         transform.localPosition = position;
         transform.localEulerAngles = eulerAngles;
@@ -588,6 +593,9 @@ public class MotorbikeController : MonoBehaviour {
         //그림자...
         v.pt_baseShadowScale = model.shadow.localScale;
         GameObjectTool.Destroy(model.shadow.gameObject);
+        if (v.pt_shadow != null) {
+            GameObjectTool.Destroy(v.pt_shadow.gameObject);
+        }
         v.pt_shadow = new GameObject(model.shadow.name).transform;
         v.pt_shadow.localPosition = model.root.position;
         v.pt_shadow.localRotation = model.root.rotation;
