@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 
@@ -17,17 +18,17 @@ public class ObjExporter {
 		foreach (var v in mesh.vertices) {
 			// X is negated to convert from Unity's left-handed space to the right-handed space OBJ
 			// viewers expect.
-			sb.Append(string.Format("v {0} {1} {2}\n", -v.x * scale, v.y * scale, v.z * scale));
+			sb.Append(string.Format(CultureInfo.InvariantCulture, "v {0} {1} {2}\n", -v.x * scale, v.y * scale, v.z * scale));
 		}
 		sb.Append("\n");
 		foreach (var n in mesh.normals) {
-			sb.Append(string.Format("vn {0} {1} {2}\n", -n.x, n.y, n.z));
+			sb.Append(string.Format(CultureInfo.InvariantCulture, "vn {0} {1} {2}\n", -n.x, n.y, n.z));
 		}
 		sb.Append("\n");
 		// Vector2 UVs are read as Vector3 through the implicit conversion; only x and y are
 		// written.
 		foreach (Vector3 v in mesh.uv) {
-			sb.Append(string.Format("vt {0} {1}\n", v.x, v.y));
+			sb.Append(string.Format(CultureInfo.InvariantCulture, "vt {0} {1}\n", v.x, v.y));
 		}
 		for (int material = 0; material < mesh.subMeshCount; material++) {
 			sb.Append("\n");
@@ -51,15 +52,15 @@ public class ObjExporter {
 		var sb = new System.Text.StringBuilder();
 		sb.Append("g ").Append(mesh.name).Append("\n");
 		foreach (var v in mesh.vertices) {
-			sb.Append(string.Format("v {0} {1} {2}\n", -v.x * scale, v.y * scale, v.z * scale));
+			sb.Append(string.Format(CultureInfo.InvariantCulture, "v {0} {1} {2}\n", -v.x * scale, v.y * scale, v.z * scale));
 		}
 		sb.Append("\n");
 		foreach (var n in mesh.normals) {
-			sb.Append(string.Format("vn {0} {1} {2}\n", -n.x, n.y, n.z));
+			sb.Append(string.Format(CultureInfo.InvariantCulture, "vn {0} {1} {2}\n", -n.x, n.y, n.z));
 		}
 		sb.Append("\n");
 		foreach (Vector3 v in mesh.uv) {
-			sb.Append(string.Format("vt {0} {1}\n", v.x, v.y));
+			sb.Append(string.Format(CultureInfo.InvariantCulture, "vt {0} {1}\n", v.x, v.y));
 		}
 
 		sb.Append("\n");

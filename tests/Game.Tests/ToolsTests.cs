@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -60,6 +61,12 @@ namespace Game.Tests
 			Object.DestroyImmediate(go);
 			Assert.Equal(obj.Replace("g Quad", "g Wall").Replace("none", "Concrete"), File.ReadAllText(Path.Combine(folder, "Wall.obj")));
 			Directory.Delete(folder, true);
+
+			// a machine that writes decimals with a comma still exports them with a point
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			try { Assert.StartsWith("g Quad\nv -0.5 0 0\n", ObjExporter.MeshToString(quad, 0.5f)); }
+			finally { CultureInfo.CurrentCulture = culture; }
 		}
 
 		[Fact]
