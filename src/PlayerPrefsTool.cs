@@ -73,11 +73,17 @@ public class PlayerPrefsTool
 		++_saveLock;
 		// saveFunction runs even when nested; a nested call never writes, and the plain Save is
 		// suppressed while the lock is held.
-		if (saveFunction() && _saveLock == 1)
+		try
 		{
-			Mibelio.PlayerPrefs.Save();
+			if (saveFunction() && _saveLock == 1)
+			{
+				Mibelio.PlayerPrefs.Save();
+			}
 		}
-		--_saveLock;
+		finally
+		{
+			--_saveLock;
+		}
 	}
 
 	public static bool HasKey(string key)
