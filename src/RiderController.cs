@@ -722,8 +722,8 @@ public class RiderController : MonoBehaviour
 				} else {
 					// The right leg writes to slot [1], which LateUpdate adds to the speed-driven
 					// slot [0], so the two coroutines do not overwrite each other.
-					_offset_BIP_R_THIGH_eulerAngles[1]	= _offset_BIP_R_THIGH_eulerAngles[0] + ROSSI_HANG_OFF_THIGH[1] * HangOffRatio;
-					_offset_BIP_R_CALF_eulerAngles[1]	= _offset_BIP_R_CALF_eulerAngles[0] + ROSSI_HANG_OFF_CALF[1] * HangOffRatio;
+					_offset_BIP_R_THIGH_eulerAngles[1]	= ROSSI_HANG_OFF_THIGH[1] * HangOffRatio;
+					_offset_BIP_R_CALF_eulerAngles[1]	= ROSSI_HANG_OFF_CALF[1] * HangOffRatio;
 				}
 				yield return null;
 			}
