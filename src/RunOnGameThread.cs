@@ -53,12 +53,18 @@ public class RunOnGameThread : SingletonMonoBehaviour<RunOnGameThread>
 		}
 		_f = 0;
 		_count = _queue.Count;
-		while (_f < _count)
+		try
 		{
-			_queue[_f].Invoke();
-			_f++;
+			while (_f < _count)
+			{
+				_queue[_f].Invoke();
+				_f++;
+			}
 		}
-		_queue.Clear();
+		finally
+		{
+			_queue.Clear();
+		}
 	}
 	IEnumerator DelayCallProcess(System.Action action, float delay)
 	{
