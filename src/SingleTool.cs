@@ -45,6 +45,7 @@ public static class SingleTool {
 	/// current culture's decimal mark.
 	/// </summary>
 	public static string ToStringN_ (this float single) {
-		return single.ToString("N1").Replace(".0", string.Empty);
+		string text = single.ToString("N1");
+		return text.EndsWith(".0", StringComparison.Ordinal) ? text.Substring(0, text.Length - 2) : text;
 	}
 }
