@@ -463,10 +463,10 @@ public class UI : MonoBehaviour
     {
         for (IsNullOrClose_f = 0, IsNullOrClose_stackCount = stack.Count; IsNullOrClose_f < IsNullOrClose_stackCount; IsNullOrClose_f++)
         {
-            // Returns true when a stacked UI has the given name.
-            if (stack[IsNullOrClose_f].name == name) return true;
+            // Returns false when a stacked UI has the given name.
+            if (stack[IsNullOrClose_f].name == name) return false;
         }
-        return false;
+        return true;
     }
     
     private static int IsNullOrClose_f = 0, IsNullOrClose_stackCount = 0;
