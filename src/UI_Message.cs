@@ -196,6 +196,8 @@ public class UI_Message : UI
         // The quit button sits at the top-right corner, moved by CLOSE_BUTTON_SPACE.
         UI_quitButton.localPosition = frame_half_size + CLOSE_BUTTON_SPACE;
 
+        TransformTool.LocalScaleY(UI_point, 1);
+        TransformTool.LocalEulerAnglesZ(UI_point, 0);
         switch (_pointPosition)
         {
             case PointPosition.Top:
