@@ -70,6 +70,7 @@ public class UI_MotorbikeStatus : UI_BasicMonitor
         {
             upgradeValue = GameEnvironment.instance.fkm_to_mile(upgradeValue);
             subValue = GameEnvironment.instance.fkm_to_mile(subValue);
+            speedPerspective = GameEnvironment.instance.fkm_to_mile(speedPerspective);
         }
 
         // The format is "(+bonus) total". For a negative bonus this adds "(-" as well, so a

@@ -242,8 +242,11 @@ namespace Game.Tests
 			Assert.Contains(Label(Root3D + "UI_PurchaseEngineOil/Title", "ENGINE OIL"), screen);
 			screen = Run(runner, "press Escape", "wait 1", Reward + "Tire/Enable Repair Button", "wait 1");
 			Assert.Contains(Label(Root3D + "UI_PurchaseTire/Title", "TIRE"), screen);
+			Run(runner, "press Escape", "wait 1", Reward + "Engine Oil/Enable Repair Button", "wait 1", Root3D + "UI_PurchaseEngineOil/Scroll View/1/Oil Button", "wait 1", Root3D + "UI_Popup/Buttons/2", "wait 1");   // Racing Oil: speed +5 km/h
+			GameSetting.instance.speedUnit = GameSetting.SpeedUnit.MPH;
 			screen = Run(runner, "press Escape", "wait 1", Reward + "Motorbike Status/Button", "wait 1");
 			Assert.Contains(Label(Root3D + "UI_MotorbikeStatus/Motorbike/Title", "Rossa 2015 RC300 Red"), screen);
+			Assert.Contains(Label(Root3D + "UI_MotorbikeStatus/Motorbike/Speed/Value", "(+3.1) 115"), screen);   // in MPH the bonus too: 5 km/h is 3.1 mph
 
 			int oil = data.oil.value;
 			screen = Run(runner, "press Escape", "wait 1", Advertise, "wait 6");   // the ads stand-in: watched to the end
