@@ -468,7 +468,7 @@ public class InGameAccelerationController1
 		// Tilt x is averaged over the last readings and cut to a fixed precision before the curve
 		// lookup, to damp jitter.
 		_x1 = SingleTool.CutPoint(average.Put(Input.acceleration.x * sensitivity), cutPoint);
-		_x2 = mulOffset.Evaluate(_x1);
+		_x2 = mulOffset.Evaluate(Mathf.Abs(_x1));
 		// The curve result is given the sign of the input, so a curve defined for positive values
 		// also serves left tilt; the curve should return a non-negative magnitude.
 		if (_x1 < 0f) _x2 = -_x2;
@@ -574,7 +574,7 @@ public class InGameAccelerationController2
 	public void Process ()
 	{
 		_x1 = SingleTool.CutPoint(average.Put(Input.acceleration.x * sensitivity), cutPoint);
-		_x2 = mulOffset.Evaluate(_x1);
+		_x2 = mulOffset.Evaluate(Mathf.Abs(_x1));
 		if (_x1 < 0f) _x2 = -_x2;
 
 		_areaTouch = false;
