@@ -41,7 +41,7 @@ public class Vector3RandomBox {
 	public Vector3 random {
 		get {
 			Vector3 v = _presets[_presetReadIndex++];
-			if (_presetReadIndex >= presetSize) {
+			if (_presetReadIndex >= _presets.Length) {
 				_presetReadIndex = 0;
 			}
 			return v;
