@@ -14,9 +14,9 @@ public class ViewRotate : MonoBehaviour
     {
         if (rotateAroundTarget != null)
         {
-            // The localPosition is read once, so later moves of the target are not followed.
+            // The position is read once, so later moves of the target are not followed.
             // RotateAround takes the point in world space.
-            rotateAroundPoint = rotateAroundTarget.localPosition;
+            rotateAroundPoint = rotateAroundTarget.position;
         }
     }
     
