@@ -10,7 +10,7 @@ public static class stringTool {
 	/// </summary>
 	public static string Remove (this string s, string removeString) {
 		int index, length = removeString.Length;
-		while ((index = s.IndexOf(removeString)) != -1) {
+		while (length > 0 && (index = s.IndexOf(removeString)) != -1) {
 			s = s.Remove(index, length);
 		}
 		return s;
