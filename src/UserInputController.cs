@@ -465,6 +465,8 @@ public class InGameAccelerationController1
 	}
 	public void Process ()
 	{
+		if (onInput == null) return;
+
 		// Tilt x is averaged over the last readings and cut to a fixed precision before the curve
 		// lookup, to damp jitter.
 		_x1 = SingleTool.CutPoint(average.Put(Input.acceleration.x * sensitivity), cutPoint);
@@ -573,6 +575,8 @@ public class InGameAccelerationController2
 	}
 	public void Process ()
 	{
+		if (onInput == null) return;
+
 		_x1 = SingleTool.CutPoint(average.Put(Input.acceleration.x * sensitivity), cutPoint);
 		_x2 = mulOffset.Evaluate(Mathf.Abs(_x1));
 		if (_x1 < 0f) _x2 = -_x2;
