@@ -26,7 +26,7 @@ public class floatRandomBox
 		{
 			float value = _presets[_presetReadIndex++];
 			// Wraps to the start, so the sequence repeats until UpdatePreset refills the table.
-			if (_presetReadIndex >= presetSize) { _presetReadIndex = 0; }
+			if (_presetReadIndex >= _presets.Length) { _presetReadIndex = 0; }
 			return value;
 		}
 	}

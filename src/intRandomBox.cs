@@ -28,7 +28,7 @@ public class intRandomBox
 			int value = _presets[_presetReadIndex++];
 			// Wraps to the start, so the same sequence comes back until UpdatePreset refills the
 			// table.
-			if (_presetReadIndex >= presetSize) { _presetReadIndex = 0; }
+			if (_presetReadIndex >= _presets.Length) { _presetReadIndex = 0; }
 			return value;
 		}
 	}
