@@ -577,6 +577,7 @@ public class UI_Lobby_TotalInformation : TuneUp_MonoBehaviour
 
         if (mile)
         {
+            itemValue = _gameEnvironment.fkm_to_mile(itemValue);
             itemUpgradeValue = _gameEnvironment.fkm_to_mile(itemUpgradeValue);
             itemUpgradeItemValue = _gameEnvironment.fkm_to_mile(itemUpgradeItemValue);
             itemUpgradeNextValue = _gameEnvironment.fkm_to_mile(itemUpgradeNextValue);

@@ -104,6 +104,9 @@ namespace Game.Tests
 			Assert.Contains("UI_Popup/Contents label=\"Already the highest performance.\"", screen);
 			Assert.Equal(coin - 300, data.coin.value);
 			Assert.Equal(new[] { 1, 0, 0, 0 }, new[] { bike.engineOilID, bike.mileageAfterEngineOilChange, bike.tireID, bike.mileageAfterTireChange });
+
+			GameSetting.instance.speedUnit = GameSetting.SpeedUnit.MPH;   // the Racing Oil's 5 km/h is 3.1 mph
+			Assert.Contains(Label(Info + "Upgrade/Speed/Next/Value1", "(+3.1) 115"), Run(runner, "press Escape", "wait 1", "press Escape", "wait 1", "click " + Info + "Tap/Upgrade Button", "wait 1"));
 		}
 
 		[Fact]
