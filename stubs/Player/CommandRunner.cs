@@ -1,5 +1,5 @@
 // Stand-in for the Unity player (the engine is absent here): boots scene "PreInitialize", runs frames at 30 a second of game time
-// and plays the commands of shared/PLAN.md ("The player"): wait, click, press, touch, release, tilt, drag, deeplink, signin, screen, quit.
+// and plays the commands that README.md lists: wait, click, press, touch, release, tilt, drag, deeplink, signin, screen, quit.
 using System;
 using System.Globalization;
 using System.IO;

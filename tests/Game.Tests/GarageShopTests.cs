@@ -6,7 +6,7 @@ namespace Game.Tests
 {
 	using static Game;
 
-	/// <summary>[garage-shop]: buying bikes, suits and helmets in the shop, the shop's refusals, and equipping owned items in the garage.</summary>
+	/// <summary>Buying bikes, suits and helmets in the shop, the shop's refusals, and equipping owned items in the garage.</summary>
 	public class GarageShopTests
 	{
 		const string Shop = "UI Root (2D)/UI_Shop/", Garage = "UI Root (2D)/UI_Garage/";

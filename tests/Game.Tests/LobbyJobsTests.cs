@@ -11,7 +11,7 @@ namespace Game.Tests
 {
 	using static Game;
 
-	/// <summary>[lobby-jobs]: events, settings, country, user, cloud, game-service menu, tutorial, screenshot, deep-link reward.</summary>
+	/// <summary>Events, settings, country, user, cloud, game-service menu, tutorial, screenshot, deep-link reward.</summary>
 	public class LobbyJobsTests
 	{
 		const string Root = "UI Root (2D)/", Lobby = Root + "UI_Lobby/", Top = Lobby + "UI_Top/Information/", Set = Root + "UI_Setting/";

@@ -6,7 +6,7 @@ namespace Game.Tests
 {
 	using static Game;
 
-	/// <summary>[lobby]: from the start through sign-in and "touch to start" to the lobby; save and restore; quitting.</summary>
+	/// <summary>From the start through sign-in and "touch to start" to the lobby; save and restore; quitting.</summary>
 	public class LobbyTests
 	{
 		const string No = "click UI Root (2D)/UI_Popup/Buttons/1", Yes = "click UI Root (2D)/UI_Popup/Buttons/2";

@@ -8,7 +8,7 @@ namespace Game.Tests
 {
 	using static Game;
 
-	/// <summary>[race]: choose a race and ride it to the finish line; the checks before a race; pause.</summary>
+	/// <summary>Choose a race and ride it to the finish line; the checks before a race; pause.</summary>
 	public class RaceTests : IDisposable
 	{
 		const string Root2D = "UI Root (2D)/", Race = Root2D + "UI_Race/", Root3D = "UI Root (3D)/", Main = Root3D + "UI_InGame_Main/";

@@ -9,7 +9,7 @@ namespace Game.Tests
 {
 	using static Game;
 
-	/// <summary>[results]: a finished race pays the rewards of its type and saves them; the result screen's buttons.</summary>
+	/// <summary>A finished race pays the rewards of its type and saves them; the result screen's buttons.</summary>
 	public class ResultsTests : IDisposable
 	{
 		const string Root2D = "UI Root (2D)/", Race = Root2D + "UI_Race/", Root3D = "UI Root (3D)/", Result = Root3D + "UI_InGame_Result/";

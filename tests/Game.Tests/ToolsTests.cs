@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>The level-building tools (issue 10): meshes built in code and exported as OBJ.</summary>
+	/// <summary>The level-building tools: meshes built in code and exported as OBJ.</summary>
 	public class ToolsTests
 	{
 		static Vector3 V(float x, float y, float z) { return new Vector3(x, y, z); }

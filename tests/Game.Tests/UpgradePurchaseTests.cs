@@ -9,7 +9,7 @@ namespace Game.Tests
 {
 	using static Game;
 
-	/// <summary>[upgrade-purchase]: upgrades on the lobby's panel, repair, the purchase screens, ads and real money.</summary>
+	/// <summary>Upgrades on the lobby's panel, repair, the purchase screens, ads and real money.</summary>
 	public class UpgradePurchaseTests
 	{
 		const string Root = "UI Root (2D)/", Info = Root + "UI_Lobby/Total Information/", Top = Root + "UI_Lobby/UI_Top/Information/";

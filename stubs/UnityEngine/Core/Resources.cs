@@ -1,5 +1,5 @@
 // Stand-in for Unity's Resources, TextAsset and ScriptableObject (the engine is absent here): assets, views and scenes are JSON files
-// under Resources/ (shared/PLAN.md), read into objects the way the engine would; Instantiate copies an object tree.
+// under Resources/ (README.md, "Layout"), read into objects the way the engine would; Instantiate copies an object tree.
 using System;
 using System.Collections.Generic;
 using System.IO;
