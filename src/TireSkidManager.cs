@@ -70,13 +70,13 @@ public class TireSkidManager : SingletonMonoBehaviour<TireSkidManager>
         int index1;
         int index2;
         int index3;
-        int vertexIndex = 0;
+        int quadIndex = 0;
         int uvIndex = 0;
         int triangleIndex = 0;
 
-        // The counter runs per quad, not per vertex; the UVs and two triangles of every quad are
-        // fixed up front so only vertex positions change later.
-        for (; vertexIndex < POLY_MAX_COUNT; ++vertexIndex)
+        // The UVs and two triangles of every quad are fixed up front so only vertex positions
+        // change later.
+        for (; quadIndex < POLY_MAX_COUNT; ++quadIndex)
         {
             UVs[uvIndex++] = Vector2Tool._0_0;
             UVs[uvIndex++] = Vector2Tool._1_0;

@@ -133,7 +133,7 @@ public class UI_UpgradePieceGameMachine : UI_BasicMonitor
     /// Pre-rolled part counts, one per group in order speed, torque, curve, brake, as added in
     /// Save.
     /// </summary>
-    int[] _addPieces = new int[4];
+    int[] _addPieces = new int[GROUP_COUNT];
 
     /// <summary>
     /// Position of the x2 marker, 0 meaning off and 1..LED_COUNT meaning a row count to double.
@@ -369,10 +369,10 @@ public class UI_UpgradePieceGameMachine : UI_BasicMonitor
 
             // Keeps the undoubled counts for the LED bars, since an LED row cannot show more than
             // LED_COUNT.
-            int[] _AddPieces = new int[GROUP_COUNT];
+            int[] undoubledPieces = new int[GROUP_COUNT];
             for(int index = 0; index < GROUP_COUNT; ++index)
             {
-                _AddPieces[index] = _addPieces[index];
+                undoubledPieces[index] = _addPieces[index];
 
                 // A row is doubled only if its count is above zero and equals the marker position.
                 if(_addPieces[index] > 0 && _addPieces[index] == _x2)
@@ -389,7 +389,7 @@ public class UI_UpgradePieceGameMachine : UI_BasicMonitor
                 Groups_AllOff();
                 yield return new WaitForSeconds(RESULT_LED_BLINK_TIME);
                 
-                Groups_LineOn(_AddPieces[0], _AddPieces[1], _AddPieces[2], _AddPieces[3]);
+                Groups_LineOn(undoubledPieces[0], undoubledPieces[1], undoubledPieces[2], undoubledPieces[3]);
                 yield return new WaitForSeconds(RESULT_LED_BLINK_TIME);
             }
     }
