@@ -115,7 +115,7 @@ public class AudioController : SingletonMonoBehaviour<AudioController> {
   {
     // Grows by DEFAULT_POOL_BLOCK_SIZE and keeps the existing slots, so 30 slots become 35.
     var newSize = _poolCount + DEFAULT_POOL_BLOCK_SIZE;
-    var newPools = new AudioObject[(int)newSize];
+    var newPools = new AudioObject[newSize];
     for(int i=0; i<_poolCount; i++)
     {
       newPools[i] = _pools[i];

@@ -307,8 +307,7 @@ public class UI : MonoBehaviour
     /// </summary>
     public static T Show<T>(Component parent = null) where T : Component
     {
-        var type = typeof(T);
-        var name = type.Name;
+        var name = typeof(T).Name;
         
         // The prefab is looked up by the type name T, under ASSET_PATH.
         var ui = pool.ContainsKey(name) ? pool[name] : null;
@@ -455,8 +454,7 @@ public class UI : MonoBehaviour
 
     public static bool IsNullOrClose(UI ui)
     {
-        var isClose = true;
-        return ui == null || ui.isClose == isClose;
+        return ui == null || ui.isClose;
     }
 
     public static bool IsNullOrClose(string name)
