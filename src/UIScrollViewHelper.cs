@@ -38,8 +38,7 @@ public class UIScrollViewHelper : MonoBehaviour
 			// and row 100 give 2+1+1 = 4.
 			float r = this._uiPanelViewSize.y / this.itemHeight;
 			int i = (int)r;
-			var r2 = r - i;
-			return i + (r2 > 0 ? 1 : 0) + 1;
+			return i + (r - i > 0 ? 1 : 0) + 1;
 		}
 	}
 	public void Initialize(int count, Action<UIScrollViewHelperUILinker> onSetItem, int viewItemIndex = 0)
@@ -155,8 +154,7 @@ public class UIScrollViewHelper : MonoBehaviour
 		// one row moves per frame.
 		if (this._itemIndex + this._itemBufferCount < this._itemCount)
 		{
-			var p = this._itemBuffer.t.position;
-			if (p.y >= this._itemLimitMinPosition)
+			if (this._itemBuffer.t.position.y >= this._itemLimitMinPosition)
 			{
 				this._v = this._itemBuffer.t.localPosition;
 				this._v.y -= this.itemHeight * this._itemBufferCount;

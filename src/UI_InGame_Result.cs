@@ -323,8 +323,7 @@ public class UI_InGame_Result : UI_BasicMonitor
 							_worldRecordLeaderboard.beforeUserData.Copy(_worldRecordLeaderboard.keepUserData);
 							if(_worldRecordLeaderboard.isUserRankValueUp)
 							{
-								GameData.WorldRecordRewardData[] worldRecordRewardDatas = _gameData.worldRecordRewardDatas;
-								foreach(GameData.WorldRecordRewardData data in worldRecordRewardDatas)
+								foreach(GameData.WorldRecordRewardData data in _gameData.worldRecordRewardDatas)
 								{
 									// Entries are checked in array order and only the first match
 									// pays. An entry whose rank.max is -1 matches any rank and

@@ -312,8 +312,7 @@ public class UI_Popup : UI_BasicMonitor
                     BoxCollider button_collider = button.monoBehaviours[0].collider as BoxCollider;
                     button_collider.center = buttonHalfSize;
                     button_collider.size = BUTTON_SIZE;
-                    UISprite button_sprite = button.monoBehaviours[1] as UISprite;
-                    button_sprite.SetDimensions((int)BUTTON_SIZE.x, (int)BUTTON_SIZE.y);
+                    (button.monoBehaviours[1] as UISprite).SetDimensions((int)BUTTON_SIZE.x, (int)BUTTON_SIZE.y);
                     button.monoBehaviours[2].transform.localPosition = buttonHalfSize;
                     (button.monoBehaviours[2] as UILabel).SetDimensions((int)(BUTTON_SIZE.x - 10), (int)(BUTTON_SIZE.y - 10));
 

@@ -75,8 +75,7 @@ public static class Vector2Tool {
 	}
 
 	public static bool InRectangle(this Vector2 v, Vector2 v1, Vector2 v2, Vector2 v3, Vector2 v4) {
-		bool b1 = true;
-		return InTriangle(v, v1, v2, v3) || InTriangle(v, v1, v3, v4) == b1;
+		return InTriangle(v, v1, v2, v3) || InTriangle(v, v1, v3, v4);
 	}
 	
 	/// <summary>

@@ -229,12 +229,10 @@ public static class Vector3Tool {
 	}
 
 	public static bool InRectangle(this Vector3 v, Vector3 v1, Vector3 v2, Vector3 v3, Vector3 v4) {
-		bool b1 = true;
-		return InTriangle(v, v1, v2, v3) || InTriangle(v, v1, v3, v4) == b1;
+		return InTriangle(v, v1, v2, v3) || InTriangle(v, v1, v3, v4);
 	}
 	public static bool InRectangleZ(this Vector3 v, Vector3 v1, Vector3 v2, Vector3 v3, Vector3 v4) {
-		bool b1 = true;
-		return InTriangleZ(v, v1, v2, v3) || InTriangleZ(v, v1, v3, v4) == b1;
+		return InTriangleZ(v, v1, v2, v3) || InTriangleZ(v, v1, v3, v4);
 	}
 
 	public static bool IsLeft (this Vector3 v, Vector3 v1, Vector3 v2) {
