@@ -79,8 +79,7 @@ public class BipManager {
 		
 		System.Collections.Generic.List< Transform > tmp = new System.Collections.Generic.List<Transform>();
 		
-		Transform[] ts = root.GetComponentsInChildren<Transform>( true );
-		foreach( Transform t in ts ){
+		foreach( Transform t in root.GetComponentsInChildren<Transform>( true ) ){
 			
 			if( t.name.IndexOf( bipGameObjectFirstWord ) != 0 ){
 				continue;
@@ -223,9 +222,7 @@ public class BipManager {
 	/// </summary>
 	public WaitForSeconds PlayMotion( BipMotion motion, ref int frame ){
 		
-		int max = motion.bipFrames.Length;
-		
-		if( frame >= max ){
+		if( frame >= motion.bipFrames.Length ){
 			return null;
 		}
 		

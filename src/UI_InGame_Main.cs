@@ -392,7 +392,7 @@ public class UI_InGame_Main : UI_BasicMonitor {
 
         if(_updateTimeCount.Update(_deltaTime)) {
             _speed1.now = _motorbike.speed.int_now;
-            if(_speed1.isChanged) UI_Default_speedMeter.text = ((int)GameSetting.instance.speedUnit == 0 ? _speed1.now : (int)GameEnvironment.instance.fkm_to_mile(_speed1.now)).ToString();
+            if(_speed1.isChanged) UI_Default_speedMeter.text = (GameSetting.instance.speedUnit == GameSetting.SpeedUnit.KPH ? _speed1.now : (int)GameEnvironment.instance.fkm_to_mile(_speed1.now)).ToString();
             UI_Default_lapTimeLabel.text = _motorbike.resultBoard.CalculateNowLapTime().sTime;
         }
 
