@@ -124,11 +124,11 @@ public class IGAWorksHelper : SingletonMonoBehaviour<IGAWorksHelper>
             )
             {
                 //{"showui":"HeaderMenu_Notify"}
-                string value1 = ((string)value);
+                string showUI = (string)value;
 
-                if(!string.IsNullOrEmpty(value1))
+                if(!string.IsNullOrEmpty(showUI))
                 {
-                    switch(value1)
+                    switch(showUI)
                     {
                         // Only this screen name opens anything; other values are ignored, and
                         // parse errors are swallowed.

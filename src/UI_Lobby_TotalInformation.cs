@@ -482,10 +482,10 @@ public class UI_Lobby_TotalInformation : TuneUp_MonoBehaviour
 
             // Each item bonus is the oil stat times the oil condition plus the tire stat times the
             // tire condition. For example, oil speed 4 at 0.5 and tire speed 2 at 1 give 4.
-            float engineOilTotalSpeed = _motorbikeEngineOilData.speed * _motorbikeEngineOilConditionRatio + _motorbikeTireData.speed * _motorbikeTireConditionRatio;
-            float engineOilTotalTorque = _motorbikeEngineOilData.torque * _motorbikeEngineOilConditionRatio + _motorbikeTireData.torque * _motorbikeTireConditionRatio;
-            float engineOilTotalCurve = _motorbikeEngineOilData.curve * _motorbikeEngineOilConditionRatio + _motorbikeTireData.curve * _motorbikeTireConditionRatio;
-            float engineOilTotalBrake = _motorbikeEngineOilData.brake * _motorbikeEngineOilConditionRatio + _motorbikeTireData.brake * _motorbikeTireConditionRatio;
+            float itemTotalSpeed = _motorbikeEngineOilData.speed * _motorbikeEngineOilConditionRatio + _motorbikeTireData.speed * _motorbikeTireConditionRatio;
+            float itemTotalTorque = _motorbikeEngineOilData.torque * _motorbikeEngineOilConditionRatio + _motorbikeTireData.torque * _motorbikeTireConditionRatio;
+            float itemTotalCurve = _motorbikeEngineOilData.curve * _motorbikeEngineOilConditionRatio + _motorbikeTireData.curve * _motorbikeTireConditionRatio;
+            float itemTotalBrake = _motorbikeEngineOilData.brake * _motorbikeEngineOilConditionRatio + _motorbikeTireData.brake * _motorbikeTireConditionRatio;
 
             _motorbikeID = purchase.ID;
             // The flag is cleared before the rows are rebuilt, so any change raised during this
@@ -495,16 +495,16 @@ public class UI_Lobby_TotalInformation : TuneUp_MonoBehaviour
             // For example, levels 2+3+1+2 with 10 steps give 8/40 = 0.2.
             UI_previewUpgrade.value = (purchase.upgradeSpeedLevel + purchase.upgradeTorqueLevel + purchase.upgradeCurveLevel + purchase.upgradeBrakeLevel) / ((float)data.upgradeRequireds.Length * 4);
 
-            UpdateRefresh(UI_upgradeSpeed, _gameData.upgradeSpeedPiece.value, data.speed, data.upgradeSpeed, purchase.upgradeSpeedLevel, engineOilTotalSpeed, UI_Shop.MAX_SPEED, _speedUnit == GameSetting.SpeedUnit.MPH);
+            UpdateRefresh(UI_upgradeSpeed, _gameData.upgradeSpeedPiece.value, data.speed, data.upgradeSpeed, purchase.upgradeSpeedLevel, itemTotalSpeed, UI_Shop.MAX_SPEED, _speedUnit == GameSetting.SpeedUnit.MPH);
             // The speed unit label follows the game environment setting, and the max-level group
             // reuses the same text.
             UI_upgradeSpeed.valueGroups[0].unit.text = _gameEnvironment.localizeSpeedUnit;
             UI_upgradeSpeed.valueGroups[1].unit.text = UI_upgradeSpeed.valueGroups[0].unit.text;
-            UpdateRefresh(UI_upgradeTorque, _gameData.upgradeTorquePiece.value, data.torque, data.upgradeTorque, purchase.upgradeTorqueLevel, engineOilTotalTorque, UI_Shop.MAX_TORQUE);
+            UpdateRefresh(UI_upgradeTorque, _gameData.upgradeTorquePiece.value, data.torque, data.upgradeTorque, purchase.upgradeTorqueLevel, itemTotalTorque, UI_Shop.MAX_TORQUE);
             // Curve values are divided by SHOW_CURVE_DIV for display only. The max value passed is
             // not divided.
-            UpdateRefresh(UI_upgradeCurve, _gameData.upgradeCurvePiece.value, data.curve / UI_Shop.SHOW_CURVE_DIV, data.upgradeCurve / UI_Shop.SHOW_CURVE_DIV, purchase.upgradeCurveLevel, engineOilTotalCurve / UI_Shop.SHOW_CURVE_DIV, UI_Shop.MAX_CURVE);
-            UpdateRefresh(UI_upgradeBrake, _gameData.upgradeBrakePiece.value, data.brake, data.upgradeBrake, purchase.upgradeBrakeLevel, engineOilTotalBrake, UI_Shop.MAX_BRAKE);
+            UpdateRefresh(UI_upgradeCurve, _gameData.upgradeCurvePiece.value, data.curve / UI_Shop.SHOW_CURVE_DIV, data.upgradeCurve / UI_Shop.SHOW_CURVE_DIV, purchase.upgradeCurveLevel, itemTotalCurve / UI_Shop.SHOW_CURVE_DIV, UI_Shop.MAX_CURVE);
+            UpdateRefresh(UI_upgradeBrake, _gameData.upgradeBrakePiece.value, data.brake, data.upgradeBrake, purchase.upgradeBrakeLevel, itemTotalBrake, UI_Shop.MAX_BRAKE);
         }
     }
 
