@@ -22,10 +22,10 @@ public class TouchRotationZoom : MonoBehaviour {
 	/// Tracks at most two fingers by fingerId and reports begin, move and end through onTouch.
 	/// </summary>
 	private class CustomTouchController {
-		public static readonly int CHECK_MOUSE_BUTTON_COUNT = 2;
+		public static readonly int CHECK_TOUCH_COUNT = 2;
 
-		public bool[] inputBegan = new bool[CHECK_MOUSE_BUTTON_COUNT];
-		public Vector2[] inputPosition = new Vector2[CHECK_MOUSE_BUTTON_COUNT];
+		public bool[] inputBegan = new bool[CHECK_TOUCH_COUNT];
+		public Vector2[] inputPosition = new Vector2[CHECK_TOUCH_COUNT];
 		public int inputCount = 0;
 
 		public System.Action<int, Vector2, Vector2, TouchPhase, int> onTouch;
@@ -37,7 +37,7 @@ public class TouchRotationZoom : MonoBehaviour {
 		private Vector2 _v1, _v2;
 
 		public void Initialize(System.Action<int, Vector2, Vector2, TouchPhase, int> onTouch) {
-			for (_f = 0; _f < CHECK_MOUSE_BUTTON_COUNT; _f++) {
+			for (_f = 0; _f < CHECK_TOUCH_COUNT; _f++) {
 				inputBegan[_f] = false;
 				inputPosition[_f] = Vector3Tool.zero;
 			}
@@ -50,7 +50,7 @@ public class TouchRotationZoom : MonoBehaviour {
 					_touch = TouchController.touches[_f];
 					// Finger ids 2 and above are ignored, so a third finger never changes
 					// inputCount.
-					if ((_fingerId = _touch.fingerId) >= CHECK_MOUSE_BUTTON_COUNT)
+					if ((_fingerId = _touch.fingerId) >= CHECK_TOUCH_COUNT)
 						continue;
 					switch (_touchPhase = _touch.phase) {
 						case TouchPhase.Stationary: 

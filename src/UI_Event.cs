@@ -118,16 +118,15 @@ public class UI_Event : UI_BasicMonitor
             }
         }
 
-        int DataCount;
+        int achieveDataCount;
         for (i = 0; i < CATEGORY_COUNT; i++)
         {
-            DataCount = _achieveDataCounts[i];
+            achieveDataCount = _achieveDataCounts[i];
 
             int categoryCount = _datas[i].Count;
             // An empty category gives 0/0, which is NaN for the slider.
-            float value = (float)DataCount / (float)categoryCount;
-            UI_categoryCompleteSliders[i].value = value;
-            UI_categoryCompleteValues[i].text = StringBuilderTool.empty.Append(DataCount).Append('/').Append(categoryCount).ToString();
+            UI_categoryCompleteSliders[i].value = (float)achieveDataCount / (float)categoryCount;
+            UI_categoryCompleteValues[i].text = StringBuilderTool.empty.Append(achieveDataCount).Append('/').Append(categoryCount).ToString();
         }
 
         UI_categorys.value = (int)_category;

@@ -28,11 +28,11 @@ public static class Vector3Tool {
 	/// Rotates a direction 90 degrees about y, so forward (0,0,1) becomes right (1,0,0).
 	/// </summary>
 	public static Vector3 forward_to_right (this Vector3 v) {
-		Vector3 _v;
-		_v.x =  v.z;
-		_v.y =  v.y;
-		_v.z = -v.x;
-		return _v;
+		Vector3 result;
+		result.x =  v.z;
+		result.y =  v.y;
+		result.z = -v.x;
+		return result;
 	}
 
 	public static Vector3 To180Angle (this Vector3 v) {

@@ -44,18 +44,18 @@ namespace GooglePlayGames
 		public bool isAuthenticated { get { return Social.localUser.authenticated; } }
 		public string ID			{ get { return !Social.localUser.authenticated ? GUEST_ID : Social.localUser.id; } }
 		public string userName		{ get { return !Social.localUser.authenticated ? GUEST_USER_NAME : Social.localUser.userName; } }
-		public Texture2D userImage	{ get { return !Social.localUser.authenticated ? (Texture2D)null : Social.localUser.image; } }
+		public Texture2D userImage	{ get { return !Social.localUser.authenticated ? null : Social.localUser.image; } }
 		private Dictionary<string, IUserProfile> _userProfiles = new Dictionary<string, IUserProfile>();
 		/// <summary>
 		/// Kept in step with the list's Count: every add, removal and clear changes both.
 		/// </summary>
-		private int _loadScoresRequestStackCount = 0;
+		private int _loadScoresRequestQueueCount = 0;
 		public bool isLoadScoresRequestProcess { get { return _loadScoresRequestProcess; } }
 		private bool _loadScoresRequestProcess = false;
 		/// <summary>
-		/// Despite the name, requests are served first in, first out: Update takes index 0.
+		/// Requests are served first in, first out: Update takes index 0.
 		/// </summary>
-		private List<LoadScoresRequestData> _loadScoresRequestStack = new List<LoadScoresRequestData>();
+		private List<LoadScoresRequestData> _loadScoresRequestQueue = new List<LoadScoresRequestData>();
 		private float _lastCloudSaveRealtime = 0f;
 
 		#region Initialize
@@ -150,8 +150,8 @@ namespace GooglePlayGames
 		/// </summary>
 		public void CancelLoadScoresRequest()
 		{
-			_loadScoresRequestStack.Clear();
-			_loadScoresRequestStackCount = 0;
+			_loadScoresRequestQueue.Clear();
+			_loadScoresRequestQueueCount = 0;
 		}
 
 		/// <summary>
@@ -170,8 +170,8 @@ namespace GooglePlayGames
 				data.playerCenteredRowCount = playerCenteredRowCount;
 				data.onResult = OnResult;
 
-				_loadScoresRequestStack.Add(data);
-				_loadScoresRequestStackCount++;
+				_loadScoresRequestQueue.Add(data);
+				_loadScoresRequestQueueCount++;
 				
 			}
 			else
@@ -184,13 +184,13 @@ namespace GooglePlayGames
 		{
 			// Only one queued load runs at a time; the next starts on the first Update after the
 			// previous callback.
-			if(!_loadScoresRequestProcess && _loadScoresRequestStackCount > 0)
+			if(!_loadScoresRequestProcess && _loadScoresRequestQueueCount > 0)
 			{
 				_loadScoresRequestProcess = true;
 
-				var Data = _loadScoresRequestStack[0];
-				_loadScoresRequestStack.RemoveAt(0);
-				_loadScoresRequestStackCount--;
+				var Data = _loadScoresRequestQueue[0];
+				_loadScoresRequestQueue.RemoveAt(0);
+				_loadScoresRequestQueueCount--;
 
 				LoadScores(Data.leaderboardID, Data.topScoresRowCount, Data.playerCenteredRowCount, delegate(bool success, ulong playerCount, SortedDictionary<int, LeaderboardData> leaderboardDatas)
 				{
