@@ -40,7 +40,7 @@ public class UI_Garage : UI_BasicMonitor {
         GameEnvironment.instance.light = light;
         cameraEffects[0].Update();
         if (!string.IsNullOrEmpty(audioID)) {
-            _BGM = AudioController.instance.Play(audioID, (Transform)null);
+            _BGM = AudioController.instance.Play(audioID);
         }
 
         MotorbikeController motorbike = GameData.instance.selectMotorbike;
