@@ -46,10 +46,10 @@ public class LobbyMonitor : SingletonMonoBehaviour<LobbyMonitor>
 	private int		_motorbikeID						= -1;
 	private int		_motorbikeEngineOilID				= -1;
 	private int		_motorbikeMileageAfterEngineOilChange	= -1;
-	private float	_motorbikeUseEngineOilRatio			= 1.0f;
+	private float	_motorbikeEngineOilConditionRatio			= 1.0f;
 	private int		_motorbikeTireID					= -1;
 	private int		_motorbikeMileageAfterTireChange		= -1;
-	private float	_motorbikeUseTireRatio				= 1.0f;
+	private float	_motorbikeTireConditionRatio				= 1.0f;
 	
 	public bool		isMotorbikeEngineOilRepair			= false;
 	public bool		isMotorbikeTireRepair				= false;
@@ -163,12 +163,12 @@ public class LobbyMonitor : SingletonMonoBehaviour<LobbyMonitor>
 		{
 			_motorbikeEngineOilID				= _gameData.selectPurchaseMotorbike.engineOilID;
 			_motorbikeMileageAfterEngineOilChange	= _gameData.selectPurchaseMotorbike.mileageAfterEngineOilChange;
-			_motorbikeUseEngineOilRatio		= _gameData.selectPurchaseMotorbike.engineOilConditionRatio;
+			_motorbikeEngineOilConditionRatio		= _gameData.selectPurchaseMotorbike.engineOilConditionRatio;
 		}
 		
 		// A ratio at or below 0.7 marks the part as worn. For example, 0.7 warns and 0.71 does
 		// not.
-		if(_motorbikeUseEngineOilRatio <= REPAIR_RATIO)
+		if(_motorbikeEngineOilConditionRatio <= REPAIR_RATIO)
 		{
 			// Plain assignment here resets the flag set for the whole frame, so the tire check
 			// below must OR its bit in after this and never run first.
@@ -185,10 +185,10 @@ public class LobbyMonitor : SingletonMonoBehaviour<LobbyMonitor>
 		{
 			_motorbikeTireID						= _gameData.selectPurchaseMotorbike.tireID;
 			_motorbikeMileageAfterTireChange		= _gameData.selectPurchaseMotorbike.mileageAfterTireChange;
-			_motorbikeUseTireRatio			= _gameData.selectPurchaseMotorbike.tireConditionRatio;
+			_motorbikeTireConditionRatio			= _gameData.selectPurchaseMotorbike.tireConditionRatio;
 		}
 		
-		if(_motorbikeUseTireRatio <= REPAIR_RATIO)
+		if(_motorbikeTireConditionRatio <= REPAIR_RATIO)
 		{
 			// Bit 2 is combined with the oil bit, so both worn parts give 3.
 			repair |= 2;

@@ -5,7 +5,7 @@ using System;
 public class UI_Initialize : UI_BasicMonitor
 {
 	[Serializable]
-	public class j
+	public class Step
 	{
 		[Tooltip("이름")] public string name;
 		[Tooltip("대상")] public GameObject target;
@@ -26,7 +26,7 @@ public class UI_Initialize : UI_BasicMonitor
 		[Tooltip("플랫폼")] public Platform platform = Platform.All;
 	}
 
-	public j[] shows;
+	public Step[] shows;
 
 	public string nextLoadLevelName;
 	public float changeResolutionPostDelay = 0.1f;
@@ -96,7 +96,7 @@ public class UI_Initialize : UI_BasicMonitor
 
 		UI_Curtain ui_Curtain = UI_Curtain.Show_1 (this);
 
-		j show = null, BeforeShow = null;
+		Step show = null, BeforeShow = null;
 		Color color = ColorTool.white;
 
         UI_version.text = Version_VersionCode;
