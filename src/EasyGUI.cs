@@ -10,8 +10,7 @@ public class EasyGUI
 
 	private static EasyGUI NewInstance()
 	{
-		EasyGUI e = new EasyGUI();
-		return e;
+		return new EasyGUI();
 	}
 
 	Rect _defaultRect = new Rect(0, 0, 200, 100);

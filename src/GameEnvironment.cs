@@ -17,7 +17,7 @@ public class GameEnvironment : EasyScriptableObject<GameEnvironment>
 
 	/// <summary>
 	/// Collider layers (user layers start at 8). Layer 9 is the bikes', which MotorbikeModel reads
-	/// as a raw 9; the walls are RoadLimit, the raw 10 there.
+	/// as a raw 9.
 	/// </summary>
 	public enum Layer
 	{
@@ -193,7 +193,7 @@ public class GameEnvironment : EasyScriptableObject<GameEnvironment>
 	{
 		// This is the double form of the conversion. The distance formatter passes meters through
 		// it, so the scale factor is the same whatever unit goes in.
-		return km * (double)0.6213709712028503;
+		return km * 0.6213709712028503;
 	}
 
 

@@ -162,8 +162,8 @@ public class MotorbikeModel : TuneUp_MonoBehaviour
                     _AIController.OnOtherMotorbikeEnterStay(_transform);
                 }
                 break;
-            case 10:
-                // Layer 10 contacts pass the contact normal and point to RoadLimitProcess. Every
+            case (int)GameEnvironment.Layer.RoadLimit:
+                // RoadLimit contacts pass the contact normal and point to RoadLimitProcess. Every
                 // other layer is ignored.
                 motorbike.RoadLimitProcess(_contactPoint.normal, _contactPoint.point, 0, false);
                 break;
