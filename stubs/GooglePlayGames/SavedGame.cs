@@ -1,4 +1,4 @@
-// Stand-in for the Google Play Games plugin's saved-game API (no cloud here): each saved game is a file under Application.persistentDataPath/SavedGames.
+// Stand-in for the Google Play Games plugin's saved-game API (no cloud here): each saved game is a file under Application.persistentDataPath/SavedGames, its played time a file beside it.
 using System;
 using System.IO;
 using UnityEngine;
