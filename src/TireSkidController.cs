@@ -33,8 +33,8 @@ public class TireSkidController : MonoBehaviour
         _tireSkidManager = TireSkidManager.instance;
         _first = true;
         // Each controller claims POLY_BLOCK_COUNT quads, four vertices each, in Awake; the claim
-        // is never given back, and after POLY_USER_COUNT claims the blocks are shared from the first.
-        _baseVerticeIndex = _tireSkidManager.NewPolyIndex % TireSkidManager.POLY_MAX_COUNT * 4;
+        // is never given back.
+        _baseVerticeIndex = _tireSkidManager.NewPolyIndex * 4;
         _verticeIndex = _baseVerticeIndex;
     }
     #endregion

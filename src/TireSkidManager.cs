@@ -47,15 +47,15 @@ public class TireSkidManager : SingletonMonoBehaviour<TireSkidManager>
     }
 
     /// <summary>
-    /// Each read hands out the next block start, in quads, and advances by 20. More than
-    /// POLY_USER_COUNT readers run past the arrays.
+    /// Each read hands out the next block start, in quads, and advances by 20. After
+    /// POLY_USER_COUNT readers the blocks are handed out again from the first.
     /// </summary>
     public int NewPolyIndex
     {
         get
         {
             int result = _polyIndex;
-            _polyIndex += POLY_BLOCK_COUNT;
+            _polyIndex = (_polyIndex + POLY_BLOCK_COUNT) % POLY_MAX_COUNT;
             return result;
         }
     }
