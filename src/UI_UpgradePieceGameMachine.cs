@@ -360,7 +360,6 @@ public class UI_UpgradePieceGameMachine : UI_BasicMonitor
 
         // Result.
             yield return new WaitForSeconds(RESULT_DELAY);
-            Save();
 
             AudioController.instance.Play(RESULT_AUDIO_ID);
             Groups_labelLock = true;
@@ -383,6 +382,8 @@ public class UI_UpgradePieceGameMachine : UI_BasicMonitor
 
                 UI_groups[index].label.text = _addPieces[index].ToString("N0");
             }
+            // Saved after the doubling so the x2 row's parts are granted as shown.
+            Save();
 
             for(int index = 0; index <= 3; ++index)
             {
