@@ -34,9 +34,9 @@ public class AudioObject : MonoBehaviour
 	float _audioVolume;
 	/// <summary>
 	/// Product of user, category, global and fade volumes; recomputed every frame so category or
-	/// global changes apply to playing sounds.
+	/// global changes apply to playing sounds. An item with no matching category counts it as 1.
 	/// </summary>
-	float totalVolume { get { return _realUserVolume * _item.category.volume * _controller.allVolume * _fadeVolume; } }
+	float totalVolume { get { return _realUserVolume * (_item.category != null ? _item.category.volume : 1f) * _controller.allVolume * _fadeVolume; } }
 	float audioVolume
 	{
 		get { return _audioVolume; }
