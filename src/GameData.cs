@@ -1651,7 +1651,7 @@ public class GameData : EasyScriptableObject<GameData> {
 		return null;
 	}
 	/// <summary>
-	/// data 에서 PerformanceData.class_ 가 class_ 인 Prefab 중 아무거나 1개를 리턴한다.
+	/// data 에서 PerformanceData.class_ 가 class_ 인 Prefab 중 아무거나 1개를 리턴한다 (없으면 null).
 	/// 재사용시 GameObjectTool.Instantiate 및 GameObjectTool.DontDestroyOnLoad 하여 사용할 것. (반드시)
 	/// </summary>
 	/// <returns>The random engine oil.</returns>
@@ -1661,6 +1661,8 @@ public class GameData : EasyScriptableObject<GameData> {
 		if (class_ == null) {
 			return this.engineOilDatas[dataTargetIndex].prefab.gameObject;
 		} else {
+			// GetBestEngineOil falls back to the first oil when none is of class_, and the loop below would never end.
+			if (GetBestEngineOil(class_).class_ != class_) return null;
 			for (int index1 = 0, count1 = this.engineOilDatas.Length; ; index1++) {
 				if (this.engineOilDatas[index1].class_ == class_) {
 					if (--dataTargetIndex <= 0) {
